@@ -1,0 +1,24 @@
+using System;
+using System.Drawing;
+
+namespace WelreZa.UI.Next
+{
+	/// <summary>
+	/// Values are fixed once built, and Index is passed through without any range check.
+	/// </summary>
+	public class NCDrawItemEventArgs : EventArgs
+	{
+		public int Index { get; private set; }
+		public bool Selected { get; private set; }
+		public Graphics Graphics { get; private set; }
+		public Rectangle Bounds { get; private set; }
+
+		public NCDrawItemEventArgs (int i, bool s, Graphics g, Rectangle r)
+		{
+			Index = i;
+			Selected = s;
+			Graphics = g;
+			Bounds = r;
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using Newtonsoft.Json.Linq;
+
+namespace WelreZa.Versioning
+{
+    public class SerializeFunctionList : Versionable<ConvertAction>
+    {
+    }
+}
