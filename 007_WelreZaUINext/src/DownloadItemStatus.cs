@@ -11,5 +11,10 @@ namespace WelreZa.UI.Next
         Expired = 3,
         Updating = 4,
         Checking = 5,
+        // The names the site manager gives these states: a pack not installed yet, one with an
+        // update to download, one up to date that can be checked again.
+        Waiting = New,
+        Downloadable = Expired,
+        ReadyToCheck = Latest,
     }
 }

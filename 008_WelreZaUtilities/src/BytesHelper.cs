@@ -14,7 +14,7 @@ namespace WelreZa.Utilities
         /// Decompresses in 4096-byte chunks until Read returns 0, so the output size need not be
         /// known up front.
         /// </summary>
-        public static byte[] UnGZipBytes(byte[] buffer)
+        public static byte[] UnGZipBytes(this byte[] buffer)
         {
             var ms = new MemoryStream();
             using (var iStream = new GZipStream(new MemoryStream(buffer), CompressionMode.Decompress))
@@ -35,7 +35,7 @@ namespace WelreZa.Utilities
         /// The compressed bytes are only complete once the GZipStream is disposed, which is why
         /// ToArray runs after the using block.
         /// </summary>
-        public static byte[] GZipBytes(byte[] buffer)
+        public static byte[] GZipBytes(this byte[] buffer)
         {
             var ms = new MemoryStream();
             using (var gz = new GZipStream(ms, CompressionMode.Compress))

@@ -1,6 +1,8 @@
 using System;
 using System.Net;
 using System.IO;
+using System.Net.NetworkInformation;
+using System.Threading;
 namespace WelreZa.Utilities
 {
     /// <summary>
@@ -14,7 +16,7 @@ namespace WelreZa.Utilities
         /// <param name="targetUrl">目标url</param>
         /// <param name="referUrl">引用来源url</param>
         /// <returns></returns>
-        protected static WebClient GetWebClient(Uri targetUrl,Uri referUrl)
+        public static WebClient GetWebClient(Uri targetUrl,Uri referUrl)
         {
             // Every client sends this fixed browser User-Agent, and a Referer only when one is
             // given, for sites that check these headers.
@@ -63,6 +65,50 @@ namespace WelreZa.Utilities
         public static void Download(Uri url, string savePath)
         {
             Download(url, savePath, null);
+        }
+
+        /// <summary>
+        /// 限速下载：每读1KB报告一次进度(已接收字节, 总字节, 百分比)；client被Dispose时中止下载
+        /// </summary>
+        /// <param name="speed">限速B/s</param>
+        public static void DownloadInLimitSpeed(WebClient client, Uri url, string savePath, long speed, Action<long, long, double> progress)
+        {
+            using (Stream stream = client.OpenRead(url))
+            using (FileStream fs = File.Create(savePath))
+            {
+                bool canceled = false;
+                client.Disposed += (o, e) => { canceled = true; stream.Close(); };
+                long total = Convert.ToInt64(client.ResponseHeaders[HttpResponseHeader.ContentLength] ?? "-1");
+                long received = 0;
+                int sleep = (int)Math.Floor(1024 * 1000f / speed);
+                byte[] buffer = new byte[1024];
+                int n = 0;
+                while (!canceled && (n = stream.Read(buffer, 0, 1024)) > 0)
+                {
+                    fs.Write(buffer, 0, n);
+                    received += n;
+                    if (progress != null)
+                    {
+                        progress(received, total, total > 0 ? received * 100.0 / total : 0);
+                    }
+                    if (sleep > 0)
+                    {
+                        Thread.Sleep(sleep);
+                    }
+                }
+                if (canceled)
+                {
+                    throw new WebException("Download canceled", WebExceptionStatus.RequestCanceled);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 网络是否可用
+        /// </summary>
+        public static bool IsInternetConnetionAvailable()
+        {
+            return NetworkInterface.GetIsNetworkAvailable();
         }
     }
 }

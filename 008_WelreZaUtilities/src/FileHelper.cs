@@ -58,7 +58,7 @@ namespace WelreZa.Utilities
             return fileInfo.Length;
         }
 
-        public static string ClearFileName(string name)
+        public static string ClearFileName(this string name)
         {
             // Each run of characters that Windows forbids in file names collapses to a single '_'.
             Regex regex = new Regex(@"[:\\\|\*/\?\""<>]+");

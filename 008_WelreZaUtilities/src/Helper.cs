@@ -85,21 +85,21 @@ namespace WelreZa.Utilities {
         /// Returns the first directly declared attribute of type T, or null if none; inherited
         /// attributes are not searched.
         /// </summary>
-        public static T GetAttribute<T> (Type type) where T : Attribute {
+        public static T GetAttribute<T> (this Type type) where T : Attribute {
             foreach (var item in type.GetCustomAttributes (typeof (T), false)) {
                 return item as T;
             }
             return null;
         }
 
-        public static T GetAttribute<T> (FieldInfo info) where T : Attribute {
+        public static T GetAttribute<T> (this FieldInfo info) where T : Attribute {
             foreach (var item in info.GetCustomAttributes (typeof (T), false)) {
                 return item as T;
             }
             return null;
         }
 
-        public static T GetAttribute<T> (PropertyInfo info) where T : Attribute {
+        public static T GetAttribute<T> (this PropertyInfo info) where T : Attribute {
             foreach (var item in info.GetCustomAttributes (typeof (T), false)) {
                 return item as T;
             }

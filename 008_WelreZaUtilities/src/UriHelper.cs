@@ -186,7 +186,7 @@ namespace WelreZa.Utilities
         /// <param name="a"></param>
         /// <param name="b"></param>
         /// <returns></returns>
-        public static bool EqualPages(Uri a, Uri b)
+        public static bool EqualPages(this Uri a, Uri b)
         {
             if (a.Equals(b))
             {
@@ -253,6 +253,17 @@ namespace WelreZa.Utilities
         {
             url = "http://comic.example/url.php?r=" + url;
             GoTo(url);
+        }
+
+        /// <summary>
+        /// 下载地址的内容, 按encoding解码
+        /// </summary>
+        public static string GetContent(Uri url, Encoding encoding)
+        {
+            using (var wc = new WebClient() { Encoding = encoding })
+            {
+                return wc.DownloadString(url);
+            }
         }
 
         public static string ShortUrl(string url)

@@ -32,6 +32,7 @@ namespace WelreZa.Versioning
             if (attr != null)
             {
                 Object = Activator.CreateInstance(Type);
+                Convertor = attr.Convertor;
             }
             if (Fields != null && Fields.Count>0)
             {

@@ -9,7 +9,7 @@ using System.Text;
 
 namespace WelreZa.Versioning
 {
-    public class Serializer
+    public class Serializer : Configuration.Serialize.ICSerializeDecode
     {
         public byte[] Encode(object obj, string sign)
         {

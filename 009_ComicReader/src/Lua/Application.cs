@@ -4,8 +4,9 @@ using System.Windows.Forms;
 using ComicReader.Core;
 using ComicReader.UI;
 using ComicReader.UI.Properties;
-using WelreZa.UI.Core;
-using WelreZa.UI.Core.Bolt;
+using IxbeVo.UI.Core.XLBolt;
+using IxbeVo.UI.Core.Bolt;
+using lua = IxbeVo.UI.Core.Bolt.LuaExtension;
 
 namespace ComicReader.Lua
 {

@@ -1,7 +1,8 @@
 using System;
 using WelreZa.Utilities;
-using WelreZa.UI.Core;
-using WelreZa.UI.Core.Bolt;
+using IxbeVo.UI.Core.XLBolt;
+using IxbeVo.UI.Core.Bolt;
+using lua = IxbeVo.UI.Core.Bolt.LuaExtension;
 using ComicReader.Core;
 using ComicReader.Core.Captor;
 using ComicReader.Core.Keys;

@@ -1,8 +1,9 @@
 using System;
 using System.Threading;
 using WelreZa.Utilities;
-using WelreZa.UI.Core;
-using WelreZa.UI.Core.Bolt;
+using IxbeVo.UI.Core.XLBolt;
+using IxbeVo.UI.Core.Bolt;
+using lua = IxbeVo.UI.Core.Bolt.LuaExtension;
 using ComicReader.Core;
 using ComicReader.Core.Data;
 using ComicReader.Core.Keys;

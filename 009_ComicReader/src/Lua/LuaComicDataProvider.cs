@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Text;
-using WelreZa.UI.Core.Bolt;
+using IxbeVo.UI.Core.Bolt;
 using ComicReader.Core;
 using WelreZa.Utilities;
 using ComicReader.Core.Data;

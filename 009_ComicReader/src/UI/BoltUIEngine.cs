@@ -7,8 +7,8 @@ using ComicReader.Core.Interface;
 using ComicReader.Core.Keys;
 using ComicReader.Lua;
 using ComicReader.UI.Properties;
-using WelreZa.UI.Core;
-using WelreZa.UI.Core.Bolt;
+using IxbeVo.UI.Core.XLBolt;
+using IxbeVo.UI.Core.Bolt;
 using System.Windows.Forms;
 
 namespace ComicReader.UI

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.Windows.Forms;
 using System.Threading;
-using WelreZa.UI.Core.Bolt;
+using IxbeVo.UI.Core.Bolt;
 using ComicReader.Core;
 
 namespace ComicReader.UI

@@ -2,7 +2,7 @@ using System;
 using WelreZa.Configuration;
 using WelreZa.Core.Kernel;
 using WelreZa.UI.Controller;
-using WelreZa.UI.Core.Bolt;
+using IxbeVo.UI.Core.Bolt;
 using WelreZa.UI.New;
 using WelreZa.UI.Visual;
 using WelreZa.Utilities;

@@ -1,0 +1,39 @@
+using System;
+using System.Text.RegularExpressions;
+
+namespace WelreZa.Utilities
+{
+    public static class StringHelper
+    {
+        /// <summary>
+        /// 去掉两端的引号
+        /// </summary>
+        public static string TakeOffQuote(this string str)
+        {
+            return str == null ? null : str.Trim('"', '\'');
+        }
+
+        /// <summary>
+        /// 第一个数字, 没有则为0
+        /// </summary>
+        public static int GetNumber(string str)
+        {
+            int number;
+            Match match = Regex.Match(str ?? string.Empty, @"\d+");
+            return match.Success && int.TryParse(match.Value, out number) ? number : 0;
+        }
+
+        /// <summary>
+        /// 自1970-01-01 UTC起的毫秒数(JavaScript的时间值)
+        /// </summary>
+        public static string ToJavaScriptMilliseconds(DateTime time)
+        {
+            return ((long)(time.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds).ToString();
+        }
+
+        public static bool IsNullOrEmpty(this string str)
+        {
+            return string.IsNullOrEmpty(str);
+        }
+    }
+}
