@@ -58,4 +58,11 @@ namespace WelreZa.UI.Updator
         void SafeUpdate(WelreZa.Updator.Action action);
         void Quit();
     }
+
+    /// <summary>
+    /// The view the presenter drives: one window serving every frame in turn.
+    /// </summary>
+    public interface IUpdateView<T> : ICheckingFrame<T>, ICheckDoneFrame<T>, IDownloadingFrame<T>, IInstallingFrame<T> where T : IUpdateFrame
+    {
+    }
 }

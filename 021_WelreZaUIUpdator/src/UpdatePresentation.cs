@@ -85,7 +85,7 @@ namespace WelreZa.UI.Updator
                         (item, index, count) =>
                         {
                             this._view.SetDownloadProcessStep(
-                                index, count, item.UpdateItemInfo.Name,
+                                index, count, item.UpdateItemInfo.FileName,
                                 item.UpdateItemInfo.SavePath);
                         },
                         e =>
@@ -135,7 +135,7 @@ namespace WelreZa.UI.Updator
                     // Reports progress counting down, so with count 5 the first item shows 5 of 5
                     // and the last shows 1 of 5.
                     this._view.SetDownloadProcessStep(count - index, count,
-                        item.UpdateItemInfo.Name, item.UpdateItemInfo.SavePath);
+                        item.UpdateItemInfo.FileName, item.UpdateItemInfo.SavePath);
                     // Pauses per item so the countdown stays visible instead of finishing at once.
                     System.Threading.Thread.Sleep(10);
                 },
@@ -163,7 +163,7 @@ namespace WelreZa.UI.Updator
             this._client.ApplicationUpdateGroup.InstallItems(
                 (item, index, count) =>
                 {
-                    this._view.SetInstallProcessStep(index, count, item.UpdateItemInfo.Name,
+                    this._view.SetInstallProcessStep(index, count, item.UpdateItemInfo.FileName,
                         item.UpdateItemInfo.SavePath);
                 },
                 e =>
@@ -275,7 +275,7 @@ namespace WelreZa.UI.Updator
                         this._view.SetStatusInfo("正在更新Updator");
 
                         // Installed only after every updater item downloaded without error.
-                        this._client.UpdatorUpdateGroup.InstallItems();
+                        this._client.UpdatorUpdateGroup.InstallItems(null, null);
                     }
                     else
                     {

@@ -1,3 +1,5 @@
+using WelreZa.Updator.New;
+
 namespace WelreZa.Updator
 {
     /// <summary>

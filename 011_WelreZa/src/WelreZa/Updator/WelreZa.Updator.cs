@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using System.Net;
+using WelreZa.Updator.New;
 
 
 namespace WelreZa.Updator

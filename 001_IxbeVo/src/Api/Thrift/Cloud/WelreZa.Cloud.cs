@@ -43,7 +43,7 @@ namespace IxbeVo.Api.Thrift.Cloud {
           {
             case 1:
               if (field.Type == global::Thrift.Protocol.TType.Struct) {
-                Auth = new global::IxbeVo.Api.Thrift.SSO.Identifier();
+                Auth = new global::IxbeVo.Api.Thrift.Cloud.Identifier();
                 Auth.Read(iprot);
               } else { 
                 global::Thrift.Protocol.TProtocolUtil.Skip(iprot, field.Type);
@@ -54,14 +54,14 @@ namespace IxbeVo.Api.Thrift.Cloud {
                 {
                   // A fresh list replaces any earlier value, so if field 2 appears twice only the
                   // last one is kept.
-                  EpisodeReadHistories = new global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Communication.EpisodeReadHistory>();
+                  EpisodeReadHistories = new global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Cloud.EpisodeReadHistory>();
                   global::Thrift.Protocol.TList _list55 = iprot.ReadListBegin();
                   // The element count comes from the stream, and elements are read one at a time
                   // with no upper bound.
                   for( int _i56 = 0; _i56 < _list55.Count; ++_i56)
                   {
-                    global::IxbeVo.Api.Thrift.Communication.EpisodeReadHistory _elem57 = new global::IxbeVo.Api.Thrift.Communication.EpisodeReadHistory();
-                    _elem57 = new global::IxbeVo.Api.Thrift.Communication.EpisodeReadHistory();
+                    global::IxbeVo.Api.Thrift.Cloud.EpisodeReadHistory _elem57 = new global::IxbeVo.Api.Thrift.Cloud.EpisodeReadHistory();
+                    _elem57 = new global::IxbeVo.Api.Thrift.Cloud.EpisodeReadHistory();
                     _elem57.Read(iprot);
                     EpisodeReadHistories.Add(_elem57);
                   }
@@ -107,7 +107,7 @@ namespace IxbeVo.Api.Thrift.Cloud {
             // change while this runs. Modifying it during the foreach also throws
             // InvalidOperationException.
             oprot.WriteListBegin(new global::Thrift.Protocol.TList(global::Thrift.Protocol.TType.Struct, EpisodeReadHistories.Count));
-            foreach (global::IxbeVo.Api.Thrift.Communication.EpisodeReadHistory _iter58 in EpisodeReadHistories)
+            foreach (global::IxbeVo.Api.Thrift.Cloud.EpisodeReadHistory _iter58 in EpisodeReadHistories)
             {
               _iter58.Write(oprot);
             }
@@ -244,26 +244,26 @@ namespace IxbeVo.Api.Thrift.Cloud {
     }
 
     public interface Iface {
-      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Communication.ComicStatistics>> FetchComicStatistics(global::IxbeVo.Api.Thrift.SSO.Identifier auth, global::System.Collections.Generic.List<int> ids);
-      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Communication.Comic>> FetchComics(global::IxbeVo.Api.Thrift.SSO.Identifier auth, global::System.Collections.Generic.List<int> ids);
-      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Communication.Episode>> FetchEpisodesByComicId(global::IxbeVo.Api.Thrift.SSO.Identifier auth, int comicId);
-      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.Dictionary<int, global::IxbeVo.Api.Thrift.Communication.Episode>> FetchEpisodesByIds(global::IxbeVo.Api.Thrift.SSO.Identifier auth, global::System.Collections.Generic.List<int> episodeIds);
-      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Communication.Image>> FetchImages(global::IxbeVo.Api.Thrift.SSO.Identifier auth, int episodeId);
-      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.Dictionary<int, int>> FetchEpisodesCounts(global::IxbeVo.Api.Thrift.SSO.Identifier auth, global::System.Collections.Generic.List<int> comicIds);
-      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.List<int>> FetchFavoriteComicIds(global::IxbeVo.Api.Thrift.SSO.Identifier auth);
-      global::System.Collections.Generic.Dictionary<int, bool> SendFavoriteComicIds(global::IxbeVo.Api.Thrift.SSO.Identifier auth, global::System.Collections.Generic.Dictionary<int, bool> idFavorites);
-      global::System.Collections.Generic.Dictionary<int, bool> SendFavoritecomicIdsWithTimestamp(global::IxbeVo.Api.Thrift.SSO.Identifier auth, global::System.Collections.Generic.Dictionary<int, int> idFavorites);
-      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.Dictionary<int, int>> FetchUpdatedComicIdsWithTimestamp(global::IxbeVo.Api.Thrift.SSO.Identifier auth, global::System.Collections.Generic.List<int> comicIds);
-      global::System.Collections.Generic.Dictionary<int, bool> SendSubscriptionComicIds(global::IxbeVo.Api.Thrift.SSO.Identifier auth, global::System.Collections.Generic.Dictionary<int, bool> idSubscriptions);
-      global::System.Collections.Generic.Dictionary<int, bool> SendComicSubscriptionsWithTimestamp(global::IxbeVo.Api.Thrift.SSO.Identifier auth, global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Communication.ComicSubscription> comicSubscriptions);
-      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.List<int>> FetchComicReadHistoryIds(global::IxbeVo.Api.Thrift.SSO.Identifier auth);
-      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Communication.ComicReadHistory>> FetchComicReadHistories(global::IxbeVo.Api.Thrift.SSO.Identifier auth, global::System.Collections.Generic.List<int> historyIds);
-      global::System.Collections.Generic.Dictionary<int, bool> RemoveComicReadHistories(global::IxbeVo.Api.Thrift.SSO.Identifier auth, global::System.Collections.Generic.List<int> historyIds);
-      global::System.Collections.Generic.Dictionary<int, bool> SendComicReadHistories(global::IxbeVo.Api.Thrift.SSO.Identifier auth, global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Communication.ComicReadHistory> comicReadHistories);
-      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.List<int>> FetchEpisodeReadHistoryIds(global::IxbeVo.Api.Thrift.SSO.Identifier auth, int comicId);
-      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Communication.EpisodeReadHistory>> FetchEpisodeReadHistories(global::IxbeVo.Api.Thrift.SSO.Identifier auth, global::System.Collections.Generic.List<int> historyIds);
-      global::System.Collections.Generic.Dictionary<int, bool> RemoveEpisodeReadHistories(global::IxbeVo.Api.Thrift.SSO.Identifier auth, global::System.Collections.Generic.List<int> historyIds);
-      global::System.Collections.Generic.Dictionary<int, bool> SendEpisodeReadHistories(global::IxbeVo.Api.Thrift.SSO.Identifier auth, global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Communication.EpisodeReadHistory> episodeReadHistories);
+      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Cloud.ComicStatistics>> FetchComicStatistics(global::IxbeVo.Api.Thrift.Cloud.Identifier auth, global::System.Collections.Generic.List<int> ids);
+      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Cloud.Comic>> FetchComics(global::IxbeVo.Api.Thrift.Cloud.Identifier auth, global::System.Collections.Generic.List<int> ids);
+      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Cloud.Episode>> FetchEpisodesByComicId(global::IxbeVo.Api.Thrift.Cloud.Identifier auth, int comicId);
+      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.Dictionary<int, global::IxbeVo.Api.Thrift.Cloud.Episode>> FetchEpisodesByIds(global::IxbeVo.Api.Thrift.Cloud.Identifier auth, global::System.Collections.Generic.List<int> episodeIds);
+      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Cloud.Image>> FetchImages(global::IxbeVo.Api.Thrift.Cloud.Identifier auth, int episodeId);
+      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.Dictionary<int, int>> FetchEpisodesCounts(global::IxbeVo.Api.Thrift.Cloud.Identifier auth, global::System.Collections.Generic.List<int> comicIds);
+      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.List<int>> FetchFavoriteComicIds(global::IxbeVo.Api.Thrift.Cloud.Identifier auth);
+      global::System.Collections.Generic.Dictionary<int, bool> SendFavoriteComicIds(global::IxbeVo.Api.Thrift.Cloud.Identifier auth, global::System.Collections.Generic.Dictionary<int, bool> idFavorites);
+      global::System.Collections.Generic.Dictionary<int, bool> SendFavoritecomicIdsWithTimestamp(global::IxbeVo.Api.Thrift.Cloud.Identifier auth, global::System.Collections.Generic.Dictionary<int, int> idFavorites);
+      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.Dictionary<int, int>> FetchUpdatedComicIdsWithTimestamp(global::IxbeVo.Api.Thrift.Cloud.Identifier auth, global::System.Collections.Generic.List<int> comicIds);
+      global::System.Collections.Generic.Dictionary<int, bool> SendSubscriptionComicIds(global::IxbeVo.Api.Thrift.Cloud.Identifier auth, global::System.Collections.Generic.Dictionary<int, bool> idSubscriptions);
+      global::System.Collections.Generic.Dictionary<int, bool> SendComicSubscriptionsWithTimestamp(global::IxbeVo.Api.Thrift.Cloud.Identifier auth, global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Cloud.ComicSubscription> comicSubscriptions);
+      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.List<int>> FetchComicReadHistoryIds(global::IxbeVo.Api.Thrift.Cloud.Identifier auth);
+      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Cloud.ComicReadHistory>> FetchComicReadHistories(global::IxbeVo.Api.Thrift.Cloud.Identifier auth, global::System.Collections.Generic.List<int> historyIds);
+      global::System.Collections.Generic.Dictionary<int, bool> RemoveComicReadHistories(global::IxbeVo.Api.Thrift.Cloud.Identifier auth, global::System.Collections.Generic.List<int> historyIds);
+      global::System.Collections.Generic.Dictionary<int, bool> SendComicReadHistories(global::IxbeVo.Api.Thrift.Cloud.Identifier auth, global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Cloud.ComicReadHistory> comicReadHistories);
+      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.List<int>> FetchEpisodeReadHistoryIds(global::IxbeVo.Api.Thrift.Cloud.Identifier auth, int comicId);
+      global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Cloud.EpisodeReadHistory>> FetchEpisodeReadHistories(global::IxbeVo.Api.Thrift.Cloud.Identifier auth, global::System.Collections.Generic.List<int> historyIds);
+      global::System.Collections.Generic.Dictionary<int, bool> RemoveEpisodeReadHistories(global::IxbeVo.Api.Thrift.Cloud.Identifier auth, global::System.Collections.Generic.List<int> historyIds);
+      global::System.Collections.Generic.Dictionary<int, bool> SendEpisodeReadHistories(global::IxbeVo.Api.Thrift.Cloud.Identifier auth, global::System.Collections.Generic.List<global::IxbeVo.Api.Thrift.Cloud.EpisodeReadHistory> episodeReadHistories);
     }
   }
 }

@@ -30,7 +30,7 @@ namespace IxbeVo.Cloud.Communication.Thrift
         {
             get
             {
-                return "192.168.51.205";
+                return System.Configuration.ConfigurationManager.AppSettings["ServiceHost"] ?? "192.168.51.205";
             }
         }
 

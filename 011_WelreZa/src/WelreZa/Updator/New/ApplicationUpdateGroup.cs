@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
-using IxbeVo.Api.Thrift.Updator;
 
 namespace WelreZa.Updator.New
 {
+    // Inside the namespace, so these names win over the old generation's global Thrift types.
+    using IxbeVo.Api.Thrift.Updator;
     public class ApplicationUpdateGroup : IUpdateGroup
     {
         private FileUpdateResult _result;
@@ -161,6 +162,10 @@ namespace WelreZa.Updator.New
                     item.Rollback();
                 }
             }
+        }
+
+        public void CancelInstallItems(Action<IUpdateItem, int, int> done, Action<Exception> error)
+        {
         }
     }
 }

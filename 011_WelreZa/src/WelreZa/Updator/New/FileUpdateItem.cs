@@ -1,10 +1,10 @@
 using System;
 using System.IO;
 using System.Net;
-using IxbeVo.Api.Thrift.Updator;
 
 namespace WelreZa.Updator.New
 {
+    using IxbeVo.Api.Thrift.Updator;
     public class FileUpdateItem : IUpdateItem
     {
         private FileUpdateResultItem _result;

@@ -2,12 +2,12 @@ using System;
 using System.IO;
 using System.Net.Sockets;
 using System.Threading;
-using IxbeVo.Api.Thrift.Updator;
 using Thrift.Protocol;
 using Thrift.Transport;
 
 namespace WelreZa.Updator.New
 {
+    using IxbeVo.Api.Thrift.Updator;
     public class UpdateServiceWrapper : ServiceWrapperBase<UpdateService.Client>, UpdateService.Iface
     {
         protected override string Ip

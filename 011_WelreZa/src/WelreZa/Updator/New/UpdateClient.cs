@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using IxbeVo.Api.Thrift.Updator;
 
 namespace WelreZa.Updator.New
 {
+    using IxbeVo.Api.Thrift.Updator;
     public sealed class UpdateClient
     {
         private LocalInfo _localInfo;

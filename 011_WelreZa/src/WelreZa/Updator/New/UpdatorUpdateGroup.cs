@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using IxbeVo.Api.Thrift.Updator;
 using System.Text;
 using System.IO;
 using System.Diagnostics;
 
 namespace WelreZa.Updator.New
 {
+    using IxbeVo.Api.Thrift.Updator;
     public class UpdatorUpdateGroup : IUpdateGroup
     {
 
