@@ -3,7 +3,7 @@ namespace WelreZa.Download
     /// <summary>
     /// Marks the lifecycle points a downloader monitor reports; pauses are not among them.
     /// </summary>
-    internal enum DownloaderMonitorTag
+    public enum DownloaderMonitorTag
     {
         Started,
         Error,

@@ -11,6 +11,10 @@ namespace WelreZa.Download
     {
         WelreZaloadClientEvent Events { get; }
 
+        WelreZaloaderCollection WelreZaloaders { get; }
+
+        WelreZaloadClientMonitor Monitor { get; }
+
         #region Operate Downloader
 
         void Start(Comic comic, IEnumerable<Episode> episodes);

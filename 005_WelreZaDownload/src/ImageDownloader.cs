@@ -3,7 +3,7 @@ using System.IO;
 using System.Net;
 using System.Threading;
 using WelreZa.Configuration;
-using WelreZa.Core.Extension;
+using WelreZa.Utilities;
 using WelreZa.Core.Log;
 using WelreZa.Core.Model;
 using WelreZa.Core.Thread;

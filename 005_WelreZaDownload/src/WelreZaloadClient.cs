@@ -39,6 +39,7 @@ namespace WelreZa.Download
             _welreZaloaders = new WelreZaloaderCollection();
             _monitor = new WelreZaloadClientMonitor();
             _events = new WelreZaloadClientEvent();
+            _monitor.WelreZaloaders = _welreZaloaders;
         }
 
         ~WelreZaloadClient()
@@ -49,6 +50,16 @@ namespace WelreZa.Download
         public WelreZaloadClientEvent Events
         {
             get { return _events; }
+        }
+
+        public WelreZaloaderCollection WelreZaloaders
+        {
+            get { return _welreZaloaders; }
+        }
+
+        public WelreZaloadClientMonitor Monitor
+        {
+            get { return _monitor; }
         }
 
         public void Start(Comic comic, IEnumerable<Episode> episodes)
@@ -319,6 +330,7 @@ namespace WelreZa.Download
             }
             finally
             {
+                _events.WelreZaloaderBeforeDone(welreZaloader);
                 _welreZaloaders.RemoveWelreZaloader(welreZaloader);
             }
         }

@@ -15,6 +15,7 @@ namespace WelreZa.Download
         public event Action<WelreZaloader> WelreZaloaderProgressChangedEvent;
         public event Action<WelreZaloader> WelreZaloaderAfterStopEvent;
         public event Action<WelreZaloader> WelreZaloaderDoneEvent;
+        public event Action<WelreZaloader> WelreZaloaderBeforeDoneEvent;
         /// <summary>
         /// Error events pass the exception along with the downloader that hit it; the other events
         /// carry only the downloader.
@@ -59,6 +60,11 @@ namespace WelreZa.Download
         {
             if (WelreZaloaderDoneEvent != null)
                 WelreZaloaderDoneEvent(downloader);
+        }
+        internal void WelreZaloaderBeforeDone(WelreZaloader downloader)
+        {
+            if (WelreZaloaderBeforeDoneEvent != null)
+                WelreZaloaderBeforeDoneEvent(downloader);
         }
         /// <summary>
         /// The exception is handed to subscribers as is; nothing here logs, wraps or rethrows it.

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using WelreZa.Core.Log;
 using WelreZa.Core.Model;
+using WelreZa.Utilities;
 
 namespace WelreZa.Download
 {
@@ -11,7 +12,7 @@ namespace WelreZa.Download
     /// for its episodes, and one per episode for its images. Every read and write takes the same
     /// lock, so totals are consistent across levels.
     /// </summary>
-    class WelreZaloadClientMonitor
+    public class WelreZaloadClientMonitor
     {
         private object _locker = new object();
         private DownloaderMonitor _welreZaloaderCount;
@@ -236,6 +237,52 @@ namespace WelreZa.Download
                 }
             }
         }
+        #endregion
+
+        #region 查询下载器信息
+
+        internal WelreZaloaderCollection WelreZaloaders;
+
+        /// <summary>
+        /// Reports the total speed, then each downloading comic's speed and each downloading
+        /// episode's speed; null callbacks are skipped.
+        /// </summary>
+        public void QueryComicSpeed(Action<double> totalSpeedCallback, Action<Comic, double> comicSpeedCallback, Action<Episode, double> episodeSpeedCallback)
+        {
+            var downloaders = WelreZaloaders.ToList().Where(d => d.Properties.Status == DownloadStatus.Downloading).ToList();
+            totalSpeedCallback.Call(downloaders.Sum(d => d.DownloadingEpisodeTotalSpeed));
+            foreach (var downloader in downloaders)
+            {
+                comicSpeedCallback.Call(downloader.Comic, downloader.DownloadingEpisodeTotalSpeed);
+                foreach (var ed in downloader.Branch.Where(ed => ed.Properties.Status == DownloadStatus.Downloading))
+                {
+                    episodeSpeedCallback.Call(ed.Episode, ed.DownloadingImageTotalSpeed);
+                }
+            }
+        }
+
+        public void QueryComicDoneLog(Comic comic, Action<long, long, int, int, int, int> logAction)
+        {
+            if (logAction != null)
+                WelreZaloaders.QueryComicDoneLog(comic, (a, b, c, d, e, f) => logAction(a, b, c, d, e, f));
+        }
+
+        public void QueryEpisodeDoneLog(Episode episode, Action<long, long, int, int, int> logAction)
+        {
+            if (logAction != null)
+                WelreZaloaders.QueryEpisodeDoneLog(episode, (a, b, c, d, e) => logAction(a, b, c, d, e));
+        }
+
+        public IEnumerable<string> GetDownloadingSiteNames()
+        {
+            return GetDownloadingComics().Select(c => c.Site.Name).Distinct().ToList();
+        }
+
+        public IEnumerable<Comic> GetDownloadingComics()
+        {
+            return WelreZaloaders.ToList().Select(d => d.Comic).ToList();
+        }
+
         #endregion
     }    
 }

@@ -91,6 +91,14 @@ namespace WelreZa.Download
                             this._asyncWait.Set();
                         }
                     });
+                    // A failed episode releases the wait too, so the next one still starts.
+                    ed.Events.ErrorEvent += (d, e) =>
+                    {
+                        if (IsWaitBetweenEpisode())
+                        {
+                            this._asyncWait.Set();
+                        }
+                    };
                     this._branch.AddItem(ed);
                 }
                 
@@ -258,6 +266,33 @@ namespace WelreZa.Download
                 {
                     yield return episode;
                 }
+            }
+        }
+
+        #endregion
+
+        #region Method - TryAddEpisodes
+
+        /// <summary>
+        /// Adds and starts the episodes not yet in this download. Refused (false) unless the
+        /// download is running and its episode downloaders have been built.
+        /// </summary>
+        public bool TryAddEpisodes(IEnumerable<Episode> episodes)
+        {
+            lock (_episodes)
+            {
+                if (!_properties.IsStatus(DownloadStatus.Downloading) || _properties.IsFixed || _branch.ItemCount == 0)
+                {
+                    return false;
+                }
+                foreach (var episode in episodes.Where(e => !_episodes.Contains(e)).ToList())
+                {
+                    _episodes.Add(episode);
+                    EpisodeDownloader ed = new EpisodeDownloader(this, episode);
+                    this._branch.AddItem(ed);
+                    ed.DownloadStart();
+                }
+                return true;
             }
         }
 

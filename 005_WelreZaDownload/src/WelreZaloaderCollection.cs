@@ -5,14 +5,13 @@ using System.Linq;
 using WelreZa.Core.Model;
 using WelreZa.Download.Extension;
 using WelreZa.Core.Thread;
-using WelreZa.Utilities.Log;
 
 namespace WelreZa.Download
 {
     /// <summary>
     /// Represents a class: download colletion.
     /// </summary>
-    internal class WelreZaloaderCollection
+    public class WelreZaloaderCollection
     {
         /// <summary>
         /// Holds at most one downloader per comic; the add, remove, exist and get methods lock on
@@ -214,6 +213,14 @@ namespace WelreZa.Download
                 downloader.Close();
             }
             _welreZaloaders.Clear();
+        }
+
+        internal List<WelreZaloader> ToList()
+        {
+            lock (_welreZaloaders)
+            {
+                return _welreZaloaders.Values.ToList();
+            }
         }
 
         internal double Speed()

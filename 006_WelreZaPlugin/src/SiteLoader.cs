@@ -14,7 +14,7 @@ namespace WelreZa.Plugin
         public static List<Site> LoadDllsFolder(string path)
         {
             if (!Directory.Exists(path)) return null;
-            var fs = Directory.GetFiles(path, "*.DLL"); //获取dll文件列表
+            var fs = Directory.GetFiles(path, "*.dll"); //获取dll文件列表
             var lst = new List<Site>();
             foreach (var file in fs)
             {

@@ -35,5 +35,13 @@ namespace WelreZa.Utilities
         {
             return string.IsNullOrEmpty(str);
         }
+
+        /// <summary>
+        /// The text's UTF-8 bytes in Base64.
+        /// </summary>
+        public static string ToBase64(this string str)
+        {
+            return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(str));
+        }
     }
 }

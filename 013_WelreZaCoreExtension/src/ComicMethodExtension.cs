@@ -6,7 +6,6 @@ using WelreZa.Configuration.Communication.Thrift;
 using WelreZa.Configuration.Enum;
 using WelreZa.Configuration.Property;
 using WelreZa.Core.Algorithms;
-using WelreZa.Core.IO;
 using WelreZa.Core.Logic;
 using WelreZa.Core.Model;
 using System.Threading;
@@ -14,10 +13,10 @@ using System.Net;
 using WelreZa.Core.Thread;
 using IxbeVo.IO;
 using WelreZa.Utilities;
-using WelreZa.Utilities.Core;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Runtime.CompilerServices;
+using ThreadPool = System.Threading.ThreadPool;
 
 namespace WelreZa.Core.Extension
 {

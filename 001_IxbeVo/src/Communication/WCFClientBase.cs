@@ -17,18 +17,31 @@ namespace IxbeVo.Communication
         /// </summary>
         public bool Query(Action<TContract> action, Action<Exception> error = null)
         {
-            try
+            // Mono's pipe listener takes a moment to listen again after each connection; a
+            // connection made in that moment is reset, and is made again.
+            for (var retry = 10; ; retry--)
             {
-                using (var factory = new ChannelFactory<TContract>(WCFBinding.Create(), new EndpointAddress(Url)))
+                try
                 {
-                    action(factory.CreateChannel());
+                    // Mono's pipe client waits for ever for a pipe nobody listens on; there a pipe is a
+                    // socket file in the temp folder, so a missing one fails at once.
+                    if (Type.GetType("Mono.Runtime") != null && !System.IO.File.Exists(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "CoreFxPipe_" + new Uri(Url).AbsolutePath.TrimStart('/'))))
+                        throw new EndpointNotFoundException(Url);
+                    using (var factory = new ChannelFactory<TContract>(WCFBinding.Create(), new EndpointAddress(Url)))
+                    {
+                        action(factory.CreateChannel());
+                    }
+                    return true;
                 }
-                return true;
-            }
-            catch (Exception e)
-            {
-                if (error != null) error(e);
-                return false;
+                catch (System.IO.IOException) when (retry > 0)
+                {
+                    Thread.Sleep(20);
+                }
+                catch (Exception e)
+                {
+                    if (error != null) error(e);
+                    return false;
+                }
             }
         }
 

@@ -26,17 +26,22 @@ namespace WelreZa.Configuration
     {
         public static readonly Version Version = VersionHelper.Version;
 
-        public static readonly string Host = "http://api.comicbox.example/";
+        /// <summary>
+        /// The appSettings key "ServiceHost" of the program's .config file, when set, replaces every service host below.
+        /// </summary>
+        public static readonly string ServiceHost = System.Configuration.ConfigurationManager.AppSettings["ServiceHost"];
+
+        public static readonly string Host = ServiceHost == null ? "http://api.comicbox.example/" : "http://" + ServiceHost + "/";
         public static readonly string TestConnectionUrl = Host + "ok.php";
 
         public static readonly string SoftwareName = "WelreZa";
         public static readonly string SoftwareChineseName = "千寻漫画盒";
 
         #region thrift
-        public static readonly string LogApiHost = "api.comicbox.example";
-        public static readonly string IdApiHost = "api.comicbox.example";
-        public static readonly string VoteApiHost = "api.comicbox.example";
-        public static readonly string CommonApiHost = "api.comicbox.example";
+        public static readonly string LogApiHost = ServiceHost ?? "api.comicbox.example";
+        public static readonly string IdApiHost = ServiceHost ?? "api.comicbox.example";
+        public static readonly string VoteApiHost = ServiceHost ?? "api.comicbox.example";
+        public static readonly string CommonApiHost = ServiceHost ?? "api.comicbox.example";
 
         public static readonly int LogApiPort = 9091;
         public static readonly int IdApiPort = 10000;
@@ -157,6 +162,9 @@ namespace WelreZa.Configuration
         /// </summary>
         [JsonProperty]
         public bool _downloadEpisodeByOrder = true;
+
+        [JsonProperty]
+        public bool _createFolderPerEpisode = true;
 
         [JsonProperty]
         public bool _enableStatisticThreadPool = false;
@@ -348,6 +356,44 @@ namespace WelreZa.Configuration
             set
             {
                 Instance._isFirstPopFavComicUploadTip = value;
+            }
+        }
+
+        public event Action<bool> DownloadEpisodeByOrderChanged;
+
+        public static bool DownloadEpisodeByOrder
+        {
+            get
+            {
+                return Instance._downloadEpisodeByOrder;
+            }
+            set
+            {
+                Instance._downloadEpisodeByOrder = value;
+                if (Instance.DownloadEpisodeByOrderChanged != null) Instance.DownloadEpisodeByOrderChanged(value);
+            }
+        }
+
+        public static bool CreateFolderPerEpisode
+        {
+            get
+            {
+                return Instance._createFolderPerEpisode;
+            }
+            set
+            {
+                Instance._createFolderPerEpisode = value;
+            }
+        }
+
+        /// <summary>
+        /// The comics folder, as the INI key "BasePath" holds it.
+        /// </summary>
+        public static string BasePath
+        {
+            get
+            {
+                return ComicsFolder;
             }
         }
 
@@ -1137,6 +1183,9 @@ namespace WelreZa.Configuration
         /// </summary>
         private static string GetDefaultComicSavePath()
         {
+            // Mono has no WMI: its queries throw NotImplementedException, and the fallback below is used.
+            try
+            {
             System.Management.SelectQuery query =
                 new System.Management.SelectQuery("select * from win32_logicaldisk");
 
@@ -1153,6 +1202,10 @@ namespace WelreZa.Configuration
                     // the backslash, Path.Combine gives the drive-relative "D:Comics".
                     return Path.Combine(disk.Properties["Caption"].Value.ToString() + "\\", "Comics");
                 }
+            }
+            }
+            catch (NotImplementedException)
+            {
             }
 
             return @"C:\Comics";

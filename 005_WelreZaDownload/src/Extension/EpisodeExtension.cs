@@ -11,6 +11,8 @@ using System.IO;
 
 namespace WelreZa.Download.Extension
 {
+	using DownloadStatus = WelreZa.Configuration.Enum.DownloadStatus;
+
 	public static class EpisodeExtension
 	{
 		public static bool IsFilled(this Episode episode)
@@ -32,6 +34,7 @@ namespace WelreZa.Download.Extension
 				}
 				var page = episode.PageUrl.GetPage(episode.Comic.Site.Encoding);
 				episode.Images = episode.Comic.Site.Analyzer.GetImages(page, episode);
+				episode.SetTotalImageCount(episode.Images.Count);
 			}
 			catch (Exception e)
 			{

@@ -9,5 +9,10 @@ namespace WelreZa.Configuration.Enum {
         Favorite = 1,
         Download = 2,
         Reader = 3,
+        AllList = All,
+        FavoriteList = Favorite,
+        DownloadList = Download,
+        ReaderList = Reader,
+        SubscribeRule = 4,
     }
 }

@@ -7,6 +7,10 @@ namespace WelreZa.Configuration.Enum
     {
         Normal, // not a favorite
         Favorite, // is a favorite
+
+        // other parts' names for the same values
+        No = Normal,
+        Yes = Favorite, Favorited = Favorite,
     }
 
     /// <summary>

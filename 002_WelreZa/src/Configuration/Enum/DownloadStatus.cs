@@ -40,7 +40,24 @@ namespace WelreZa.Configuration.Enum
 		/// <summary>
 		/// 已经结束
 		/// </summary>
-		Done
+		Done,
+		/// <summary>
+		/// 已经删除
+		/// </summary>
+		Delete,
+
+		// The names other parts use for the values above; the numbers are persisted.
+		None = NotStarted, Unknow = NotStarted, Initial = NotStarted, NoneDown = NotStarted, Undetermined = NotStarted,
+		Waiting = Starting, Waitting = Starting,
+		Running = Downloading, Download = Downloading,
+		Pausing = Stopping,
+		Paused = Stopped, Stop = Stopped, Suspended = Stopped,
+		Exception = Error, OnError = Error, Unexceptional = Error, ImageListError = Error, ServerError = Error,
+		Deleting = Canceling,
+		Finish = Done, Completed = Done, Complete = Done, Downloaded = Done, Count = Done,
+		Deleted = Delete,
+		// Names that are only tested for and mean none of the values above.
+		BFE = 9, Finishing, NotDone, HalfCompleted
 	}
 
 	public static class DownloadStatusExtension

@@ -8,5 +8,8 @@ namespace WelreZa.Configuration.Enum {
         Remind,
         NoRemindButDownload,
         NoRemindAndUnDownload,
+        Ask = Remind,
+        DownloadAll = NoRemindButDownload,
+        DownloadNone = NoRemindAndUnDownload,
     }
 }

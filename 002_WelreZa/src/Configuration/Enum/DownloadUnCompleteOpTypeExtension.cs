@@ -1,4 +1,3 @@
-using WelreZa.Utilities.Extension;
 using System.Collections.Generic;
 
 namespace WelreZa.Configuration.Enum

@@ -6,8 +6,6 @@ using WelreZa.Configuration.Enum;
 using WelreZa.Core;
 using WelreZa.Core.Extension;
 using WelreZa.Core.Model;
-using WelreZa.Core.Serialization;
-using WelreZa.Utilities.Extension;
 using IxbeVo.IO;
 using Newtonsoft.Json.Linq;
 

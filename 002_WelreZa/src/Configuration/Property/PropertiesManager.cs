@@ -95,7 +95,7 @@ namespace WelreZa.Configuration.Property
             }
         }
 
-        public static void SaveProperty<T>(T prop, string fileName, string sign, bool hide, Action done = null) where T : class, new()
+        public static void SaveProperty<T>(T prop, string fileName, string sign, bool hide = true, Action done = null) where T : class, new()
         {
             // The save runs on the thread pool, so this method returns before anything is written.
             // Exceptions are swallowed, and done runs only if the write succeeded.

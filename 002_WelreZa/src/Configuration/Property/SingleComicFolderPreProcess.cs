@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text.RegularExpressions;
 using WelreZa.Utilities;
+using IxbeVo.IO;
 
 namespace WelreZa.Configuration.Property
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using IxbeVo.Api.Thrift.Serivce;
-using WelreZa.Core.Model;
 
 namespace WelreZa.Configuration.Communication.Thrift
 {

@@ -7,7 +7,7 @@ namespace WelreZa.Configuration.Communication.Thrift
     using IxbeVo.Api.Thrift.SINSerivce;
     using IxbeVo.Communication;
 
-    using Thrift.Protocol;
+    using global::Thrift.Protocol;
 
     public sealed class SINClient
         : ThriftClientBase<SINService.Client>
@@ -20,7 +20,7 @@ namespace WelreZa.Configuration.Communication.Thrift
 
         protected override string Ip
         {
-            get { return "api.sinservice.example"; }
+            get { return Config.ServiceHost ?? "api.sinservice.example"; }
         }
 
         protected override int Port

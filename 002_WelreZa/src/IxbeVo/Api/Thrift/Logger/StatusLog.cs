@@ -1,0 +1,189 @@
+// Written in the form the Thrift 0.9 C# generator gives; the IDL is not at hand,
+// so the fields are those the callers use.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using Thrift;
+using Thrift.Protocol;
+
+namespace IxbeVo.Api.Thrift.Logger
+{
+  [Serializable]
+  public partial class StatusLog : TBase
+  {
+    private int _UserID;
+    private string _Version;
+    private string _Origin;
+    private StatusAction _Action;
+
+    public int UserID
+    {
+      get
+      {
+        return _UserID;
+      }
+      set
+      {
+        __isset.UserID = true;
+        this._UserID = value;
+      }
+    }
+
+    public string Version
+    {
+      get
+      {
+        return _Version;
+      }
+      set
+      {
+        __isset.Version = true;
+        this._Version = value;
+      }
+    }
+
+    public string Origin
+    {
+      get
+      {
+        return _Origin;
+      }
+      set
+      {
+        __isset.Origin = true;
+        this._Origin = value;
+      }
+    }
+
+    public StatusAction Action
+    {
+      get
+      {
+        return _Action;
+      }
+      set
+      {
+        __isset.Action = true;
+        this._Action = value;
+      }
+    }
+
+
+    public Isset __isset;
+    [Serializable]
+    public struct Isset {
+      public bool UserID;
+      public bool Version;
+      public bool Origin;
+      public bool Action;
+    }
+
+    public StatusLog() {
+    }
+
+    public void Read (TProtocol iprot)
+    {
+      TField field;
+      iprot.ReadStructBegin();
+      while (true)
+      {
+        field = iprot.ReadFieldBegin();
+        if (field.Type == TType.Stop) { 
+          break;
+        }
+        switch (field.ID)
+        {
+          case 1:
+            if (field.Type == TType.I32) {
+              UserID = iprot.ReadI32();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 2:
+            if (field.Type == TType.String) {
+              Version = iprot.ReadString();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 3:
+            if (field.Type == TType.String) {
+              Origin = iprot.ReadString();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 4:
+            if (field.Type == TType.I32) {
+              Action = (StatusAction)iprot.ReadI32();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          default: 
+            TProtocolUtil.Skip(iprot, field.Type);
+            break;
+        }
+        iprot.ReadFieldEnd();
+      }
+      iprot.ReadStructEnd();
+    }
+
+    public void Write(TProtocol oprot) {
+      TStruct struc = new TStruct("StatusLog");
+      oprot.WriteStructBegin(struc);
+      TField field = new TField();
+      if (__isset.UserID) {
+        field.Name = "UserID";
+        field.Type = TType.I32;
+        field.ID = 1;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteI32(UserID);
+        oprot.WriteFieldEnd();
+      }
+      if (Version != null && __isset.Version) {
+        field.Name = "Version";
+        field.Type = TType.String;
+        field.ID = 2;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteString(Version);
+        oprot.WriteFieldEnd();
+      }
+      if (Origin != null && __isset.Origin) {
+        field.Name = "Origin";
+        field.Type = TType.String;
+        field.ID = 3;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteString(Origin);
+        oprot.WriteFieldEnd();
+      }
+      if (__isset.Action) {
+        field.Name = "Action";
+        field.Type = TType.I32;
+        field.ID = 4;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteI32((int)Action);
+        oprot.WriteFieldEnd();
+      }
+      oprot.WriteFieldStop();
+      oprot.WriteStructEnd();
+    }
+
+    public override string ToString() {
+      StringBuilder __sb = new StringBuilder("StatusLog(");
+      __sb.Append("UserID: ");
+      __sb.Append(UserID);
+      __sb.Append(",Version: ");
+      __sb.Append(Version);
+      __sb.Append(",Origin: ");
+      __sb.Append(Origin);
+      __sb.Append(",Action: ");
+      __sb.Append(Action);
+      __sb.Append(")");
+      return __sb.ToString();
+    }
+
+  }
+}

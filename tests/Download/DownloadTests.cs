@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using WelreZa.Configuration;
+using WelreZa.Configuration.Property;
+using WelreZa.Core.Model;
+using WelreZa.Download;
+using WelreZa.Download.Extension;
+using WelreZa.Plugin;
+using WelreZa.Stubs.Sites;
+using WelreZa.Utilities;
+using Xunit;
+
+namespace WelreZa.Tests.Download
+{
+    /// <summary>
+    /// The Dm5 plug-in, loaded by SiteLoader, against the made-up dm5 site of the local proxy:
+    /// "山海" has two episodes of two images, "断章" one episode whose image is missing.
+    /// Config is process-wide, so these share the Config tests' collection.
+    /// </summary>
+    [Collection("Config")]
+    public class DownloadTests
+    {
+        const string ShanHai = "http://www.dm5.com/manhua-shanhai/";
+        const string DuanZhang = "http://www.dm5.com/manhua-duanzhang/";
+        static readonly string Bin = Path.GetDirectoryName(new Uri(typeof(DownloadTests).Assembly.CodeBase).LocalPath);
+        static readonly SiteProxy Proxy = new SiteProxy(0, Path.Combine(Bin, "sitedata"));
+        static readonly WelreZaloadClient Client = WelreZaloadClient.Instance;
+        static readonly Site Dm5;
+
+        static DownloadTests()
+        {
+            Config.Init();
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", Proxy.Port);
+            Dm5 = SiteLoader.LoadFromDll(Path.Combine(Bin, "WelreZa.Site.Dm5.dll"));
+        }
+
+        public DownloadTests()
+        {
+            Config.ComicsFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "welreza-" + Guid.NewGuid().ToString("N"))).FullName;
+            Config.ThreadConnectionSpeedLimit = 2048;
+            Config.RetryTimes = 1;
+        }
+
+        [Fact]
+        public void LoadsPluginFromDllAndCdpPackWithComicList()
+        {
+            Assert.Equal("动漫屋", Dm5.Name);
+            var list = new Site { Comics = new ComicList { new Comic { Name = new ComicName("山海"), PageUrl = new Uri(ShanHai) } } };
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".cdp");
+            using (var writer = new BinaryWriter(File.Create(path)))
+            {
+                var head = CdpLoader.EncodeHeader(new CdpHeader(Dm5, LocalConfig.CoreVersion));
+                writer.Write(head.Length);
+                writer.Write(head);
+                writer.Write(CdpLoader.EncodeBodyFromSevenZipBytes(SevenZip(new Dictionary<string, byte[]> {
+                    { "WelreZa.Site.Dm5.dll", File.ReadAllBytes(Path.Combine(Bin, "WelreZa.Site.Dm5.dll")) },
+                    { "dm5.clst", SerializeHelper.JsonEncode(list) } })));
+            }
+
+            var cdp = CdpLoader.LoadFromFile(path);
+            var site = SiteLoader.LoadComicList(SiteLoader.Load(cdp.Namespace, cdp.DllBuffer), cdp.ClstBuffer);
+
+            Assert.Equal(new object[] { "动漫屋", "山海", site }, new object[] { site.Name, site.Comics.Single().Name.Name, site.Comics[0].Site });
+        }
+
+        [Fact]
+        public void FillsComicFromItsPage()
+        {
+            var comic = Fill(ShanHai);
+
+            Assert.Equal(new object[] { "山海", "甲乙", ComicStatus.Serializing, "第1话,第2话" },
+                new object[] { comic.Name.Name, comic.Author, comic.Status, string.Join(",", comic.Episodes.Select(o => o.Name)) });
+        }
+
+        [Fact]
+        public void DownloadsOneEpisodeThenTheWholeComicWithProgress()
+        {
+            var comic = Fill(ShanHai);
+            var progress = 0;
+            Client.Events.ImageDownloaderProgressChangedEvent += d => { if (d.Image.Episode.Comic == comic) Interlocked.Increment(ref progress); };
+
+            Download(comic, comic.Episodes.Take(1));
+            Assert.Equal(new[] { "第1话_001.png", "第1话_002.png" }, Images(comic));
+
+            Download(comic, comic.Episodes);
+            Assert.Equal(new[] { "第1话_001.png", "第1话_002.png", "第2话_001.png", "第2话_002.png" }, Images(comic));
+            Assert.True(progress >= 4);
+        }
+
+        [Fact]
+        public void StopHalfWayThenStartAgainFinishes()
+        {
+            var comic = Fill(ShanHai);
+            var imageDone = new ManualResetEvent(false);
+            var stopped = new ManualResetEvent(false);
+            Client.Events.ImageDownloaderDoneEvent += d => { if (d.Image.Episode.Comic == comic) imageDone.Set(); };
+            Client.Events.WelreZaloaderAfterStopEvent += d => { if (d.Comic == comic) stopped.Set(); };
+            Config.ThreadConnectionSpeedLimit = 1;
+
+            Client.Start(comic, comic.Episodes);
+            Assert.True(imageDone.WaitOne(30000));
+            Client.Stop(comic, comic.Episodes);
+            Assert.True(stopped.WaitOne(10000));
+            Assert.InRange(Images(comic).Length, 1, 3);
+
+            Config.ThreadConnectionSpeedLimit = 2048;
+            Download(comic, comic.Episodes);
+            Assert.Equal(4, Images(comic).Length);
+        }
+
+        [Fact]
+        public void MissingImageEndsInFailureMarker()
+        {
+            var comic = Fill(DuanZhang);
+            var failed = new ManualResetEvent(false);
+            Client.Events.WelreZaloaderErrorEvent += (d, e) => { if (d.Comic == comic) failed.Set(); };
+
+            Client.Start(comic, comic.Episodes);
+
+            Assert.True(failed.WaitOne(30000));
+            Assert.True(File.Exists(Path.Combine(Config.ComicsFolder, "断章[动漫屋]", "001_第1话", "第1话_001(下载失败).jpg")));
+        }
+
+        [Fact]
+        public void DownloadStatusIsReadBackFromDiskAfterRestart()
+        {
+            var comic = Fill(ShanHai);
+            ComicPropertyExtension.Load(key => 0, id => null);
+            Download(comic, comic.Episodes);
+
+            // the start-up load replaces the properties in memory by those in the comics folder
+            Assert.True(SpinWait.SpinUntil(() =>
+            {
+                ComicPropertyExtension.Load(key => 0, id => id == comic.UUID ? comic : null);
+                return comic.GetDownloadStatus() == WelreZa.Configuration.Enum.DownloadStatus.Done;
+            }, 10000));
+        }
+
+        static Comic Fill(string url)
+        {
+            var comic = new Comic { PageUrl = new Uri(url), Site = Dm5 };
+            var filled = new ManualResetEvent(false);
+            comic.GetData(null, c => filled.Set());
+            Assert.True(filled.WaitOne(30000));
+            return comic;
+        }
+
+        static void Download(Comic comic, IEnumerable<Episode> episodes)
+        {
+            var done = new ManualResetEvent(false);
+            Action<WelreZaloader> onDone = d => { if (d.Comic == comic) done.Set(); };
+            Client.Events.WelreZaloaderDoneEvent += onDone;
+            Client.Start(comic, episodes);
+            Assert.True(done.WaitOne(30000));
+            Client.Events.WelreZaloaderDoneEvent -= onDone;
+            Assert.True(SpinWait.SpinUntil(() => !Client.GetDownloadingComics().Contains(comic), 5000));
+        }
+
+        static string[] Images(Comic comic)
+        {
+            var folder = Path.Combine(Config.ComicsFolder, comic.Name + "[动漫屋]");
+            return Directory.GetDirectories(folder, "00?_*").SelectMany(d => Directory.GetFiles(d)).Select(Path.GetFileName).Where(o => o.EndsWith(".png")).OrderBy(o => o).ToArray();
+        }
+
+        /// <summary>
+        /// A 7z archive of the files, stored uncompressed ("Copy" coder): the served 7z writer needs
+        /// the native Windows 7-Zip library.
+        /// </summary>
+        static byte[] SevenZip(Dictionary<string, byte[]> files)
+        {
+            var data = files.Values.SelectMany(o => o).ToArray();
+            var names = new byte[] { 0 }.Concat(files.Keys.SelectMany(o => Encoding.Unicode.GetBytes(o + "\0"))).ToArray();
+            var header = new MemoryStream();
+            Action<ulong> number = v =>
+            {
+                int n = 0;
+                while (n < 8 && v >= 1UL << (7 * (n + 1))) n++;
+                header.WriteByte((byte)(((0xFF00 >> n) & 0xFF) | (n < 8 ? (int)(v >> (8 * n)) : 0)));
+                for (int i = 0; i < n; i++) header.WriteByte((byte)(v >> (8 * i)));
+            };
+            Action<byte[]> bytes = b => header.Write(b, 0, b.Length);
+            bytes(new byte[] { 1, 4, 6, 0, 1, 9 });
+            number((ulong)data.Length);
+            bytes(new byte[] { 0, 7, 0xB, 1, 0, 1, 1, 0, 0xC });
+            number((ulong)data.Length);
+            bytes(new byte[] { 0, 8, 0xD });
+            number((ulong)files.Count);
+            header.WriteByte(9);
+            foreach (var file in files.Values.Take(files.Count - 1)) number((ulong)file.Length);
+            bytes(new byte[] { 0, 0, 5 });
+            number((ulong)files.Count);
+            header.WriteByte(0x11);
+            number((ulong)names.Length);
+            bytes(names);
+            bytes(new byte[] { 0, 0 });
+            var head = header.ToArray();
+            var start = BitConverter.GetBytes((ulong)data.Length).Concat(BitConverter.GetBytes((ulong)head.Length)).Concat(BitConverter.GetBytes(Crc(head))).ToArray();
+            return new byte[] { (byte)'7', (byte)'z', 0xBC, 0xAF, 0x27, 0x1C, 0, 4 }.Concat(BitConverter.GetBytes(Crc(start))).Concat(start).Concat(data).Concat(head).ToArray();
+        }
+
+        static uint Crc(byte[] bytes)
+        {
+            uint c = 0xFFFFFFFF;
+            foreach (var b in bytes)
+            {
+                c ^= b;
+                for (int k = 0; k < 8; k++) c = (c >> 1) ^ (0xEDB88320 & (uint)-(int)(c & 1));
+            }
+            return ~c;
+        }
+    }
+}
