@@ -24,7 +24,7 @@ namespace WelreZa.Lua
         private static int CloseMainWnd(IntPtr L)
         {
             // Pushes true or false so the script decides whether closing goes ahead.
-            var ret = HostApplication.CheckCloseMainWnd();
+            var ret = UI.HostApplication.CheckCloseMainWnd();
             L.PushBool(ret);
             return 1;
         }
@@ -32,14 +32,14 @@ namespace WelreZa.Lua
         [LuaClassMethod]
         private static int Min(IntPtr L)
         {
-            HostApplication.Min();
+            UI.HostApplication.Min();
             return 0;
         }
 
         [LuaClassMethod]
         private static int Setup(IntPtr L)
         {
-            HostApplication.SafeDownloadUpdate();
+            UI.HostApplication.SafeDownloadUpdate();
             return 0;
         }
 
@@ -57,7 +57,7 @@ namespace WelreZa.Lua
                 });
             System.Threading.ThreadPool.QueueUserWorkItem(o =>
                 {
-                    HostApplication.Invoke(() => action());
+                    UI.HostApplication.Invoke(() => action());
                 });
             return 0;
         }
@@ -70,7 +70,7 @@ namespace WelreZa.Lua
         private static int ToggleMainWndVisible(IntPtr L)
         {
             if (!L.IsLuaFunction(2)) return 0;
-            HostApplication.ToggleMainWndVisible = L.ToAction(() =>
+            UI.HostApplication.ToggleMainWndVisible = L.ToAction(() =>
             {
                 L.Call(0, 0);
             });
@@ -82,7 +82,7 @@ namespace WelreZa.Lua
         private static int ShowMainWnd(IntPtr L)
         {
             if (!L.IsLuaFunction(2)) return 0;
-            HostApplication.ShowMainWnd = L.ToAction(() =>
+            UI.HostApplication.ShowMainWnd = L.ToAction(() =>
             {
                 L.Call(0, 0);
             });
@@ -94,7 +94,7 @@ namespace WelreZa.Lua
         private static int HideMainWnd(IntPtr L)
         {
             if (!L.IsLuaFunction(2)) return 0;
-            HostApplication.HideMainWnd = L.ToAction(() =>
+            UI.HostApplication.HideMainWnd = L.ToAction(() =>
             {
                 L.Call(0, 0);
             });
@@ -105,7 +105,7 @@ namespace WelreZa.Lua
         private static int ShowSetting(IntPtr L)
         {
             if (!L.IsLuaFunction(2)) return 0;
-            HostApplication.ShowSetting = L.ToAction(() =>
+            UI.HostApplication.ShowSetting = L.ToAction(() =>
             {
                 L.Call(0, 0);
             });
@@ -125,7 +125,7 @@ namespace WelreZa.Lua
             {
                 L.Call(0, 0);
             });
-            var xl = HostApplication.Engine as WelreZa.UI.New.BoltUIEngine;
+            var xl = UI.HostApplication.Engine as WelreZa.UI.New.BoltUIEngine;
             if (xl != null)
             {
                 xl.XLBolt.HostForm.MinimizeHotKeyDown += action;
@@ -148,7 +148,7 @@ namespace WelreZa.Lua
         private static int BeginAsyncTask(IntPtr L)
         {
             if (!L.IsLuaFunction(2)) return 0;
-            HostApplication.BeginAsyncTaskEvent += L.ToAction(() =>
+            UI.HostApplication.BeginAsyncTaskEvent += L.ToAction(() =>
             {
                 L.Call(0, 0);
             });
@@ -160,7 +160,7 @@ namespace WelreZa.Lua
         private static int EndAsyncTask(IntPtr L)
         {
             if (!L.IsLuaFunction(2)) return 0;
-            HostApplication.EndAsyncTaskEvent += L.ToAction(() =>
+            UI.HostApplication.EndAsyncTaskEvent += L.ToAction(() =>
             {
                 L.Call(0, 0);
             });
@@ -234,7 +234,7 @@ namespace WelreZa.Lua
                     L.PushHandle(reader);
                     L.Call(1, 0);
                 });
-            HostApplication.OnSetReader = onSetReader;
+            UI.HostApplication.OnSetReader = onSetReader;
             return 0;
         }
     }

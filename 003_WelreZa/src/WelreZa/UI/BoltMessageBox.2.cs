@@ -3,7 +3,6 @@ using System.Net.Sockets;
 using System.Windows.Forms;
 using IxbeVo.Communication;
 using IxbeVo.Api.WCF;
-using WelreZa.Core.Tool;
 
 
 namespace WelreZa.UI

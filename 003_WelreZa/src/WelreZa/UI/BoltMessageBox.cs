@@ -63,7 +63,7 @@ namespace WelreZa.UI
             BoltMessageBoxButtons btnEnum,
             BoltMessageBoxIcon icoEnum,
             bool showCheckBox,
-            string checkBoxText)
+            string checkBoxText = "")
         {
             // Raised even when no handler is registered, so listeners always see a true/false
             // pair.

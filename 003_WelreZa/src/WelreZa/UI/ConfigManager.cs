@@ -7,9 +7,7 @@ using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
 using WelreZa.Configuration;
-using WelreZa.Configuration.Article;
 using WelreZa.Configuration.Enum;
-using WelreZa.Core.Collection;
 using WelreZa.Core.Extension;
 using WelreZa.Download;
 using WelreZa.UI.Controller;
@@ -164,7 +162,7 @@ namespace WelreZa.UI
             var path = GetBasePathByBrowser();
             // Keep asking until the chosen folder allows creating a file or the user cancels. A
             // Retry where the dialog is dismissed again checks the same path once more.
-            while (!DirectoryHelper.CanCreateFile(path))
+            while (!DirectoryEx.TryCreateFile(path, null))
             {
                 var result = BoltMessageBox.Show(
                     string.Format("文件夹{0}无读写权限，不能设置为保存路径！", path),
@@ -661,6 +659,8 @@ namespace WelreZa.UI
             Config.ShowMessageAction = progress;
             Config.GetValidComicsFolder = GetValidComicsFolderDialog.Show;
             Config.Init();
+            // The saved proxy is in force for every request from here on.
+            SetupProxy(Config.ProxySelectIndex, Config.ProxyAddress, Config.ProxyPort, Config.ProxyUsername, Config.ProxyPassword);
             // This is read after Init so the cached path matches the folder Init settled on.
             _basePath = Config.ComicsFolder;
             Config.ShowMessageAction = null;

@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 
 namespace WelreZa.UI
@@ -24,6 +25,15 @@ namespace WelreZa.UI
         public static bool IsCancel(this DialogResult result)
         {
             return result == DialogResult.Cancel;
+        }
+
+        /// <summary>
+        /// The result a script names ("OK", "Cancel", ...); any other name is None.
+        /// </summary>
+        public static DialogResult ToDialogResult(this string result)
+        {
+            DialogResult value;
+            return Enum.TryParse(result, out value) ? value : DialogResult.None;
         }
     }
 }

@@ -6,10 +6,7 @@ using WelreZa.Controller.Manager;
 using IxbeVo.Api;
 using IxbeVo.Api.WCF;
 using WelreZa.UI.Controller;
-using WelreZa.UI.Controller.SubModule;
 using WelreZa.UI.New.Controller.SubModule;
-using WelreZa.UI.ViewModel.CommonDialog;
-using WelreZa.UI.ViewModel.Model;
 using WelreZa.Utilities;
 
 namespace WelreZa.UI

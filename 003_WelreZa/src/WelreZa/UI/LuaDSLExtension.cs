@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Text;
 using IxbeVo.UI.Core.Bolt;
 using WelreZa.Core.Extension;
-using IxbeVo.UI.Core.WinForm;
 using IxbeVo.UI.Core;
 using System.Windows.Forms;
-using IxbeVo.UI.Core.Common;
 
 namespace WelreZa.UI
 {

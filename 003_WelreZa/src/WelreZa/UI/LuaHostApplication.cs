@@ -1,10 +1,8 @@
 using System;
 using WelreZa.Configuration;
-using WelreZa.Core.Kernel;
 using WelreZa.UI.Controller;
 using IxbeVo.UI.Core.Bolt;
 using WelreZa.UI.New;
-using WelreZa.UI.Visual;
 using WelreZa.Utilities;
 using Newtonsoft.Json.Linq;
 using System.Diagnostics;
@@ -14,7 +12,6 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using WelreZa.Lua;
-using WelreZa.UI.Core.WinForm;
 
 namespace WelreZa.UI
 {
@@ -48,7 +45,7 @@ namespace WelreZa.UI
             string closeQuestion = HostApplication.CloseQuestion;
             // Quits only when the user confirms; the pushed bool tells the script whether the
             // application is closing.
-            DialogResult result = BoltMessageBox.Show(closeQuestion, "关闭提示", BoltMessageBoxButtons.OKCancel, BoltMessageBoxIcon.Question);
+            DialogResult result = BoltMessageBox.Show(closeQuestion, "关闭提示", BoltMessageBoxButtons.OKCancel, BoltMessageBoxIcon.Question).Item1;
             if (result == DialogResult.OK)
             {
                 HostApplication.Quit();
@@ -75,7 +72,7 @@ namespace WelreZa.UI
         [LuaClassMethod]
         static int Setup(IntPtr L)
         {
-            HostApplication.Install();
+            HostApplication.SafeDownloadUpdate();
             return 0;
         }
 
@@ -94,7 +91,7 @@ namespace WelreZa.UI
         static int ShowCheckBox(IntPtr L)
         {
             string info = L.GetString(2);
-            DialogResult result = BoltMessageBox.Show(info, "提示", BoltMessageBoxButtons.YesNo);
+            DialogResult result = BoltMessageBox.Show(info, "提示", BoltMessageBoxButtons.YesNo).Item1;
             // The dialog offers Yes and No buttons, but the result is compared with OK, so the
             // returned bool depends on what the message box maps Yes to.
             L.PushBool(result == DialogResult.OK);
@@ -417,7 +414,7 @@ namespace WelreZa.UI
         static int DirectoryCanCreate(IntPtr L)
         {
             var path = L.GetString(2);
-            L.PushBool(DirectoryHelper.CanCreateFile(path));
+            L.PushBool(IxbeVo.IO.DirectoryEx.TryCreateFile(path, null));
             return 1;
         }
 

@@ -1,6 +1,5 @@
 using System;
 using IxbeVo.UI.Core.Bolt;
-using WelreZa.Core.Tool;
 using System.Linq.Expressions;
 using WelreZa.Plugin;
 using WelreZa.UI.Controller;

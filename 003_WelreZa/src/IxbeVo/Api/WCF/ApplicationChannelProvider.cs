@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using WelreZa.Core.Common;
 
 namespace IxbeVo.Api.WCF
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ServiceModel;
 using IxbeVo.IO;
 using WelreZa.Configuration;
-using WelreZa.Cloud;
 using WelreZa.Plugin;
 using WelreZa.Download;
 using WelreZa.Core.Extension;

@@ -1,7 +1,6 @@
 using System;
 using System.ServiceModel;
 using IxbeVo.IO;
-using WelreZa.Cloud;
 using WelreZa.Configuration;
 using WelreZa.Download;
 using WelreZa.SSO;

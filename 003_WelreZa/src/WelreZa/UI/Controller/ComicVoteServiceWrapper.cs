@@ -1,3 +1,4 @@
+using IxbeVo.Api.Thrift.Logger;
 using IxbeVo.Api.Thrift.Vote;
 using WelreZa.Configuration;
 using WelreZa.Configuration.ThriftWrapper;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Timers;
 using WelreZa.Configuration;
 using WelreZa.Core.Model;
-using WelreZa.Core.Tool;
 using WelreZa.UI;
 
 namespace WelreZa.UI.Controller

@@ -1,23 +1,16 @@
 using System;
 using System.Windows.Forms;
-using WelreZa.Core.Tool;
 using WelreZa.Download;
 using WelreZa.UI;
 using WelreZa.UI.Controller;
 using IxbeVo.UI.Core.XLBolt;
 using IxbeVo.UI.Core.Bolt;
-using WelreZa.Tool;
 using IxbeVo.Api.WCF;
 using WelreZa.Configuration;
 using WelreZa.Core.Model;
-using WelreZa.CoreServices;
 using WelreZa.Controller.Communication.WCF;
 using System.ServiceModel;
 using IxbeVo.Communication;
-using IxbeVo.WCF;
-using WelreZa.Service.Model;
-using WelreZa.Service.Client;
-using IxbeVo.OnlineCheck;
 
 namespace WelreZa.UI.Controller
 {

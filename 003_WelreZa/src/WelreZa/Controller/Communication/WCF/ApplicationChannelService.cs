@@ -1,12 +1,10 @@
 using System;
 using System.Diagnostics;
-using IxbeVo.WCF;
 using IxbeVo.Api.WCF;
 using IxbeVo.Communication;
 using IxbeVo.IO;
 using WelreZa.Utilities;
 using WelreZa.Configuration;
-using WelreZa.Ionic;
 using WelreZa.Controller.Communication.SubProcess;
 using WelreZa.UI;
 using WelreZa.UI.Controller;

@@ -4,7 +4,6 @@ using IxbeVo.Communication;
 using IxbeVo.Api.WCF;
 using WelreZa.Controller.Communication.SubProcess;
 using WelreZa.Configuration;
-using WelreZa.Core.IO;
 using WelreZa.Utilities;
 using Config = WelreZa.Configuration.Config;
 
