@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -24,7 +25,7 @@ namespace WelreZa.UI
             using (Mutex mutex = new Mutex(false, "Global\\" + "5c7b67db-ca73-4d74-9ded-66c354e2b1cf"))
             {
                 //如果返回为false表示存在
-                if (!mutex.WaitOne(0, false))
+                if (!mutex.WaitOne(0, false) || !LockInstance())
                 {
                     HostApplication.ShowExistInstance();
                     return;
@@ -42,6 +43,26 @@ namespace WelreZa.UI
                 }
             }
 
+        }
+
+        private static FileStream _instanceLock;
+
+        /// <summary>
+        /// Mono's named mutexes are seen by their own process only: a lock on a file, held while the
+        /// program runs, is seen by every process.
+        /// </summary>
+        private static bool LockInstance()
+        {
+            try
+            {
+                _instanceLock = new FileStream(Path.Combine(Path.GetTempPath(), "5c7b67db-ca73-4d74-9ded-66c354e2b1cf"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                _instanceLock.Lock(0, 1);
+                return true;
+            }
+            catch (IOException)
+            {
+                return false;
+            }
         }
     }
 }

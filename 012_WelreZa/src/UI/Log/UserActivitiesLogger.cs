@@ -4,14 +4,9 @@ using System.Linq;
 using WelreZa.Configuration;
 using WelreZa.Configuration.Property;
 using WelreZa.Configuration.ThriftWrapper;
-using WelreZa.Core.Exceptions;
-using WelreZa.Core.Helper;
 using WelreZa.Core.Thread;
 using WelreZa.Core.Thread.Delegates;
-using WelreZa.Download.Log;
-using WelreZa.Download.Progress;
-using WelreZa.UI.Controllers;
-using WelreZa.UI.Resources;
+using WelreZa.UI.Controller;
 using IxbeVo.Api.Thrift.Logger;
 using IxbeVo.Api.Thrift.Serivce;
 
@@ -24,8 +19,8 @@ namespace WelreZa.UI.Log
             ThreadGroup = group;
             LogDataFactory = new LogDataFactory(Config.User.UserId, Config.Version.ToString(), Resource.PublishedSite);
             LogServiceClient = new LogServiceWrapper();
-            IdServiceClient = new IdServiceWrapper();
-            IdDataFactory = new IdDataFactory();
+            IdServiceClient = new IDServiceWrapper();
+            IdDataFactory = new IDDataFactory();
 
             // Fetch a user number once, when none is stored. Any failure is swallowed, leaving the
             // id at zero or below, and every log below is then dropped by its UserID check.
@@ -48,9 +43,9 @@ namespace WelreZa.UI.Log
 
         private LogServiceWrapper LogServiceClient { get; set; }
 
-        private IdServiceWrapper IdServiceClient { get; set; }
+        private IDServiceWrapper IdServiceClient { get; set; }
 
-        private IdDataFactory IdDataFactory { get; set; }
+        private IDDataFactory IdDataFactory { get; set; }
 
         private WorkItemsGroup ThreadGroup { get; set; }
 
@@ -95,7 +90,7 @@ namespace WelreZa.UI.Log
 
         public void Hide()
         {
-            Status(StatusAction.HIDE);
+            Status(StatusAction.HIDDEN);
         }
 
         /// <summary>
@@ -177,12 +172,12 @@ namespace WelreZa.UI.Log
             ThreadGroup.QueueWorkItem(() =>
             {
                 FillComicId(comic);
-                if (comic.GetComicId() <= 0)
+                if (comic.GetLogId() <= 0)
                 {
                     return;
                 }
 
-                BrowseLog log = LogDataFactory.NewBrowseLog(comic.GetComicId(), new List<SearchResult>(keys), resultIndex);
+                BrowseLog log = LogDataFactory.NewBrowseLog(comic.GetLogId(), new List<SearchResult>(keys), resultIndex);
 
                 if (log.UserID <= 0)
                 {
@@ -199,15 +194,15 @@ namespace WelreZa.UI.Log
             ThreadGroup.QueueWorkItem(() =>
             {
                 FillComicId(comic);
-                if (comic.GetComicId() <= 0)
+                if (comic.GetLogId() <= 0)
                 {
                     return;
                 }
 
                 // Reports the comic's state at the time the work item runs, which may differ from
                 // the state when Collect was called.
-                CollectStatus collectStatus = comic.GetFavorite() == Configuration.Enum.ComicFavoriteStatus.Favorited ? CollectStatus.COLLECT : CollectStatus.DISCOLLECT;
-                CollectLog log = LogDataFactory.NewCollectLog(comic.GetComicId(), collectStatus);
+                CollectStatus collectStatus = comic.GetLocalFavorite() == Configuration.Enum.ComicFavoriteStatus.Favorited ? CollectStatus.SET : CollectStatus.UNSET;
+                CollectLog log = LogDataFactory.NewCollectLog(comic.GetLogId(), collectStatus);
 
                 if (log.UserID <= 0)
                 {
@@ -225,7 +220,7 @@ namespace WelreZa.UI.Log
                                               // Fills the comic number first when needed, which is
                                               // why both numbers are checked next.
                                               FillEpisodeId(episode);
-                                              if (episode.Comic.GetComicId() <= 0 || episode.GetEpisodeId() <= 0)
+                                              if (episode.Comic.GetLogId() <= 0 || episode.GetLogId() <= 0)
                                               {
                                                   return;
                                               }
@@ -235,7 +230,7 @@ namespace WelreZa.UI.Log
                                               // the finished totals.
                                               SystemData.DownloadManager.DownloadClient.QueryEpisodeDoneLog(episode, delegate(long beginTime, long costTime, int avgSpeed, int pictureCount, int pictureSize)
                                               {
-                                                  EpisodeDownLog log = LogDataFactory.NewEpisodeDownLog(episode.GetEpisodeId(), beginTime, costTime,
+                                                  EpisodeDownLog log = LogDataFactory.NewEpisodeDownLog(episode.GetLogId(), beginTime, costTime,
                                                                                  avgSpeed, pictureCount,
                                                                                  pictureSize);
                                                   // A zero picture size means nothing was downloaded,
@@ -260,7 +255,7 @@ namespace WelreZa.UI.Log
             ThreadGroup.QueueWorkItem(() =>
             {
                 FillComicId(comic);
-                if (comic.GetComicId() <= 0)
+                if (comic.GetLogId() <= 0)
                 {
                     return;
                 }
@@ -268,7 +263,7 @@ namespace WelreZa.UI.Log
 
                 SystemData.DownloadManager.DownloadClient.QueryComicDoneLog(comic, delegate(long beginTime, long costTime, int episodeCount, int avgSpeed, int pictureCount, int pictureSize)
                 {
-                    WelreZaLog log = LogDataFactory.NewWelreZaLog(comic.GetComicId(), beginTime, costTime, episodeCount, avgSpeed, pictureCount, pictureSize);
+                    WelreZaLog log = LogDataFactory.NewWelreZaLog(comic.GetLogId(), beginTime, costTime, episodeCount, avgSpeed, pictureCount, pictureSize);
                     if (pictureSize == 0)
                     {
                         return;
@@ -291,19 +286,19 @@ namespace WelreZa.UI.Log
         /// </summary>
         void FillEpisodeId(Core.Model.Episode episode)
         {
-            int episodeId = episode.GetEpisodeId();
+            int episodeId = episode.GetLogId();
             if (episodeId > 0)
             {
                 return;
             }
 
             FillComicId(episode.Comic);
-            var idr = IdDataFactory.GetEpisodeIDRequest(episode.Comic.GetComicId(), episode.Name,
+            var idr = IdDataFactory.GetEpisodeIDRequest(episode.Comic.GetLogId(), episode.Name,
                                                  episode.PageUrl.ToString(), episode.Index, episode.IsPaid);
 
             episodeId = IdServiceClient.GetEpisodeID(idr);
 
-            episode.SetEpisodeId(episodeId);
+            episode.SetLogId(episodeId);
         }
 
         /// <summary>
@@ -314,7 +309,7 @@ namespace WelreZa.UI.Log
         /// </summary>
         void FillComicId(Core.Model.Comic comic)
         {
-            int comicId = comic.GetComicId();
+            int comicId = comic.GetLogId();
             if (comicId > 0)
             {
                 return;
@@ -329,7 +324,7 @@ namespace WelreZa.UI.Log
             List<Tag> tags = null;
             if (comic.Tags != null && comic.Tags.Count > 0)
             {
-                tags = comic.Tags.Select(o => IdDataFactory.GetTag(o.Name, o.Type)).ToList();
+                tags = comic.Tags.Select(o => IdDataFactory.GetTag(o.Name, (TagType)o.Type)).ToList();
             }
 
             var icr = IdDataFactory.GetComicIDRequest(comic.Site.Id, comic.Name.ToString(), names, comic.Author,
@@ -338,7 +333,7 @@ namespace WelreZa.UI.Log
 
             comicId = IdServiceClient.GetComicID(icr);
 
-            comic.SetComicId(comicId);
+            comic.SetLogId(comicId);
         }
 
     }
