@@ -6,8 +6,7 @@ using System.Threading;
 namespace IxbeVo.Communication
 {
     /// <summary>
-    /// A program of the product started by this one. A background service is started again
-    /// whenever it exits.
+    /// A program of the product started by this one; a background service runs without a window.
     /// </summary>
     public abstract class SubProcessBase
     {
@@ -48,12 +47,8 @@ namespace IxbeVo.Communication
             if (!IsStarted)
             {
                 if (!File.Exists(FileName)) return;
-                var process = new Process { EnableRaisingEvents = true, StartInfo = { FileName = FileName, Arguments = arguments } };
-                process.Exited += (s, e) =>
-                {
-                    if (exited != null) exited();
-                    if (IsBackgroundService) Start(arguments, null, exited);
-                };
+                var process = new Process { EnableRaisingEvents = true, StartInfo = { FileName = FileName, Arguments = arguments, CreateNoWindow = IsBackgroundService } };
+                if (exited != null) process.Exited += (s, e) => exited();
                 process.Start();
                 _process = process;
             }
