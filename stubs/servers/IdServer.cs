@@ -64,7 +64,7 @@ namespace WelreZa.Stubs.Servers
         /// </summary>
         public int GetComicID(ComicIDRequest request)
         {
-            int id = new Uri(request.ComicURL).AbsoluteUri.GetHashCode();
+            int id = new Uri(request.ComicURL).AbsoluteUri.GetHashCode() & int.MaxValue;
             lock (_store)
             {
                 _store.Data.Comics[id] = request;

@@ -8,11 +8,11 @@ namespace WelreZa.Core.Model
     public class Comic
     {
         /// <summary>
-        /// 漫画索引, 根据Url计算出来的 (string hash: Mono's Uri.GetHashCode spans only a few thousand values)
+        /// 漫画索引, 根据Url计算出来的 (string hash, kept non-negative: ids <= 0 count as invalid; Mono's Uri.GetHashCode spans only a few thousand values)
         /// </summary>
         public int UUID
         {
-            get { return PageUrl == null ? 0 : PageUrl.AbsoluteUri.GetHashCode(); }
+            get { return PageUrl == null ? 0 : PageUrl.AbsoluteUri.GetHashCode() & int.MaxValue; }
         }
 
         [JsonProperty]
