@@ -25,9 +25,9 @@ SystemData:Init()
 
 -- The sites (the groups of the all-comics block) and a few comics of each, once the views that show them are in.
 if ComicGroupView and ComicView then
-    for _, group in ipairs(ComicGroupView:GetComicGroupIndexs("comic")) do
+    for _, group in ipairs(ComicGroupView:GetComicGroupIndexs("All")) do
         print(ComicGroupView:GetComicGroupName(group))
-        for i, comic in ipairs(ComicGroupView:GetComicIndexs(group, true) or {}) do
+        for i, comic in ipairs(ComicGroupView:GetComicIndexs(group, false) or {}) do
             if i > 3 then break end
             print("  " .. ComicView:GetComicName(comic))
         end

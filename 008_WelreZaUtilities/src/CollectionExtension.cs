@@ -23,6 +23,11 @@ namespace WelreZa.Utilities
         {
             return other != null && new HashSet<T>(source).SetEquals(other);
         }
+
+        public static void ForEachInParallel<T>(this IEnumerable<T> source, Action<T> action)
+        {
+            System.Threading.Tasks.Parallel.ForEach(source, action);
+        }
     }
 
     public static class ExceptionExtension

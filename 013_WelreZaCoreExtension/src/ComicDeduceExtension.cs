@@ -320,6 +320,14 @@ namespace WelreZa.Core.Extension
         }
 
         /// <summary>
+        /// A favourite of this machine or of the signed-in user's cloud.
+        /// </summary>
+        public static bool IsFavorite(this Comic comic)
+        {
+            return comic.IsLocalFavorite() || comic.IsCloudFavorite();
+        }
+
+        /// <summary>
         /// A comic counts as read as soon as any read property exists, whatever its read time.
         /// </summary>
         public static bool IsLocalRead(this Comic comic)

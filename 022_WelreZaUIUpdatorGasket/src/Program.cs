@@ -21,7 +21,7 @@ namespace WelreZa.UI.UpdatorGasket
                 installFiles[parts[i]] = parts[i + 1];
             }
             Application.EnableVisualStyles();
-            Application.Run(new UpdatorGasketForm(parts[3], parts[0], parts[1], parts[2], installFiles));
+            Application.Run(new UpdatorGasketForm(parts[3], parts[0], parts[1], parts[2], installFiles) { Tag = parts[4] });
         }
     }
 }

@@ -201,7 +201,7 @@ namespace WelreZa.UI.UpdatorGasket
                 {
                     // Read the path before Kill, because the module of an exited process can no
                     // longer be read. It is used later to restart the updater.
-                    String updatorPath = updatorProcess.MainModule.FileName;
+                    String updatorPath = (String)this.Tag; // the updator file its group gave (under Mono MainModule is the runtime)
                     updatorProcess.Kill();
                     // Wait for the exit so the updater's files are no longer locked when they are
                     // replaced.

@@ -171,7 +171,7 @@ namespace WelreZa.Tests.Download
         /// A 7z archive of the files, stored uncompressed ("Copy" coder): the served 7z writer needs
         /// the native Windows 7-Zip library.
         /// </summary>
-        static byte[] SevenZip(Dictionary<string, byte[]> files)
+        internal static byte[] SevenZip(Dictionary<string, byte[]> files)
         {
             var data = files.Values.SelectMany(o => o).ToArray();
             var names = new byte[] { 0 }.Concat(files.Keys.SelectMany(o => Encoding.Unicode.GetBytes(o + "\0"))).ToArray();

@@ -79,7 +79,7 @@ namespace WelreZa.Tests.Updator
             File.WriteAllText(save, "new");
             File.WriteAllText(install, "old");
             var updator = Process.Start("sleep", "60");
-            string arg = string.Join("|", "app.exe", "1", updator.Id, "privatia.welreza", "QXPlatform.exe", save, install);
+            string arg = string.Join("|", "app.exe", "1", updator.Id, "privatia.welreza", "sleep", save, install);
 
             var gasket = Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UpdatorGasket.exe"),
                 Convert.ToBase64String(Encoding.Default.GetBytes(arg)));

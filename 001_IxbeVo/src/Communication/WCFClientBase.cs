@@ -17,9 +17,9 @@ namespace IxbeVo.Communication
         /// </summary>
         public bool Query(Action<TContract> action, Action<Exception> error = null)
         {
-            // Mono's pipe listener takes a moment to listen again after each connection; a
-            // connection made in that moment is reset, and is made again.
-            for (var retry = 10; ; retry--)
+            // Mono's pipe listener takes a moment to listen after opening and again after each
+            // connection; a connection made in that moment is reset or finds no pipe, and is made again.
+            for (var retry = 100; ; retry--)
             {
                 try
                 {
@@ -33,9 +33,9 @@ namespace IxbeVo.Communication
                     }
                     return true;
                 }
-                catch (System.IO.IOException) when (retry > 0)
+                catch (Exception e) when (retry > 0 && (e is System.IO.IOException || e is EndpointNotFoundException))
                 {
-                    Thread.Sleep(20);
+                    Thread.Sleep(50);
                 }
                 catch (Exception e)
                 {

@@ -1206,6 +1206,8 @@ namespace WelreZa.Configuration
             }
             catch (NotImplementedException)
             {
+                // No drive letters there either: the user's home folder stands in for the disk.
+                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Comics");
             }
 
             return @"C:\Comics";

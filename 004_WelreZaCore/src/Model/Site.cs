@@ -22,6 +22,12 @@ namespace WelreZa.Core.Model
         [JsonProperty]
         public DateTime UpdateTime { get; set; }
 
+        /// <summary>
+        /// The indexes of the site's comics, kept for its group in the all-comics block; dropped
+        /// when the comics are reset.
+        /// </summary>
+        public int[] ComicGroups { get; set; }
+
         public int ComicsCount
         {
             get { return Comics == null ? 0 : Comics.Count; }

@@ -20,6 +20,7 @@ namespace ComicReader.UI
     {
         public static string ComicName;
         public static int ComicIndex = -1;
+        public static int SectionId;
         public static string ConfigPath;
     }
 
@@ -40,7 +41,7 @@ namespace ComicReader.UI
             // them.
             _bolt.Run(assemblyPath, "ReaderView", () =>
                 {
-                    LuaBaseClass<Application, LuaHostApplication>.Register();
+                    LuaBaseClass<Lua.Application, LuaHostApplication>.Register();
                     LuaBaseClass<ComicDataProvider, LuaComicDataProvider>.Register();
                     LuaBaseClass<EpisodeDataProvider, LuaEpisodeDataProvider>.Register();
                     LuaBaseClass<ComicPropertyDataProvider, LuaComicPropertyDataProvider>.Register();

@@ -21,17 +21,18 @@ namespace ComicReader.UI
         [STAThread]
         static void Main(string[] args)
         {
-            // Exactly three arguments are required: comic index, then Base64-encoded UTF-8 name,
-            // then Base64-encoded UTF-8 settings path. Any other count exits silently.
-            if (args.Length == 3)
+            // Exactly four arguments are required: comic index, section id, then Base64-encoded UTF-8
+            // name, then Base64-encoded UTF-8 settings path. Any other count exits silently.
+            if (args.Length == 4)
             {
                 try
                 {
                     StartupInfo.ComicIndex = Convert.ToInt32(args[0]);
                     // Base64 lets a name with spaces or non-ASCII characters pass as a single
                     // command-line argument.
-                    StartupInfo.ComicName = Encoding.UTF8.GetString(Convert.FromBase64String(args[1]));
-                    StartupInfo.ConfigPath = Encoding.UTF8.GetString(Convert.FromBase64String(args[2]));
+                    StartupInfo.SectionId = Convert.ToInt32(args[1]);
+                    StartupInfo.ComicName = Encoding.UTF8.GetString(Convert.FromBase64String(args[2]));
+                    StartupInfo.ConfigPath = Encoding.UTF8.GetString(Convert.FromBase64String(args[3]));
                     // The property path must be set before anything reads properties, so it is
                     // assigned here, ahead of Run.
                     ComicReader.Core.Property.PropertyLoader.ComicReaderPropertyPath = StartupInfo.ConfigPath;
@@ -68,7 +69,7 @@ namespace ComicReader.UI
             {
                 ApplicationEx.Setup();
                 // Any exception escaping the interface is swallowed, so the process ends quietly.
-                HostApplication.Run(new BoltUIEngine(), StartupInfo.ComicIndex, StartupInfo.ComicName);
+                HostApplication.Run(new BoltUIEngine(), StartupInfo.ComicIndex, StartupInfo.SectionId, StartupInfo.ComicName);
             }
             catch (Exception)
             {

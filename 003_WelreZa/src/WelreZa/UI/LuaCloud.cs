@@ -6,6 +6,7 @@ using WelreZa.UI.Controller;
 using WelreZa.Configuration;
 using WelreZa.UI.New;
 using WelreZa.Lua;
+using SystemData = WelreZa.UI.Controller.SystemData;
 
 namespace WelreZa.UI
 {

@@ -182,6 +182,32 @@ namespace WelreZa.UI
 		}
 
 		[LuaClassMethod]
+		static int Search(IntPtr L)
+		{
+			string blockName = L.GetString(2);
+			string searchText = L.GetString(3);
+			var callback = L.ToAction<List<int>>((List<int> comicIndexs) => {
+				L.PushList(comicIndexs);
+				L.Call(1, 0);
+			});
+			ComicGroupController.Search(blockName, searchText, callback);
+			return 0;
+		}
+
+		[LuaClassMethod]
+		static int AutoComplete(IntPtr L)
+		{
+			string blockName = L.GetString(2);
+			string key = L.GetString(3);
+			var callback = L.ToAction<List<string>>((List<string> words) => {
+				L.PushList(words);
+				L.Call(1, 0);
+			});
+			ComicGroupController.AutoComplete(key, blockName, callback);
+			return 0;
+		}
+
+		[LuaClassMethod]
 		static int GetFavoriteGroupIndex(IntPtr L)
 		{
 			int comicsGroupIndex= ComicGroupController.FavoriteListBlockInfo.FavoriteGroupIndex;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using WelreZa.Configuration.Enum;
 using WelreZa.Core.Extension;
 using WelreZa.Lua;
+using SystemData = WelreZa.UI.Controller.SystemData;
 using WelreZa.UI.Controller;
 using WelreZa.Utilities;
 using IxbeVo.UI.Core.Bolt;

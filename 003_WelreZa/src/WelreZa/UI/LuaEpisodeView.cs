@@ -6,6 +6,7 @@ using System.Text;
 
 using IxbeVo.UI.Core.Bolt;
 using WelreZa.Lua;
+using SystemData = WelreZa.UI.Controller.SystemData;
 
 namespace WelreZa.UI
 {

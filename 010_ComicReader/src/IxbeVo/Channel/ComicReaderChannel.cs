@@ -8,11 +8,11 @@ namespace IxbeVo.Channel
     /// Service entry used by the downloader; every call is forwarded to the shared data provider
     /// instance.
     /// </summary>
-    public class ComicReaderChannel : IComicReaderChannel
+    public class ComicReaderChannel : IxbeVo.Api.WCF.IReaderChannel
     {
-        public void ResetComicIndex(int comicIndex)
+        public void ResetComicIndex(int comicIndex, int sectionId)
         {
-            ComicReaderDataProvider.Instance.ResetComicIndex(comicIndex);
+            ComicReaderDataProvider.Instance.ResetComicIndex(comicIndex, sectionId);
         }
 
         public void RefreshImage(int comicIndex, int episodeIndex, int imageIndex)
@@ -20,7 +20,7 @@ namespace IxbeVo.Channel
             ComicReaderDataProvider.Instance.RefreshImageData(comicIndex, episodeIndex, imageIndex); //更新圖片資料
         }
 
-        public void RefreshEpisode(EpisodeDownloadInfo info)
+        public void RefreshEpisode(IxbeVo.Api.WCF.EpisodeDownloadInfo info)
         {
             ComicReaderDataProvider.Instance.RefreshEpisodeData(info); //更新章節資料
         }

@@ -121,7 +121,7 @@ namespace WelreZa.Updator
                 .Append(_applicationProcessID).Append("|")
                 .Append(_updatorProcessID).Append("|")
                 .Append(_callFalg).Append("|")
-                .Append(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName);//程序文件路径
+                .Append(System.Reflection.Assembly.GetEntryAssembly().Location);//程序文件路径
             foreach (IUpdateItem item in this._currentItems)
             {
                 argBuilder.Append("|").Append(item.UpdateItemInfo.SavePath)

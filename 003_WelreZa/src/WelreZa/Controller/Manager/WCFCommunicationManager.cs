@@ -13,6 +13,7 @@ namespace WelreZa.Controller.Manager
         private static readonly ReaderChannelClient _readerChannelClient = new ReaderChannelClient();
         private static readonly UpdatorChannelClient _updateChannelClient = new UpdatorChannelClient();
         private ApplicationChannelService _applicationChannelService;
+        private DownloadChannelService _downloadChannelService;
 
         private WCFCommunicationManager()
         {
@@ -36,6 +37,9 @@ namespace WelreZa.Controller.Manager
         {
             _applicationChannelService = new ApplicationChannelService();
             _applicationChannelService.Open();
+            // The reader reaches the comics through this one.
+            _downloadChannelService = new DownloadChannelService();
+            _downloadChannelService.Open();
         }
 
         /// <summary>
@@ -47,6 +51,11 @@ namespace WelreZa.Controller.Manager
             {
                 _applicationChannelService.Close();
                 _applicationChannelService = null;
+            }
+            if (_downloadChannelService != null)
+            {
+                _downloadChannelService.Close();
+                _downloadChannelService = null;
             }
             if (completed != null) completed();
         }

@@ -10,6 +10,7 @@ using WelreZa.Utilities;
 using IxbeVo.Api.WCF;
 using WelreZa.Controller.Manager;
 using WelreZa.Controller.Communication.WCF;
+using DownloadStatus = WelreZa.Configuration.Enum.DownloadStatus;
 
 namespace WelreZa.UI.Controller
 {

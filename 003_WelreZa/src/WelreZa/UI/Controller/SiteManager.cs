@@ -58,6 +58,32 @@ namespace WelreZa.UI.Controller
             return _sites.Values.Where(o => o.Comics != null).SelectMany(o => o.Comics).FirstOrDefault(o => o.UUID == comicIndex);
         }
 
+        public IEnumerable<Site> GetAllSites()
+        {
+            return _sites.Values;
+        }
+
+        /// <summary>
+        /// The comics of the loaded (chosen) sites.
+        /// </summary>
+        public IEnumerable<Comic> GetSelectSiteComics()
+        {
+            return _sites.Values.Where(o => o.Comics != null).SelectMany(o => o.Comics);
+        }
+
+        /// <summary>
+        /// Each loaded site's name with the indexes of its comics.
+        /// </summary>
+        public Dictionary<string, IEnumerable<int>> GetSelectSiteComicGroups()
+        {
+            return _sites.Values.ToDictionary(o => o.Name, o => (IEnumerable<int>)(o.ComicGroups ?? (o.ComicGroups = o.Comics == null ? new int[0] : o.Comics.Select(c => c.UUID).ToArray())));
+        }
+
+        public List<Comic> GetComicsByIndexs(IEnumerable<int> comicIndexs)
+        {
+            return comicIndexs.Select(GetComicByIndex).Where(o => o != null).ToList();
+        }
+
         public void AddSitesToLoad(List<string> names)
         {
             Config.SitesToLoad = names;

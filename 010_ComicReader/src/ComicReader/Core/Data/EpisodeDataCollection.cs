@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxbeVo.Channel;
+using IxbeVo.Api.WCF;
 using ComicReader.Core.Keys;
 
 namespace ComicReader.Core.Data

@@ -31,7 +31,7 @@ namespace ComicReader.Core.Property
         /// </summary>
         public static void SaveComicProperty(ComicProperty prop)
         {
-            PropertiesManager.SaveProperty(prop, prop.FileFullName, COMICREADERPROPERTYSIGN);
+            PropertiesManager.SaveProperty(prop, prop.FileFullName, COMICREADERPROPERTYSIGN, true);
         }
     }
 }

@@ -128,7 +128,9 @@ namespace WelreZa.Updator.New
         {
             StringBuilder arg = new StringBuilder();
 
-            arg.Append(_updatorProcessID);
+            // The gasket's format, as the old UpdatorUpdateGroup writes it; the updator always runs with the call flag "privatia.welreza".
+            arg.Append(_applicationPath).Append("|").Append(_applicationProcessID).Append("|").Append(_updatorProcessID)
+                .Append("|privatia.welreza|").Append(System.Reflection.Assembly.GetEntryAssembly().Location);
 
             foreach (var item in Items)
             {
