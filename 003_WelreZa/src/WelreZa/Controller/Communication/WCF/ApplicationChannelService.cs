@@ -49,7 +49,7 @@ namespace WelreZa.Controller.Communication.WCF
             {
                 GetApplicationPID = () => Process.GetCurrentProcess().Id,
 
-                GetApplicationPath = () => AppDomain.CurrentDomain.BaseDirectory,
+                GetApplicationPath = () => System.Reflection.Assembly.GetEntryAssembly().Location,
 
                 GetApplicationRoot = () => AppDomain.CurrentDomain.BaseDirectory,
 
