@@ -1,15 +1,19 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Ionic.Zip;
+using IxbeVo.Communication;
 using IxbeVo.UI.Core.Bolt;
 using IxbeVo.UI.Core.XLBolt;
 using WelreZa.Configuration;
 using WelreZa.Configuration.Enum;
+using WelreZa.Controller.Manager;
 using WelreZa.Core.Model;
 using WelreZa.Plugin;
 using WelreZa.Stubs.Sites;
@@ -36,20 +40,6 @@ namespace WelreZa.Tests.Comics
         {
             var f = L.ToAction(() => L.Call(0, 0));
             ThreadPool.QueueUserWorkItem(o => { Thread.Sleep(100); f(); });
-            return 0;
-        }
-
-        // Later:Read(comic, episode, image): the reader's place in the comic, as its channel hands it to the controller.
-        [LuaClassMethod]
-        static int Read(IntPtr L)
-        {
-            int comic = L.GetInt32(2), episode = L.GetInt32(3), image = L.GetInt32(4);
-            var controller = SystemData.ComicManager.ComicController;
-            ThreadPool.QueueUserWorkItem(o =>
-            {
-                controller.FillComicDataUnConflicted(comic, c => { });
-                controller.SetComicReadProperty(comic, SectionId.Local, episode, image, null);
-            });
             return 0;
         }
     }
@@ -264,24 +254,48 @@ namespace WelreZa.Tests.Comics
         }
 
         [Fact]
-        public void FavouritesNewEpisodeMarksAndLocalReadingHistory()
+        public void FavouritesAndNewEpisodeMarks()
         {
             var seen = Run("ComicView:OnComicFavoriteChange(on(function(i, f) note(tostring(f) .. ' ' .. tostring(ComicView:GetComicFavorite(i))) end))\n" +
                            "ComicView:SetComicFavorite(SH, true)\n" +
                            "ComicView:SetComicFavorite(SH, false)\n" +
                            "ComicView:SetHasNewEpisode(SH, true); note(ComicView:HasNewEpisode(SH))\n" +
                            "ComicView:SetHasNewEpisode(SH, false); note(ComicView:HasNewEpisode(SH))\n" +
-                           "ComicView:OnComicReadPropertyChange(on(function(section, i, name, image) note('read ' .. name .. ' ' .. image) end))\n" +
-                           "Later:Read(SH, 1, 1)\n" +
-                           "wait(function() return ComicView:GetLocalReadProperty(SH) end, function()\n" +
-                           "  local name, image, exists = ComicView:GetLocalReadProperty(SH)\n" +
-                           "  note(name .. ' ' .. image .. ' ' .. tostring(exists))\n" +
-                           "  ComicView:RemoveLocalReadProperty(SH)\n" +
-                           "  wait(function() return not ComicView:GetLocalReadProperty(SH) end, finish)\n" +
-                           "end)");
+                           "finish()");
 
-            Assert.Equal(new[] { "true true", "false false", "true", "false" }, seen.Take(4));
-            Assert.Subset(new HashSet<string>(seen.Skip(4)), new HashSet<string> { "read 第2话 1", "第2话 1 false" });
+            Assert.Equal(new[] { "true true", "false false", "true", "false" }, seen);
+        }
+
+        // The reader (ComicReader.exe beside the program, its ReaderView.lua turning to the next episode) reached
+        // over the program's channels; closing them, as the program does on quit, ends the reader.
+        [Fact]
+        public void ReadingAnEpisodeStartsTheReaderWhosePlaceIsTheLocalReadingHistoryAndQuitEndsIt()
+        {
+            WCFCommunicationManager.Instance.Open();
+            Process process = null;
+            try
+            {
+                var seen = Run("ComicView:OnWelreZaloadDone(on(function(i) EpisodeView:ReadEpisode(i, 0) end))\n" +
+                               "ComicView:OnComicReadPropertyChange(on(function(section, i, name, image)\n" +
+                               "  if name ~= '第2话' then return end\n" +
+                               "  local name, image, exists = ComicView:GetLocalReadProperty(SH)\n" +
+                               "  note(name .. ' ' .. image .. ' ' .. tostring(exists))\n" +
+                               "  ComicView:RemoveLocalReadProperty(SH)\n" +
+                               "  wait(function() return not ComicView:GetLocalReadProperty(SH) end, finish)\n" +
+                               "end))\n" +
+                               "ComicView:DownloadComic(SH)");
+
+                Assert.Equal(new[] { "第2话 0 true" }, seen);
+                process = (Process)typeof(SubProcessBase).GetField("_process", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .GetValue(WCFCommunicationManager.ReaderChannelClient.ReaderProcess);
+                Assert.False(process.HasExited);
+            }
+            finally
+            {
+                WCFCommunicationManager.Instance.Close(null);
+                Pipes.Release("ixbevo.channel.application", "ixbevo.channel.downloader");
+            }
+            Assert.True(process.WaitForExit(10000));
         }
 
         [Fact]

@@ -118,6 +118,7 @@ namespace WelreZa.Tests.Main
                 HostApplication.Run(new Engine { Folder = folder });
             }
             WCFCommunicationManager.Instance.Close(null);
+            Pipes.Release("ixbevo.channel.application", "ixbevo.channel.downloader");
 
             var seen = ((string)LuaProbe.Seen[0]).Split('|');
             Assert.Equal(new[] { "start", "finish" }, new[] { seen.First(), seen.Last() });

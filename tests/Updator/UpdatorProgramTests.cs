@@ -22,7 +22,7 @@ namespace WelreZa.Tests.Updator
     public class UpdatorProgramTests : IClassFixture<UpdatorProgramTests.MainProgram>
     {
         /// <summary>
-        /// Opened once: under Mono a pipe host opened again in the same process is not reached.
+        /// Opened once for the tests of the class (its name released after, see Pipes).
         /// </summary>
         public class MainProgram : WCFServiceBase<IApplicationChannel, ApplicationChannel, ApplicationChannelProvider>, IDisposable
         {
@@ -37,7 +37,7 @@ namespace WelreZa.Tests.Updator
 
             protected override string Url { get { return "net.pipe://localhost/ixbevo.channel.application"; } }
             protected override ApplicationChannelProvider Dependency { get { return Provider; } }
-            public void Dispose() { Close(); }
+            public void Dispose() { Close(); Pipes.Release("ixbevo.channel.application"); }
         }
 
         public UpdatorProgramTests(MainProgram main)

@@ -54,5 +54,21 @@ namespace IxbeVo.Communication
             }
             if (started != null) started();
         }
+
+        /// <summary>
+        /// Ends the program started here, if it still runs.
+        /// </summary>
+        public void Close()
+        {
+            var process = _process;
+            _process = null;
+            try
+            {
+                if (process != null && !process.HasExited) process.Kill();
+            }
+            catch (InvalidOperationException)
+            {
+            }
+        }
     }
 }

@@ -24,7 +24,10 @@ namespace IxbeVo.Communication
         public void Open()
         {
             var host = new ServiceHost(new TService { Dependency = Dependency }, new Uri(Url));
-            host.Description.Behaviors.Find<ServiceBehaviorAttribute>().InstanceContextMode = InstanceContextMode.Single;
+            var behavior = host.Description.Behaviors.Find<ServiceBehaviorAttribute>();
+            behavior.InstanceContextMode = InstanceContextMode.Single;
+            // Calls run on the pool, not on the thread that opened the host (the interface thread, busy or ended).
+            behavior.UseSynchronizationContext = false;
             host.AddServiceEndpoint(typeof(TContract), WCFBinding.Create(), string.Empty);
             host.Open();
             _host = host;

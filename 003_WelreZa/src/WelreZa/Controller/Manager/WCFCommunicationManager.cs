@@ -43,10 +43,11 @@ namespace WelreZa.Controller.Manager
         }
 
         /// <summary>
-        /// Closes the services, then calls completed.
+        /// Closes the services and the reader, then calls completed.
         /// </summary>
         public void Close(Action completed)
         {
+            _readerChannelClient.ReaderProcess.Close();
             if (_applicationChannelService != null)
             {
                 _applicationChannelService.Close();
