@@ -42,6 +42,20 @@ namespace WelreZa.Tests.Comics
             ThreadPool.QueueUserWorkItem(o => { Thread.Sleep(100); f(); });
             return 0;
         }
+
+        // Later:Read(comic, episode, image): the reader's place in the comic, as its channel hands it to the controller.
+        [LuaClassMethod]
+        static int Read(IntPtr L)
+        {
+            int comic = L.GetInt32(2), episode = L.GetInt32(3), image = L.GetInt32(4);
+            var controller = SystemData.ComicManager.ComicController;
+            ThreadPool.QueueUserWorkItem(o =>
+            {
+                controller.FillComicDataUnConflicted(comic, c => { });
+                controller.SetComicReadProperty(comic, SectionId.Local, episode, image, null);
+            });
+            return 0;
+        }
     }
 
     /// <summary>
@@ -55,7 +69,7 @@ namespace WelreZa.Tests.Comics
         static readonly string Bin = Path.GetDirectoryName(new Uri(typeof(ComicsTests).Assembly.CodeBase).LocalPath);
         static readonly SiteProxy Proxy = new SiteProxy(0, Path.Combine(Bin, "sitedata"));
         static readonly string Sites = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "welreza-" + Guid.NewGuid().ToString("N"))).FullName;
-        static readonly int ShanHai = new Comic { PageUrl = new Uri("http://www.dm5.com/manhua-shanhai/") }.UUID;
+        internal static readonly int ShanHai = new Comic { PageUrl = new Uri("http://www.dm5.com/manhua-shanhai/") }.UUID;
 
         // A listener stops when the result is recorded (listeners of earlier runs stay on the visitors).
         const string Prelude = "local done, seen = false, {}\n" +
@@ -124,7 +138,7 @@ namespace WelreZa.Tests.Comics
         }
 
         // Runs the script as the main view of the program until it records its result.
-        static string[] Run(string script)
+        internal static string[] Run(string script)
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
             File.WriteAllText(Path.Combine(folder, "MainView.lua"), Prelude + "local SH = " + ShanHai + "\n" + script);

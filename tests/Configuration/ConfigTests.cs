@@ -115,6 +115,8 @@ namespace WelreZa.Tests.Configuration
             File.WriteAllBytes(Path.Combine(ConfigFolder, "Properties"), new Serializer().Encode(old, PropertiesManager.SIGN));
 
             InitWithComicsFolder();
+            // The episodes' table of the global properties is built once a process: a test that read episodes before may have built it.
+            typeof(EpisodePropertyLoader).GetField("episodePropertyJTokenDict", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             Directory.CreateDirectory(comic.GetPath());
             ComicPropertyExtension.Load(key => key.Equals(new ComicPropertyHashKey(1, 2)) ? comic.UUID : 0, id => id == comic.UUID ? comic : null);
             episode.LoadProperty();

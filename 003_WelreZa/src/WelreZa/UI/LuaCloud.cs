@@ -83,6 +83,22 @@ namespace WelreZa.UI
             ComicGroupController.FillFavoriteComicsAsync();
             return 0;
         }
+
+        // Cloud:UploadFavoriteComics(f) and Cloud:FetchUpdatedFavoriteComics(f): the controller's
+        // upload of local favourites and check of favourites for new episodes, f(success or has updates).
+        [LuaClassMethod]
+        static Int32 UploadFavoriteComics(IntPtr L)
+        {
+            ComicGroupController.UploadFavoriteComics(L.ToAction<bool>(b => { L.PushBool(b); L.Call(1, 0); }));
+            return 0;
+        }
+
+        [LuaClassMethod]
+        static Int32 FetchUpdatedFavoriteComics(IntPtr L)
+        {
+            ComicGroupController.FetchUpdatedFavoriteComicsAsync(L.ToAction<bool>(b => { L.PushBool(b); L.Call(1, 0); }));
+            return 0;
+        }
     }
 
 }

@@ -17,15 +17,12 @@ namespace WelreZa.UI.Log
         public UserActivitiesLogger(WorkItemsGroup group)
         {
             ThreadGroup = group;
-            LogDataFactory = new LogDataFactory(Config.User.UserId, Config.Version.ToString(), Resource.PublishedSite);
             LogServiceClient = new LogServiceWrapper();
             IdServiceClient = new IDServiceWrapper();
             IdDataFactory = new IDDataFactory();
 
             // Fetch a user number once, when none is stored. Any failure is swallowed, leaving the
             // id at zero or below, and every log below is then dropped by its UserID check.
-            // LogDataFactory was built on the line above with the old id, so whether this run
-            // picks up the new one depends on that factory.
             if (Config.User.UserId <= 0)
             {
                 try
@@ -37,6 +34,8 @@ namespace WelreZa.UI.Log
                 {
                 }
             }
+            // Made once the user number is known, so this run's logs carry it.
+            LogDataFactory = new LogDataFactory(Config.User.UserId, Config.Version.ToString(), Resource.PublishedSite);
         }
 
         private LogDataFactory LogDataFactory { get; set; }
