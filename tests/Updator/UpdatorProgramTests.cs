@@ -115,22 +115,32 @@ namespace WelreZa.Tests.Updator
                 app.Id, 0, "127.0.0.1", ServerHost.UpdatePort, "1.0", "1.0", new Dictionary<string, string>());
             // The window as Program.Main opens it, here: installed, it restarts the application path, a folder here,
             // so the start fails instead of ending this process.
-            UpdateForm form = null;
-            var ui = new Thread(() =>
+            // On this thread, as the other windows of the tests (Mono's windows stop answering after a window of
+            // another thread has run); the clicks come from another.
+            var form = new UpdateForm();
+            new UpdatePresentation<UpdateForm>(form);
+            Exception failed = null;
+            var user = new Thread(() =>
             {
-                form = new UpdateForm();
-                new UpdatePresentation<UpdateForm>(form);
-                Application.Run(form);
+                try
+                {
+                    Until(() => form.IsHandleCreated && form.Controls.OfType<Button>().Single().Visible);
+                    form.Invoke(new MethodInvoker(form.Controls.OfType<Button>().Single().PerformClick));
+                    // Downloaded, the window queues the install and shows this; a close queued now runs after it.
+                    Until(() => form.Controls.OfType<Label>().Any(l => l.Text == "正在安装新版WelreZa"));
+                }
+                catch (Exception e)
+                {
+                    failed = e;
+                }
+                form.BeginInvoke(new MethodInvoker(form.Close));
             });
-            ui.Start();
+            user.Start();
             try
             {
-                Until(() => form != null && form.Controls.OfType<Button>().Single().Visible);
-                form.Invoke(new MethodInvoker(form.Controls.OfType<Button>().Single().PerformClick));
-                // Downloaded, the window queues the install and shows this; a close queued now runs after it.
-                Until(() => form.Controls.OfType<Label>().Any(l => l.Text == "正在安装新版WelreZa"));
-                form.Invoke(new MethodInvoker(form.Close));
-                Assert.True(ui.Join(10000));
+                Application.Run(form);
+                Assert.True(user.Join(10000));
+                Assert.Null(failed);
                 Assert.True(app.HasExited);
                 Assert.Equal("new", File.ReadAllText(Path.Combine(root, "sub/a.dll")));
             }
