@@ -54,7 +54,7 @@ namespace IxbeVo.Communication
         }
     }
 
-    internal static class WCFBinding
+    public static class WCFBinding
     {
         /// <summary>
         /// The binding of every channel; Mono's named pipes work only without security and streamed.

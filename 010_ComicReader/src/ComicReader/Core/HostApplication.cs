@@ -32,8 +32,7 @@ namespace ComicReader.Core
             ComicData = new ComicData(comicIndex, sectionId, comicName);
             using (var host = new ServiceHost(typeof(ComicReaderChannel), new Uri(ReaderUrl)))
             {
-                // Mono's named pipes work only without security and streamed.
-                host.AddServiceEndpoint(typeof(IReaderChannel), new NetNamedPipeBinding(NetNamedPipeSecurityMode.None) { TransferMode = TransferMode.Streamed }, "");
+                host.AddServiceEndpoint(typeof(IReaderChannel), IxbeVo.Communication.WCFBinding.Create(), "");
                 host.Open();
                 engine.Run();
             }
