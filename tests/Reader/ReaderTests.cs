@@ -85,9 +85,8 @@ namespace WelreZa.Tests.Reader
         public void Dispose()
         {
             _main.Close();
-            // Mono leaves its pipes' socket files behind.
-            File.Delete(Socket(_main.At));
-            File.Delete(Socket(HostApplication.ReaderUrl));
+            // Mono leaves its pipes' sockets behind, with accepts holding pool threads.
+            Pipes.Release(new Uri(_main.At).AbsolutePath.TrimStart('/'), new Uri(HostApplication.ReaderUrl).AbsolutePath.TrimStart('/'));
             Directory.Delete(_root, true);
         }
 
