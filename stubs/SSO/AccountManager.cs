@@ -1,6 +1,8 @@
 // Stand-in for the sign-in service (WelreZa.SSO): a user signs in with any name and nothing is
-// checked; it holds only the members the rest of the code calls.
+// checked; it holds only the members the rest of the code calls. In place of the service's sign-in
+// window, the user named by the program's appSettings key SignInUser is signed in at its creation.
 using System;
+using System.Configuration;
 
 namespace WelreZa.SSO
 {
@@ -19,6 +21,12 @@ namespace WelreZa.SSO
         public event Action<bool, string> OnSignout;
 
         public AccountData CurrentAccount { get; private set; }
+
+        public AccountManager()
+        {
+            string user = ConfigurationManager.AppSettings["SignInUser"];
+            if (user != null) Signin(user);
+        }
 
         public bool IsCurrentUserLogin
         {

@@ -17,7 +17,6 @@ using WelreZa.Controller.Manager;
 using WelreZa.Core.Model;
 using WelreZa.Plugin;
 using WelreZa.Stubs.Sites;
-using WelreZa.Tests.Download;
 using WelreZa.Tests.Lua;
 using WelreZa.UI;
 using WelreZa.UI.Controller;
@@ -101,16 +100,8 @@ namespace WelreZa.Tests.Comics
         static ComicsTests()
         {
             var dm5 = SiteLoader.LoadFromDll(Path.Combine(Bin, "WelreZa.Site.Dm5.dll"));
-            var list = new Site { Comics = new ComicList { new Comic { Name = new ComicName("山海"), PageUrl = new Uri("http://www.dm5.com/manhua-shanhai/") } } };
-            using (var writer = new BinaryWriter(File.Create(Path.Combine(Sites, "dm5.cdp"))))
-            {
-                var head = CdpLoader.EncodeHeader(new CdpHeader(dm5, LocalConfig.CoreVersion));
-                writer.Write(head.Length);
-                writer.Write(head);
-                writer.Write(CdpLoader.EncodeBodyFromSevenZipBytes(DownloadTests.SevenZip(new Dictionary<string, byte[]> {
-                    { "WelreZa.Site.Dm5.dll", File.ReadAllBytes(Path.Combine(Bin, "WelreZa.Site.Dm5.dll")) },
-                    { "dm5.clst", SerializeHelper.JsonEncode(list) } })));
-            }
+            dm5.Comics = new ComicList { new Comic { Name = new ComicName("山海"), PageUrl = new Uri("http://www.dm5.com/manhua-shanhai/") } };
+            PackMaker.Write(Path.Combine(Sites, "dm5.cdp"), dm5, Path.Combine(Bin, "WelreZa.Site.Dm5.dll"));
         }
 
         public ComicsTests()

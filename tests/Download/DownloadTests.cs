@@ -50,17 +50,10 @@ namespace WelreZa.Tests.Download
         public void LoadsPluginFromDllAndCdpPackWithComicList()
         {
             Assert.Equal("动漫屋", Dm5.Name);
-            var list = new Site { Comics = new ComicList { new Comic { Name = new ComicName("山海"), PageUrl = new Uri(ShanHai) } } };
+            var list = SiteLoader.LoadFromDll(Path.Combine(Bin, "WelreZa.Site.Dm5.dll"));
+            list.Comics = new ComicList { new Comic { Name = new ComicName("山海"), PageUrl = new Uri(ShanHai) } };
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".cdp");
-            using (var writer = new BinaryWriter(File.Create(path)))
-            {
-                var head = CdpLoader.EncodeHeader(new CdpHeader(Dm5, LocalConfig.CoreVersion));
-                writer.Write(head.Length);
-                writer.Write(head);
-                writer.Write(CdpLoader.EncodeBodyFromSevenZipBytes(SevenZip(new Dictionary<string, byte[]> {
-                    { "WelreZa.Site.Dm5.dll", File.ReadAllBytes(Path.Combine(Bin, "WelreZa.Site.Dm5.dll")) },
-                    { "dm5.clst", SerializeHelper.JsonEncode(list) } })));
-            }
+            PackMaker.Write(path, list, Path.Combine(Bin, "WelreZa.Site.Dm5.dll"));
 
             var cdp = CdpLoader.LoadFromFile(path);
             var site = SiteLoader.LoadComicList(SiteLoader.Load(cdp.Namespace, cdp.DllBuffer), cdp.ClstBuffer);
@@ -165,53 +158,6 @@ namespace WelreZa.Tests.Download
         {
             var folder = Path.Combine(Config.ComicsFolder, comic.Name + "[动漫屋]");
             return Directory.GetDirectories(folder, "00?_*").SelectMany(d => Directory.GetFiles(d)).Select(Path.GetFileName).Where(o => o.EndsWith(".png")).OrderBy(o => o).ToArray();
-        }
-
-        /// <summary>
-        /// A 7z archive of the files, stored uncompressed ("Copy" coder): the served 7z writer needs
-        /// the native Windows 7-Zip library.
-        /// </summary>
-        internal static byte[] SevenZip(Dictionary<string, byte[]> files)
-        {
-            var data = files.Values.SelectMany(o => o).ToArray();
-            var names = new byte[] { 0 }.Concat(files.Keys.SelectMany(o => Encoding.Unicode.GetBytes(o + "\0"))).ToArray();
-            var header = new MemoryStream();
-            Action<ulong> number = v =>
-            {
-                int n = 0;
-                while (n < 8 && v >= 1UL << (7 * (n + 1))) n++;
-                header.WriteByte((byte)(((0xFF00 >> n) & 0xFF) | (n < 8 ? (int)(v >> (8 * n)) : 0)));
-                for (int i = 0; i < n; i++) header.WriteByte((byte)(v >> (8 * i)));
-            };
-            Action<byte[]> bytes = b => header.Write(b, 0, b.Length);
-            bytes(new byte[] { 1, 4, 6, 0, 1, 9 });
-            number((ulong)data.Length);
-            bytes(new byte[] { 0, 7, 0xB, 1, 0, 1, 1, 0, 0xC });
-            number((ulong)data.Length);
-            bytes(new byte[] { 0, 8, 0xD });
-            number((ulong)files.Count);
-            header.WriteByte(9);
-            foreach (var file in files.Values.Take(files.Count - 1)) number((ulong)file.Length);
-            bytes(new byte[] { 0, 0, 5 });
-            number((ulong)files.Count);
-            header.WriteByte(0x11);
-            number((ulong)names.Length);
-            bytes(names);
-            bytes(new byte[] { 0, 0 });
-            var head = header.ToArray();
-            var start = BitConverter.GetBytes((ulong)data.Length).Concat(BitConverter.GetBytes((ulong)head.Length)).Concat(BitConverter.GetBytes(Crc(head))).ToArray();
-            return new byte[] { (byte)'7', (byte)'z', 0xBC, 0xAF, 0x27, 0x1C, 0, 4 }.Concat(BitConverter.GetBytes(Crc(start))).Concat(start).Concat(data).Concat(head).ToArray();
-        }
-
-        static uint Crc(byte[] bytes)
-        {
-            uint c = 0xFFFFFFFF;
-            foreach (var b in bytes)
-            {
-                c ^= b;
-                for (int k = 0; k < 8; k++) c = (c >> 1) ^ (0xEDB88320 & (uint)-(int)(c & 1));
-            }
-            return ~c;
         }
     }
 }

@@ -17,7 +17,7 @@ using WelreZa.Core.Thread;
 using WelreZa.Plugin;
 using WelreZa.SSO;
 using WelreZa.Stubs.Servers;
-using WelreZa.Tests.Download;
+using WelreZa.Stubs.Sites;
 using WelreZa.Tests.Lua;
 using WelreZa.UI.Controller;
 using WelreZa.UI.Log;
@@ -44,23 +44,14 @@ namespace WelreZa.Tests.Groups
         static GroupTests()
         {
             var dm5 = SiteLoader.LoadFromDll(Path.Combine(Bin, "WelreZa.Site.Dm5.dll"));
-            var list = new Site { Comics = new ComicList() };
+            dm5.Comics = new ComicList();
             foreach (var name in Names)
-                list.Comics.Add(new Comic { Name = new ComicName(name), PageUrl = new Uri("http://www.dm5.com/manhua-" + Guid.NewGuid().ToString("N") + "/") });
-            var body = CdpLoader.EncodeBodyFromSevenZipBytes(DownloadTests.SevenZip(new Dictionary<string, byte[]> {
-                { "WelreZa.Site.Dm5.dll", File.ReadAllBytes(Path.Combine(Bin, "WelreZa.Site.Dm5.dll")) },
-                { "dm5.clst", SerializeHelper.JsonEncode(list) } }));
+                dm5.Comics.Add(new Comic { Name = new ComicName(name), PageUrl = new Uri("http://www.dm5.com/manhua-" + Guid.NewGuid().ToString("N") + "/") });
             Config.Init();
             Config.SitesToLoad = null;
             Config.SitesFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "welreza-" + Guid.NewGuid().ToString("N"))).FullName;
             Config.ComicsFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "welreza-" + Guid.NewGuid().ToString("N"))).FullName;
-            using (var writer = new BinaryWriter(File.Create(Path.Combine(Config.SitesFolder, "dm5.cdp"))))
-            {
-                var head = CdpLoader.EncodeHeader(new CdpHeader(dm5, LocalConfig.CoreVersion));
-                writer.Write(head.Length);
-                writer.Write(head);
-                writer.Write(body);
-            }
+            PackMaker.Write(Path.Combine(Config.SitesFolder, "dm5.cdp"), dm5, Path.Combine(Bin, "WelreZa.Site.Dm5.dll"));
             SiteManager.Instance.Init(info => { });
             ComicManager.Instance.Init(info => { });
             // SystemData.Init makes the activity logger in the program (searches are logged).
