@@ -31,6 +31,14 @@ namespace WelreZa.Utilities
             return ((long)(time.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds).ToString();
         }
 
+        /// <summary>
+        /// The time as a short date that reads the same in every culture, e.g. 2012-05-31.
+        /// </summary>
+        public static string ToUniversalShortTimeString(DateTime time)
+        {
+            return time.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         public static bool IsNullOrEmpty(this string str)
         {
             return string.IsNullOrEmpty(str);

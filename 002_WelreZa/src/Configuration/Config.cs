@@ -1215,5 +1215,20 @@ namespace WelreZa.Configuration
 
         #endregion
         #endregion
+
+        #region 012's WinForms windows (MainForm, ComicListControl, SiteManagerForm)
+        /// <summary>
+        /// The comic selected when the list was left, for the session; its UUID is the saved setting.
+        /// </summary>
+        public static WelreZa.Core.Model.Comic LastSelectedComic
+        {
+            get { return _lastSelectedComic; }
+            set { _lastSelectedComic = value; if (value != null) LastSelectedComicUUID = value.UUID; }
+        }
+        private static WelreZa.Core.Model.Comic _lastSelectedComic;
+
+        [JsonProperty]
+        public bool SiteListNotToShowAtRun;
+        #endregion
     }
 }

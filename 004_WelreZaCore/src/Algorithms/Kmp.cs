@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using WelreZa.Core.Model;
 
 namespace WelreZa.Core.Algorithms
@@ -34,6 +35,14 @@ namespace WelreZa.Core.Algorithms
                 if (Contains(comic.Name.Name, text, next) || Contains(comic.Name.Pinyin, text, next))
                     yield return comic;
             }
+        }
+
+        /// <summary>
+        /// The greatest index of the text in the parts of a pinyin ("haizeiwang_hzw"), -1 if no part holds it.
+        /// </summary>
+        public static int MaxIndexOf(this string source, string text)
+        {
+            return source == null ? -1 : source.Split('_').Max(o => o.IndexOf(text));
         }
 
         private static bool Contains(string source, string text, int[] next)

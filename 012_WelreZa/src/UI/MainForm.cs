@@ -91,7 +91,7 @@ namespace WelreZa.UI
                     ProfilingHelper.End("comicListControl1.InitComics");
 
                     ProfilingHelper.Start("comicListControl1.SetCheckComics");
-                    comicListControl1.SetCheckComics(Config.LastComicListRadio);
+                    comicListControl1.SetCheckComics(Config.LastSelectedComicBlockType);
                     ProfilingHelper.End("comicListControl1.SetCheckComics");
 
                     ProfilingHelper.Start("comicListControl1.SetSelectedComic");
@@ -104,7 +104,7 @@ namespace WelreZa.UI
                 }
 
                 ProfilingHelper.Start("episodeListContorl1.SetRadioBoxs");
-                episodeListContorl1.SetRadioBoxs(Config.LastEpisodeOrder);
+                episodeListContorl1.SetRadioBoxs(Config.EpisodesOrder);
                 ProfilingHelper.End("episodeListContorl1.SetRadioBoxs");
 
                 ProfilingHelper.Start("comicViewControl1.InitSoftWindow");
@@ -190,7 +190,7 @@ namespace WelreZa.UI
                 UIUpdator.Run("mainform.episodedownload.start", this, () =>
                 {
                     item.Episode.CreateDirectoryIfNotExit();
-                    item.Episode.SetDownloadStatus(DownloadStatus.Downloading);
+                    item.Episode.SetDownloadStatus(WelreZa.Configuration.Enum.DownloadStatus.Downloading);
                     UpdateStatusBar(String.Format("开始下载 剧集：{0}", item.Episode.Name));
 
                     Console.WriteLine("%1");
@@ -229,7 +229,7 @@ namespace WelreZa.UI
             SystemData.DownloadClient.Events.EpisodeDownloaderAfterStopEvent += item => { };
             SystemData.DownloadClient.Events.EpisodeDownloaderDoneEvent += item =>
             {
-                item.Episode.SetDownloadStatus(DownloadStatus.Downloaded);
+                item.Episode.SetDownloadStatus(WelreZa.Configuration.Enum.DownloadStatus.Downloaded);
                 // The last-download marker only moves forward or stays put. If the last index is
                 // 12, finishing episode 10 leaves it at 12, and finishing 13 moves it to 13. An
                 // equal index rewrites the name.
@@ -437,14 +437,14 @@ namespace WelreZa.UI
             {
                 // Any status other than YesFavorite counts as not favourite, so the toggle turns
                 // it into YesFavorite.
-                var oldFavorite = c.GetFavorite();
-                if (oldFavorite == ComicFavoriteStatus.YesFavorite)
+                var oldFavorite = c.GetLocalFavorite();
+                if (oldFavorite == ComicFavoriteStatus.Favorite)
                 {
-                    c.SetFavorite(ComicFavoriteStatus.NoFavorite);
+                    c.SetLocalFavorite(ComicFavoriteStatus.Normal);
                 }
                 else
                 {
-                    c.SetFavorite(ComicFavoriteStatus.YesFavorite);
+                    c.SetLocalFavorite(ComicFavoriteStatus.Favorite);
                 }
                 SystemData.UserActivitiesLogger.Collect(c);
             };
@@ -687,9 +687,9 @@ namespace WelreZa.UI
             {
                 // Read on the next start by Init (list radio, selected comic, episode order) and
                 // by ShowFromSystemBar.
-                Config.LastComicListRadio = comicListControl1.SelectedType;
+                Config.LastSelectedComicBlockType = comicListControl1.SelectedType;
                 Config.LastSelectedComic = comicListControl1.SelectedComic;
-                Config.LastEpisodeOrder = episodeListContorl1.SelectedOrder;
+                Config.EpisodesOrder = episodeListContorl1.SelectedOrder;
                 Config.SaveConfigAndProperty();
 
                 SystemData.UserActivitiesLogger.Close();

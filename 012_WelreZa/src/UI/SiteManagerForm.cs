@@ -422,7 +422,7 @@ namespace WelreZa.UI
             {
             }
         }
-        private void SafeUpdate(Control ctl, Action action)
+        private void SafeUpdate(System.Windows.Forms.Control ctl, Action action)
         {
             try
             {
@@ -614,15 +614,15 @@ namespace WelreZa.UI
         /// <returns></returns>
         private bool IsItemLastSelected(string siteName)
         {
-            if (Config.Instance.SitesToLoad == null)
+            if (Config.SitesToLoad == null)
             {
                 return true;
             }
-            if (Config.Instance.SitesToLoad.Count == 0)
+            if (Config.SitesToLoad.Count == 0)
             {
                 return true;
             }
-            if (Config.Instance.SitesToLoad.Contains(siteName))
+            if (Config.SitesToLoad.Contains(siteName))
             {
                 return true;
             }
@@ -635,9 +635,9 @@ namespace WelreZa.UI
         private void SaveSitePackToConfig()
         {
             // Column 0 holds the site name, which is the key stored in the settings.
-            Config.Instance.SitesToLoad = listBox.SelectedItems.Select(row => row.Datas[0]).ToList();
+            Config.SitesToLoad = listBox.SelectedItems.Select(row => row.Datas[0]).ToList();
             Config.Instance.SiteListNotToShowAtRun = cbDontShowAgain.Checked;
-            Config.Save();
+            Config.SaveConfig();
         }
 
         /// <summary>
@@ -647,11 +647,11 @@ namespace WelreZa.UI
         {
             // The saved selection is kept only for names still listed. For example, saved {A,B,C}
             // with listed {A,C,D} gives {A,C}.
-            var oldSites = Config.Instance.SitesToLoad;
-            Config.Instance.SitesToLoad = (from row in listBox.Items
+            var oldSites = Config.SitesToLoad;
+            Config.SitesToLoad = (from row in listBox.Items
                                            select row.Datas[0]).Where(siteName => oldSites.Contains(siteName
                                                )).ToList();
-            Config.Save();
+            Config.SaveConfig();
         }
 
         /// <summary>

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using WelreZa.Configuration.Property;
 using WelreZa.Core.Model;
 using WelreZa.Download;
 using WelreZa.UI.New.Controller.Interface;
@@ -28,6 +31,19 @@ namespace WelreZa.UI{
 			progress ("开始初始化下载设置...");
 		}
 
+		#endregion
+
+		#region The episodes a comic's download was started with (012's MainForm): its session episodes
+		public void SetDownloadingEpisodes(Comic comic, IEnumerable<Episode> episodes)
+		{
+			comic.SetSessionEpisodeIndexs(episodes.Select(o => o.Index).ToList());
+		}
+
+		public IEnumerable<Episode> GetDownloadingEpisodes(Comic comic)
+		{
+			var indexs = comic.GetSessionEpisodeIndexs();
+			return comic.Episodes.Where(o => indexs.Contains(o.Index)).ToList();
+		}
 		#endregion
     }
 }

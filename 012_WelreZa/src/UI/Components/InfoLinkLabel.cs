@@ -1,4 +1,3 @@
-using WelreZa.UI.Configuration;
 using System;
 
 namespace WelreZa.UI.Components

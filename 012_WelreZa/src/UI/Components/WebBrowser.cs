@@ -108,7 +108,7 @@ namespace WelreZa.UI.Components
             Init();
         }
 
-        public WebBrowser(Control.ControlCollection container)
+        public WebBrowser(System.Windows.Forms.Control.ControlCollection container)
         {
             Init();
             container.Add(this);

@@ -13,6 +13,7 @@ using WelreZa.Utilities;
 using WelreZa.UI.Controllers;
 using WelreZa.Download.Extension;
 using WelreZa.UI.Properties;
+using ComicListRadioType = WelreZa.Configuration.Enum.ComicBlockType;
 
 namespace WelreZa.UI.Control
 {
@@ -272,10 +273,10 @@ namespace WelreZa.UI.Control
                     return ComicListRadioType.All;
                 }
                 if (rbMarked.Checked) {
-                    return ComicListRadioType.Marked;
+                    return ComicListRadioType.Favorite;
                 }
                 if (rbCommon.Checked) {
-                    return ComicListRadioType.Common;
+                    return ComicListRadioType.Download;
                 }
 
                 // With no button checked, All is reported.
@@ -312,10 +313,10 @@ namespace WelreZa.UI.Control
                 _currentCheckComicsType = ComicListRadioType.All;
             }
             else if (rbCommon.Checked) {
-                _currentCheckComicsType = ComicListRadioType.Common;
+                _currentCheckComicsType = ComicListRadioType.Download;
             }
             else if (rbMarked.Checked) {
-                _currentCheckComicsType = ComicListRadioType.Marked;
+                _currentCheckComicsType = ComicListRadioType.Favorite;
             }
         }
 
@@ -326,7 +327,7 @@ namespace WelreZa.UI.Control
                     _lastSelectedComicInAll = GetSelectedComic(AllComics);
                     _lastTopIndexInAll = lbComic.TopIndex;
                     break;
-                case ComicListRadioType.Common:
+                case ComicListRadioType.Download:
                     _lastSelectedComicInCommon = GetSelectedComic(CommonComics);
                     _lastTopIndexInCommon = lbComic.TopIndex;
                     break;
@@ -345,7 +346,7 @@ namespace WelreZa.UI.Control
                 case ComicListRadioType.All:
                     comic = _lastSelectedComicInAll;
                     break;
-                case ComicListRadioType.Common:
+                case ComicListRadioType.Download:
                     comic = _lastSelectedComicInCommon;
                     break;
                 default:
@@ -364,7 +365,7 @@ namespace WelreZa.UI.Control
                 case ComicListRadioType.All:
                     index = _lastTopIndexInAll;
                     break;
-                case ComicListRadioType.Common:
+                case ComicListRadioType.Download:
                     index = _lastTopIndexInCommon;
                     break;
                 default:
@@ -440,7 +441,7 @@ namespace WelreZa.UI.Control
                 AllComics = new List<Comic>();
 
             // 上次浏览或下载时间由大到小排序
-            CommonComics = AllComics.FindComicWithProperty(o => o.DownloadStatus != DownloadStatus.Ready)
+            CommonComics = AllComics.FindComicWithProperty(o => o.DownloadStatus != DownloadStatus.NotStarted)
                                              .OrderByDescending(o => o.GetLastDownloadTime())
                                              .ToList();
 
@@ -533,13 +534,13 @@ namespace WelreZa.UI.Control
                 rbAll.Checked = true;
                 _lastCheckComicsType = ComicListRadioType.All;
             }
-            else if (value == ComicListRadioType.Common) {
+            else if (value == ComicListRadioType.Download) {
                 rbCommon.Checked = true;
-                _lastCheckComicsType = ComicListRadioType.Common;
+                _lastCheckComicsType = ComicListRadioType.Download;
             }
-            else if (value == ComicListRadioType.Marked) {
+            else if (value == ComicListRadioType.Favorite) {
                 rbMarked.Checked = true;
-                _lastCheckComicsType = ComicListRadioType.Marked;
+                _lastCheckComicsType = ComicListRadioType.Favorite;
             }
             // Both fields are assigned after Checked, which raises CheckedChanged synchronously,
             // so they override whatever the handlers recorded. The next switch then saves into the

@@ -2,7 +2,6 @@ using WelreZa.Configuration;
 using WelreZa.Configuration.Enum;
 using WelreZa.Configuration.Property;
 using WelreZa.Core.Algorithms;
-using WelreZa.Core.Exceptions;
 using WelreZa.Core.Logic;
 using WelreZa.Core.Model;
 using WelreZa.Core.Thread.Delegates;
@@ -22,7 +21,7 @@ namespace WelreZa.UI.Controllers {
         public static SiteManager Instance = new SiteManager();
         private SiteManager() {
             cdpFileDict = new Dictionary<string, CdpFile>();
-            siteDict = new Dictionary<string, Site>();
+            siteDict = new Dictionary<string, WelreZa.Core.Model.Site>();
             updateClient = new SitePackUpdateClient();
             autoComplete = new TrieTree();
         }
@@ -35,7 +34,7 @@ namespace WelreZa.UI.Controllers {
 
         private TrieTree autoComplete;
 
-        private Dictionary<string, Site> siteDict;
+        private Dictionary<string, WelreZa.Core.Model.Site> siteDict;
         private Dictionary<string, CdpFile> cdpFileDict;
         public IEnumerable<CdpFile> CDPFiles {
             get {
@@ -49,7 +48,7 @@ namespace WelreZa.UI.Controllers {
         /// loaded Site is loaded and cached during iteration. If nothing was loaded yet (siteDict
         /// empty), it yields nothing at all.
         /// </summary>
-        public IEnumerable<Site> SelectedSites {
+        public IEnumerable<WelreZa.Core.Model.Site> SelectedSites {
             get {
                 if (siteDict.Count != 0) {
                     foreach (var siteName in Config.SitesToLoad) {
@@ -328,7 +327,7 @@ namespace WelreZa.UI.Controllers {
         #endregion
 
         #region Private Methods
-        private bool FillComicList(Site site, string basePath) {
+        private bool FillComicList(WelreZa.Core.Model.Site site, string basePath) {
             string path = SerializePath(site, basePath);
             if (!File.Exists(path)) {
                 return false;
@@ -339,7 +338,7 @@ namespace WelreZa.UI.Controllers {
             site = SiteLoader.LoadComicList(site, path);
             return true;
         }
-        private string SerializePath(Site site, string basePath) {
+        private string SerializePath(WelreZa.Core.Model.Site site, string basePath) {
             // Creates the folder as a side effect even when the path is only being checked.
             FileHelper.CreateFolderIfNotExists(basePath);
             return Path.Combine(basePath, site.Name + ".cdp");

@@ -20,7 +20,7 @@ namespace WelreZa.UI.Controllers
         /// </summary>
         public string
             Name { get; private set; }
-        public Control Control { get; private set; }
+        public System.Windows.Forms.Control Control { get; private set; }
         public Action BackgroundWork { get; private set; }
         public Action UpdateWork { get; private set; }
 
@@ -30,7 +30,7 @@ namespace WelreZa.UI.Controllers
         /// </summary>
         public string Path { get { return UIUpdator.GetUIHierarchyPath(Control); } }
 
-        public UIUpdateItem(string name, Control control, Action backgroundWork, Action updateWork)
+        public UIUpdateItem(string name, System.Windows.Forms.Control control, Action backgroundWork, Action updateWork)
         {
             this.Name = name;
             this.Control = control;
@@ -256,7 +256,7 @@ namespace WelreZa.UI.Controllers
         /// <param name="name">UpdateItem的名字</param>
         /// <param name="invoke">是子控件的DoUpdate方法内部发生异常。则将runInvoke传递false </param>
         ///同样需要使用runInvoke=false的情况还有：BaseForm.OnLoad运行UIUpdator.UpdateAll()时，某些Stub控件还没有创建句柄导致的error="Invoke或BeginInvoke无法在创建控件之前在控件上调用
-        public static void Run(string name, Control control, Action updateWork, bool invoke = true)
+        public static void Run(string name, System.Windows.Forms.Control control, Action updateWork, bool invoke = true)
         {
             // With no background work and invoke defaulting to true, the update runs immediately
             // on the caller's thread.
@@ -264,7 +264,7 @@ namespace WelreZa.UI.Controllers
             UpdateItem(name, invoke);
         }
 
-        public static void Run(string name, Control control, Action backGroundWork, Action updateWork, bool invoke = false)
+        public static void Run(string name, System.Windows.Forms.Control control, Action backGroundWork, Action updateWork, bool invoke = false)
         {
             // This overload defaults to false, so background work runs on the pool instead of the
             // caller.
@@ -275,7 +275,7 @@ namespace WelreZa.UI.Controllers
         /// <summary>
         /// 返回"/"格式的路径
         /// </summary>
-        public static string GetUIHierarchyPath(Control control)
+        public static string GetUIHierarchyPath(System.Windows.Forms.Control control)
         {
             if (control == null)
             {
@@ -283,7 +283,7 @@ namespace WelreZa.UI.Controllers
             }
 
             List<string> nameList = new List<string>();
-            Control t = control;
+            System.Windows.Forms.Control t = control;
             while (t != null)
             {
                 nameList.Add(t.Name);
