@@ -4,6 +4,7 @@ using System.Configuration;
 using System.Diagnostics;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using IxbeVo.Api.WCF;
 using IxbeVo.Communication;
@@ -68,7 +69,7 @@ namespace WelreZa.UI.Updator
                 }
             }
             // Ends with the main program (WaitForExit does not wait under Mono for a process it did not start).
-            for (var app = Process.GetProcessById(appPID); !app.HasExited; )
+            while (Array.Exists(Process.GetProcesses(), app => app.Id == appPID))
                 Thread.Sleep(1000);
         }
 
@@ -76,11 +77,14 @@ namespace WelreZa.UI.Updator
 
         /// <summary>
         /// One call a query: under Mono a call right behind another on the same channel is refused.
+        /// A program that answers nothing is gone (under Mono a pipe it left behind is waited on for ever): the updator ends.
         /// </summary>
         static T Ask<T>(Func<IApplicationChannel, T> call)
         {
             T result = default(T);
-            Channel.Query(app => result = call(app), DEBUG.PrintException);
+            var asked = Task.Run(() => Channel.Query(app => result = call(app), DEBUG.PrintException));
+            if (!asked.Wait(15000) || !asked.Result)
+                Environment.Exit(0);
             return result;
         }
 

@@ -42,7 +42,7 @@ namespace WelreZa.Tests.Updator
 
         public UpdatorProgramTests(MainProgram main)
         {
-            var provider = main.Provider;
+            provider = main.Provider;
             provider.GetApplicationPID = () => { starts++; return app.Id; };
             provider.GetApplicationPath = provider.GetApplicationRoot = () => root;
             provider.GetApplicationTemp = () => Directory.CreateDirectory(Path.Combine(root, "temp")).FullName;
@@ -54,6 +54,7 @@ namespace WelreZa.Tests.Updator
             provider.NotifyUpdateSitePacks = packs => notices.Add("update " + string.Join(",", packs.Select(p => p.Name).OrderBy(n => n)));
         }
 
+        readonly ApplicationChannelProvider provider;
         string server = NewFolder(), root = NewFolder();
         List<string> notices = new List<string>();
         int starts;
@@ -87,6 +88,16 @@ namespace WelreZa.Tests.Updator
                 app.Kill();
                 Assert.True(updator.WaitForExit(10000));
             });
+        }
+
+        [Fact]
+        public void TheUpdatorEndsWhenTheProgramQuitsDuringItsAsks()
+        {
+            // Gone once it has given its PID, the program answers no more asks.
+            provider.GetApplicationPID = () => { int id = app.Id; app.Kill(); return id; };
+            provider.GetApplicationTemp = provider.GetApplicationRoot = provider.GetApplicationPath = provider.GetApplicationVersion = provider.GetDotNetVersion = null;
+            provider.GetSitePackInfos = null;
+            RunUpdator(updator => Assert.True(updator.WaitForExit(20000) && updator.ExitCode == 0));
         }
 
         [Fact]
@@ -228,6 +239,29 @@ namespace WelreZa.Tests.Updator
         static string NewFolder()
         {
             return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+        }
+    }
+
+    /// <summary>
+    /// The updator started as the program quit: the program's pipe is left behind and nobody answers on it.
+    /// </summary>
+    public class UpdatorOfAGoneProgramTests
+    {
+        [Fact]
+        public void TheUpdatorEndsWhenTheProgramLeftItsPipeBehind()
+        {
+            string pipe = Path.Combine(Path.GetTempPath(), "CoreFxPipe_ixbevo.channel.application");
+            File.WriteAllText(pipe, "");
+            var updator = Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "QXPlatform.exe"), "privatia.welreza");
+            try
+            {
+                Assert.True(updator.WaitForExit(30000));
+            }
+            finally
+            {
+                if (!updator.HasExited) updator.Kill();
+                File.Delete(pipe);
+            }
         }
     }
 }

@@ -20,6 +20,11 @@ namespace WelreZa.Updator.New
             _isCancel = false;
         }
 
+        public FileUpdateResult Result
+        {
+            get { return _result; }
+        }
+
         public bool HasNewVersion
         {
             get
