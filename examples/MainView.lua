@@ -15,7 +15,12 @@ end)
 HostApplication:ShowMainWnd(function() print("show the main window") end)
 HostApplication:HideMainWnd(function() print("hide the main window") end)
 HostApplication:ToggleMainWndVisible(function() print("toggle the main window") end)
-HostApplication:ShowSetting(function() print("show the settings") end)
+-- The settings screen (the tray's settings item): the proxy and the comics folder, read through ConfigManager.
+HostApplication:ShowSetting(function()
+    print("show the settings")
+    print("proxy " .. ConfigManager:GetProxySelectIndex() .. " " .. ConfigManager:GetProxyAddress() .. ":" .. ConfigManager:GetProxyPort())
+    print("comics folder " .. ConfigManager:GetComicSavePath())
+end)
 
 -- The loading screen.
 SystemData:StartLoading(function() print("loading " .. HostApplication:GetVersion()) end)

@@ -2,6 +2,9 @@
 // It answers absolute-URI proxy requests for any host from <data>/<host>/<path>: a path ending in "/"
 // reads index.html, a query "?q" is looked up as "<path>_q" first; an empty file is served as a tiny
 // PNG; <data>/<host>/_cookie, when present, is sent as Set-Cookie. Anything else is 404.
+// A request sent straight to it (a path and a Host header) is answered the same way, so on port 80 it
+// also stands in for the product's web host at ServiceHost 127.0.0.1 (<data>/127.0.0.1: the settings'
+// connection test page ok.php); requests for this machine never go through a proxy.
 // Start: mono SiteProxy.exe <port> [data folder, default sitedata beside the program]
 using System;
 using System.IO;
@@ -76,10 +79,13 @@ namespace WelreZa.Stubs.Sites
             using (var stream = client.GetStream())
             {
                 var reader = new StreamReader(stream, Encoding.ASCII);
-                var uri = new Uri(reader.ReadLine().Split(' ')[1]);
-                while (!string.IsNullOrEmpty(reader.ReadLine()))
+                var target = reader.ReadLine().Split(' ')[1];
+                string line, hostHeader = null;
+                while (!string.IsNullOrEmpty(line = reader.ReadLine()))
                 {
+                    if (line.StartsWith("Host:", StringComparison.OrdinalIgnoreCase)) hostHeader = line.Substring(5).Trim();
                 }
+                var uri = new Uri(target.StartsWith("/") ? "http://" + hostHeader + target : target);
                 var host = Path.Combine(folder, uri.Host);
                 var path = host + Uri.UnescapeDataString(uri.AbsolutePath) + (uri.AbsolutePath.EndsWith("/") ? "index.html" : "");
                 var file = File.Exists(path + "_" + uri.Query.TrimStart('?')) ? path + "_" + uri.Query.TrimStart('?') : path;

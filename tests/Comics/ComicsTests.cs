@@ -280,6 +280,55 @@ namespace WelreZa.Tests.Comics
             Assert.Equal(new[] { "true true", "false false", "true", "false" }, seen);
         }
 
+        // The settings screen's proxy and comics folder, saved by the program and in force at its next start.
+        [Fact]
+        public void ProxyAndComicsFolderSetThroughConfigManagerFillTheComicAfterTheSaveAndANewStart()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "welreza-" + Guid.NewGuid().ToString("N"))).FullName;
+            Run("ConfigManager:SaveNetworkingProxy(3, '127.0.0.1', '" + Proxy.Port + "', '', '')\n" +
+                "ConfigManager:SetComicSavePath('" + folder + "')\n" +
+                "finish()");
+            SystemData.Save();
+            WebRequest.DefaultWebProxy = null;
+            ConfigManager.Instance.Init((info, level) => { });
+            Config.SitesFolder = Sites;
+            Start();
+
+            var seen = Run("note(ConfigManager:GetProxySelectIndex()); note(ConfigManager:GetProxyAddress()); note(ConfigManager:GetProxyPort()); note(ConfigManager:GetComicSavePath())\n" +
+                           "ComicView:OnAfterComicFilledListener(on(function(i, count) note(count); finish() end))\n" +
+                           "ComicView:FillComicData(SH)");
+
+            Assert.Equal(new[] { "3", "127.0.0.1", Proxy.Port.ToString(), folder, "2" }, seen);
+        }
+
+        // TestConnection asks the product's web host (ServiceHost: this machine, which no proxy is asked for):
+        // none there, then the sites proxy standing in for it on port 80.
+        [Fact]
+        public void TestConnectionShowsTheFailureThenTheWebHostsAnswer()
+        {
+            const string test = "HostApplication:OnShowMessageBox(function(message) note(message); finish(); return { 'OK', false } end)\n" +
+                                "ConfigManager:TestConnection(3, '127.0.0.1', '";
+            var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var nobody = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            SiteProxy host = null;
+            try
+            {
+                var failed = Run(test + nobody + "', '', '')");
+                host = new SiteProxy(80, Path.Combine(Bin, "sitedata"));
+                var passed = Run(test + Proxy.Port + "', '', '')");
+
+                Assert.Equal(new[] { "连接失败！" }, failed);
+                Assert.Equal(new[] { "连接成功！" }, passed);
+            }
+            finally
+            {
+                if (host != null) host.Stop();
+                BoltMessageBox.SetMessageBox(null);
+            }
+        }
+
         // The reader (ComicReader.exe beside the program, its ReaderView.lua turning to the next episode) reached
         // over the program's channels; closing them, as the program does on quit, ends the reader.
         [Fact]
