@@ -65,10 +65,17 @@ namespace WelreZa.UI.Updator
                     Channel.Query(app => app.NotifyNewApplicationVersion(update));
                     var form = new UpdateForm();
                     new UpdatePresentation<UpdateForm>(form);
+                    // The window closes with the main program.
+                    new Thread(() => { WaitForExit(appPID); Environment.Exit(0); }) { IsBackground = true }.Start();
                     Application.Run(form);
                 }
             }
             // Ends with the main program (WaitForExit does not wait under Mono for a process it did not start).
+            WaitForExit(appPID);
+        }
+
+        static void WaitForExit(int appPID)
+        {
             while (Array.Exists(Process.GetProcesses(), app => app.Id == appPID))
                 Thread.Sleep(1000);
         }

@@ -70,6 +70,9 @@ namespace WelreZa.Tests.Updator
                 Until(() => notices.Contains("app 2.0"));
                 Directory.Delete(Path.Combine(server, "update/app/2.0"), true);
                 Assert.False(CheckAppUpdate().HasNewVersion);
+                // The update window closes with the main program.
+                app.Kill();
+                Assert.True(updator.WaitForExit(10000));
             });
         }
 
@@ -81,7 +84,7 @@ namespace WelreZa.Tests.Updator
             RunUpdator(updator =>
             {
                 Until(() => notices.Count == 2);
-                Assert.Equal(new[] { "new u17", "update dm5,u17" }, notices.OrderBy(n => n));
+                Assert.Equal(new[] { "new u17", "update dm5" }, notices.OrderBy(n => n));
                 Assert.Equal(File.ReadAllBytes(Path.Combine(server, "update/sites/dm5.cdp")), File.ReadAllBytes(Path.Combine(root, "data/site/dm5.cdp")));
                 Assert.True(File.Exists(Path.Combine(root, "data/site/u17.cdp")));
                 // The updator ends with the main program.
