@@ -41,6 +41,13 @@ namespace WelreZa.UI.Updator
                 Ask(app => app.GetApplicationVersion()), Ask(app => app.GetSitePackInfos()));
             var client = new UpdateClient(new LocalInfo(new ApplicationInfo(info.ApplicationPath, info.TempDirectory, info.RootDirectory, appPID, info.ApplicationVersion,
                 Ask(app => app.GetDotNetVersion())), new UpdatorInfo(info.UpdatorProcessID, info.UpdatorVersion), new ServerInfo(info.IP, info.Port)));
+            // Ends with the main program, its update window too (WaitForExit does not wait under Mono for a process it did not start).
+            new Thread(() =>
+            {
+                while (Array.Exists(Process.GetProcesses(), app => app.Id == appPID))
+                    Thread.Sleep(1000);
+                Environment.Exit(0);
+            }).Start();
             new UpdatorChannelService { Client = client }.Open();
             Config.UpdateStep = int.Parse(parts[2]);
             if (Config.UpdateStep == 1 && client.QueryUpdatorUpdator(Console.WriteLine))
@@ -55,29 +62,23 @@ namespace WelreZa.UI.Updator
                 var hashes = new List<SiteHash>();
                 foreach (var pair in info.SitePackHashes)
                     hashes.Add(new SiteHash { Name = pair.Key, LocalHash = pair.Value });
-                if (client.QueryNewSitePack(hashes, Console.WriteLine))
-                    Channel.Query(app => app.NotifyNewSitePacks(Install(client.SitePackUpdateGroup)));
+                // The updates hold the new packs too: each is installed once, and reported as new or as updated.
+                var added = client.QueryNewSitePack(hashes, Console.WriteLine) ? client.SitePackUpdateGroup.Items.ConvertAll(item => item.Name) : new List<string>();
                 if (client.QuerySitePackUpdate(hashes, Console.WriteLine))
-                    Channel.Query(app => app.NotifyUpdateSitePacks(Install(client.SitePackUpdateGroup)));
+                {
+                    var installed = Install(client.SitePackUpdateGroup);
+                    Channel.Query(app => app.NotifyNewSitePacks(installed.FindAll(pack => added.Contains(pack.Name))));
+                    Channel.Query(app => app.NotifyUpdateSitePacks(installed.FindAll(pack => !added.Contains(pack.Name))));
+                }
                 var update = new UpdatorChannel { Dependency = client }.CheckAppUpdate();
                 if (update.HasNewVersion)
                 {
                     Channel.Query(app => app.NotifyNewApplicationVersion(update));
                     var form = new UpdateForm();
                     new UpdatePresentation<UpdateForm>(form);
-                    // The window closes with the main program.
-                    new Thread(() => { WaitForExit(appPID); Environment.Exit(0); }) { IsBackground = true }.Start();
                     Application.Run(form);
                 }
             }
-            // Ends with the main program (WaitForExit does not wait under Mono for a process it did not start).
-            WaitForExit(appPID);
-        }
-
-        static void WaitForExit(int appPID)
-        {
-            while (Array.Exists(Process.GetProcesses(), app => app.Id == appPID))
-                Thread.Sleep(1000);
         }
 
         static readonly ApplicationChannelClient Channel = new ApplicationChannelClient();

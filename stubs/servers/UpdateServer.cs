@@ -37,11 +37,11 @@ namespace WelreZa.Stubs.Servers
         }
 
         /// <summary>
-        /// The packs the caller holds with another hash.
+        /// The packs the caller lacks or holds with another hash.
         /// </summary>
         public List<SitePackInfoResult> GetSitePackUpdateInfos(List<SiteHash> sitePackHashes, string version, string dotNETVersion)
         {
-            return Packs().Where(p => sitePackHashes.Any(h => h.Name == p.Value.SiteName && h.LocalHash != p.Value.Hash)).Select(Info).ToList();
+            return Packs().Where(p => !sitePackHashes.Any(h => h.Name == p.Value.SiteName && h.LocalHash == p.Value.Hash)).Select(Info).ToList();
         }
 
         public List<SitePackInfoResult> GetNewSitePackInfos(List<SiteHash> sitePackHashes, string version, string dotNETVersion)

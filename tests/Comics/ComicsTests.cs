@@ -292,21 +292,17 @@ namespace WelreZa.Tests.Comics
             Assert.Equal(new[] { "3", "127.0.0.1", Proxy.Port.ToString(), folder, "2" }, seen);
         }
 
-        // TestConnection asks the product's web host (ServiceHost: this machine, which no proxy is asked for):
-        // none there, then the sites proxy standing in for it on port 80.
+        // TestConnection asks the product's web host (ServiceHost: this machine, which no proxy is asked for, so the
+        // proxy given makes no difference): none there, then the sites proxy standing in for it on port 80.
         [Fact]
         public void TestConnectionShowsTheFailureThenTheWebHostsAnswer()
         {
             const string test = "HostApplication:OnShowMessageBox(function(message) note(message); finish(); return { 'OK', false } end)\n" +
                                 "ConfigManager:TestConnection(3, '127.0.0.1', '";
-            var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var nobody = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
             SiteProxy host = null;
             try
             {
-                var failed = Run(test + nobody + "', '', '')");
+                var failed = Run(test + Proxy.Port + "', '', '')");
                 host = new SiteProxy(80, Path.Combine(Bin, "sitedata"));
                 var passed = Run(test + Proxy.Port + "', '', '')");
 

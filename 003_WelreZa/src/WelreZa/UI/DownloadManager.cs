@@ -36,13 +36,13 @@ namespace WelreZa.UI{
 		#region The episodes a comic's download was started with (012's MainForm): its session episodes
 		public void SetDownloadingEpisodes(Comic comic, IEnumerable<Episode> episodes)
 		{
-			comic.SetSessionEpisodeIndexs(episodes.Select(o => o.Index).ToList());
+			comic.SetSessionEpisodeIndexs(episodes.Select(o => o.GetEpisodeID()).ToList());
 		}
 
 		public IEnumerable<Episode> GetDownloadingEpisodes(Comic comic)
 		{
 			var indexs = comic.GetSessionEpisodeIndexs();
-			return comic.Episodes.Where(o => indexs.Contains(o.Index)).ToList();
+			return comic.Episodes.Where(o => indexs.Contains(o.GetEpisodeID())).ToList();
 		}
 		#endregion
     }
