@@ -42,11 +42,13 @@ namespace WelreZa.Configuration
         public static readonly string IdApiHost = ServiceHost ?? "api.comicbox.example";
         public static readonly string VoteApiHost = ServiceHost ?? "api.comicbox.example";
         public static readonly string CommonApiHost = ServiceHost ?? "api.comicbox.example";
+        public static readonly string UpdateApiHost = ServiceHost ?? "api.comicbox.example";
 
         public static readonly int LogApiPort = 9091;
         public static readonly int IdApiPort = 10000;
         public static readonly int VoteApiPort = 9092;
         public static readonly int CommonApiPort = 9094;
+        public static readonly int UpdateApiPort = 9093;
         #endregion
 
         public static string DotNetVersion

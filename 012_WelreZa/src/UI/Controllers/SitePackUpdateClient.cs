@@ -20,12 +20,11 @@ namespace WelreZa.UI.Controllers
 
     /// <summary>
     /// The site manager window's client for site packs, over 011's UpdateClient: asks the update server
-    /// (the ServiceHost setting, port 9093) for the packs that are newer than those installed or not
+    /// (Config.UpdateApiHost and UpdateApiPort) for the packs that are newer than those installed or not
     /// installed yet, downloads one into the temp folder and installs it into the sites folder.
     /// </summary>
     public sealed class SitePackUpdateClient
     {
-        private const int UpdateApiPort = 9093;
         private readonly Dictionary<string, SitePackUpdateItem> _items = new Dictionary<string, SitePackUpdateItem>();
 
         /// <summary>
@@ -34,7 +33,7 @@ namespace WelreZa.UI.Controllers
         public List<SitePackItemUpdateInfo> QueryItemUpdateInfos()
         {
             var client = new UpdateClient(new LocalInfo(new ApplicationInfo(System.Windows.Forms.Application.ExecutablePath, Config.TempFolder, Config.AppDataFolder,
-                Process.GetCurrentProcess().Id, Config.Version.ToString(), Config.DotNetVersion), null, new ServerInfo(Config.ServiceHost ?? "api.comicbox.example", UpdateApiPort)));
+                Process.GetCurrentProcess().Id, Config.Version.ToString(), Config.DotNetVersion), null, new ServerInfo(Config.UpdateApiHost, Config.UpdateApiPort)));
             var hashes = SiteManager.Instance.CDPFiles.Select(f => new SiteHash { Name = f.Header.SiteName, LocalHash = f.Header.Hash }).ToList();
             bool failed = false;
             bool any = client.QuerySitePackUpdate(hashes, error => failed = true);
