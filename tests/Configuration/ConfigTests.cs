@@ -8,6 +8,7 @@ using WelreZa.Configuration.Enum;
 using WelreZa.Configuration.Property;
 using WelreZa.Core.Extension;
 using WelreZa.Core.Model;
+using WelreZa.UI.Controller;
 using WelreZa.Versioning;
 using Xunit;
 
@@ -94,6 +95,20 @@ namespace WelreZa.Tests.Configuration
                 return episode.GetDownloadedImageCount() == 3;
             });
             Assert.Equal(3, episode.GetDownloadedImageCount());
+        }
+
+        // The quit's save, after which the process ends at once: a lone favourite stays pending until then.
+        [Fact]
+        public void TheQuitsSaveHasWrittenALoneFavouriteWhenItReturns()
+        {
+            InitWithComicsFolder();
+            Comic comic = NewComic("Lone");
+            comic.SetLocalFavorite(ComicFavoriteStatus.Favorite);
+            SystemData.Save();
+
+            comic.RemoveProperty();
+            new[] { comic }.LoadProperties();
+            Assert.Equal(ComicFavoriteStatus.Favorite, comic.GetLocalFavorite());
         }
 
         [Fact]

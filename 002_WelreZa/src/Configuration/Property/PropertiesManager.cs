@@ -64,10 +64,22 @@ namespace WelreZa.Configuration.Property
             FileEx.TryMove(fileName, Config.BackupPropertiesFileName + backupFileName, null);
         }
 
+        // Set while this thread runs Save: the quit's save, after which the process ends at once.
+        [ThreadStatic]
+        private static bool _writeAtOnce;
+
         internal void Save()
         {
-            ComicPropertyExtension.Save();
-            EpisodePropertyExtension.Save();
+            _writeAtOnce = true;
+            try
+            {
+                ComicPropertyExtension.Save();
+                EpisodePropertyExtension.Save();
+            }
+            finally
+            {
+                _writeAtOnce = false;
+            }
         }
 
         /// <summary>
@@ -97,9 +109,10 @@ namespace WelreZa.Configuration.Property
 
         public static void SaveProperty<T>(T prop, string fileName, string sign, bool hide = true, Action done = null) where T : class, new()
         {
-            // The save runs on the thread pool, so this method returns before anything is written.
+            // The save runs on the thread pool, so this method returns before anything is written,
+            // except within Save, which writes before it returns.
             // Exceptions are swallowed, and done runs only if the write succeeded.
-            System.Threading.ThreadPool.QueueUserWorkItem((o) =>
+            System.Threading.WaitCallback write = (o) =>
             {
                 // Locking on prop keeps a save from serialising the object while another save of
                 // the same object holds the lock.
@@ -127,7 +140,11 @@ namespace WelreZa.Configuration.Property
                     {
                     }
                 }
-            });
+            };
+            if (_writeAtOnce)
+                write(null);
+            else
+                System.Threading.ThreadPool.QueueUserWorkItem(write);
         }
 
         /// <summary>
