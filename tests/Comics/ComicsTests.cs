@@ -246,7 +246,8 @@ namespace WelreZa.Tests.Comics
                            "ComicView:OnComicStatusChange(on(function(i, s, task) if task == 'Discarded' then note(task) end end))\n" +
                            "ComicView:OnComicsBeRemoveToDustbin(on(function(list)\n" +
                            "  removed = removed + 1\n" +
-                           "  if removed == 1 then ComicView:RestoreComicsFromDustbin(list) else ComicView:DeleteComicsFromDustbin(list, true) end\n" +
+                           "  if removed == 1 then ComicView:RestoreComicsFromDustbin(list) return end\n" +
+                           "  Later:Call(function() ComicView:DeleteComicsFromDustbin(list, true) end)\n" +
                            "end))\n" +
                            "ComicView:OnComicsStatusChange(on(function(infos) note(infos[1][3]); if removed == 1 then ComicView:RemoveComicsToDustbin({SH}) end end))\n" +
                            "ComicView:OnComicsBeDeleteFromDustbin(on(function(isAll) note(isAll); finish() end))\n" +
