@@ -159,12 +159,15 @@ namespace WelreZa.Core.Thread
                             lock (_workItems)
                             {
                                 Interlocked.Exchange(ref _fixedWorkItems, 0);
+                            }
+                            // Once fixed, the runner takes no item, so the remaining ones run outside
+                            // its lock: an item that queues work waits for the pool's lock, which
+                            // another thread may hold while it reads this runner's count.
+                            item = DequeueWorkItem();
+                            while(item != null)
+                            {
+                                item.Run();
                                 item = DequeueWorkItem();
-                                while(item != null)
-                                {
-                                    item.Run();
-                                    item = DequeueWorkItem();
-                                }
                             }
                             // return empty, fetch ended.
                             break;
