@@ -97,7 +97,9 @@ namespace WelreZa.Stubs.Sites
                     head.Append("Set-Cookie: ").Append(File.ReadAllText(Path.Combine(host, "_cookie")).Trim()).Append("\r\n");
                 }
                 body = body != null && body.Length == 0 ? Png : body ?? new byte[0];
-                head.Append("Content-Length: ").Append(body.Length).Append("\r\nConnection: close\r\n\r\n");
+                // Mono's client keeps a connection to a proxy unless Proxy-Connection says close, and then
+                // sends its next request on it at times before it sees this close: ReceiveFailure.
+                head.Append("Content-Length: ").Append(body.Length).Append("\r\nConnection: close\r\nProxy-Connection: close\r\n\r\n");
                 var bytes = Encoding.UTF8.GetBytes(head.ToString());
                 stream.Write(bytes, 0, bytes.Length);
                 stream.Write(body, 0, body.Length);
