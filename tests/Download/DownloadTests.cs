@@ -126,12 +126,13 @@ namespace WelreZa.Tests.Download
             ComicPropertyExtension.Load(key => 0, id => null);
             Download(comic, comic.Episodes);
 
-            // the start-up load replaces the properties in memory by those in the comics folder
-            Assert.True(SpinWait.SpinUntil(() =>
-            {
-                ComicPropertyExtension.Load(key => 0, id => id == comic.UUID ? comic : null);
-                return comic.GetDownloadStatus() == WelreZa.Configuration.Enum.DownloadStatus.Done;
-            }, 10000));
+            // the start-up load replaces the properties in memory by those in the comics folder (and writes them
+            // back), once the writes that the download queued have run, as at a new start
+            var written = new ManualResetEvent(false);
+            ThreadPool.QueueUserWorkItem(o => { Thread.Sleep(100); written.Set(); });
+            Assert.True(written.WaitOne(10000));
+            ComicPropertyExtension.Load(key => 0, id => id == comic.UUID ? comic : null);
+            Assert.Equal(WelreZa.Configuration.Enum.DownloadStatus.Done, comic.GetDownloadStatus());
         }
 
         static Comic Fill(string url)
