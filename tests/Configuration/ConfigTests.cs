@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
@@ -102,6 +103,10 @@ namespace WelreZa.Tests.Configuration
         public void TheQuitsSaveHasWrittenALoneFavouriteWhenItReturns()
         {
             InitWithComicsFolder();
+            // No change pending, as in a new process: the earlier tests' starts (a load each) dropped pending
+            // changes but left them counted, and a counted one made the favourite a second change, written at once.
+            SystemData.Save();
+            typeof(ComicPropertyExtension).GetField("_totalChangeCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
             Comic comic = NewComic("Lone");
             comic.SetLocalFavorite(ComicFavoriteStatus.Favorite);
             SystemData.Save();
