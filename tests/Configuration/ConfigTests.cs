@@ -104,7 +104,7 @@ namespace WelreZa.Tests.Configuration
         {
             InitWithComicsFolder();
             // No change pending, as in a new process: the earlier tests' starts (a load each) dropped pending
-            // changes but left them counted, and a counted one made the favourite a second change, written at once.
+            // changes but left them counted, and a counted one made the favourite a second change, queued on the pool.
             SystemData.Save();
             typeof(ComicPropertyExtension).GetField("_totalChangeCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
             Comic comic = NewComic("Lone");
