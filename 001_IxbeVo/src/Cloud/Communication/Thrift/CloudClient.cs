@@ -546,7 +546,10 @@ namespace IxbeVo.Cloud.Communication.Thrift
                     {
                         if (callback != null) callback(false);
                     });
-            }, null);
+            }, () =>
+            {
+                if (callback != null) callback(false);
+            });
         }
 
         public List<int> FetchComicReadHistoryIds()
