@@ -81,7 +81,7 @@ namespace WelreZa.Configuration.Property
         public static ComicProperty LoadComicPropertyFromFile(string file)
         { 
             if(File.Exists(file))
-                return PropertiesManager.LoadProperty<ComicProperty>(file, COMICGLOBALSIGN, true);
+                return PropertiesManager.LoadProperty<ComicProperty>(file, COMICGLOBALSIGN, false);
 
             return null;
         }
