@@ -144,6 +144,9 @@ namespace WelreZa.Tests.Configuration
             Assert.Equal(ComicFavoriteStatus.Favorite, comic.GetLocalFavorite());
             Assert.Equal(DownloadStatus.Downloading, comic.GetDownloadStatus());
             Assert.Equal(DownloadStatus.Done, episode.GetDownloadStatus());
+            // Read again from the global properties, as each refresh of the episode list does.
+            episode.LoadProperty();
+            Assert.Equal(DownloadStatus.Done, episode.GetDownloadStatus());
         }
     }
 }

@@ -40,6 +40,7 @@ namespace WelreZa.Configuration.Property
 
             if (jtoken != null)
             {
+                jtoken = jtoken.DeepClone();
                 EpisodePropertyJTokenLinker episodeJTokenActor = new EpisodePropertyJTokenLinker();
                 episodeJTokenActor.AddLinkActor(new EpisodePropertyJTokenActor_2010_2020()).Link(ref jtoken, Config.CreateVersion, Config.Version);
 
