@@ -37,9 +37,9 @@ namespace WelreZa.Configuration.Property
 
             private string DestImageFileName
             {
-                // Drops everything up to and including the first underscore, e.g. "a\5_x_2.jpg"
+                // Drops everything in the file name up to and including the first underscore, e.g. "a\5_x_2.jpg"
                 // becomes "x_2.jpg"; with no underscore IndexOf is -1 and the whole name is kept.
-                get { return SourceImageFileName.Substring(SourceImageFileName.IndexOf('_') + 1); }
+                get { var name = Path.GetFileName(SourceImageFileName); return name.Substring(name.IndexOf('_') + 1); }
             }
 
             private string DestEpisodeFolderName
@@ -58,7 +58,7 @@ namespace WelreZa.Configuration.Property
                     Directory.CreateDirectory(DestEpisodeFolderName);
                 // File.Copy without overwrite throws if the destination already exists, so a
                 // second run over the same folder fails.
-                File.Copy(SourceImageFileName, DestImageFileName);
+                File.Copy(SourceImageFileName, Path.Combine(DestEpisodeFolderName, DestImageFileName));
             }
         }
 
