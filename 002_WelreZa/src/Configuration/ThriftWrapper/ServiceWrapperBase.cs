@@ -8,8 +8,8 @@ using Thrift.Transport;
 namespace WelreZa.Configuration.ThriftWrapper
 {
     /// <summary>
-    /// Shares one framed binary Thrift connection among callers; each send runs under a lock on the
-    /// transport.
+    /// Shares one framed binary Thrift connection among callers; each send runs under a shared lock
+    /// that stays the same when the transport is rebuilt.
     /// </summary>
     public abstract class ServiceWrapperBase<T>:IDisposable
     {
@@ -27,6 +27,7 @@ namespace WelreZa.Configuration.ThriftWrapper
         /// Retries after the first failed attempt, so at most 4 attempts in all.
         /// </summary>
         protected int _retryTimes = 3;
+        private readonly object _syncRoot = new object();
 
         public ServiceWrapperBase()
         {
@@ -45,7 +46,7 @@ namespace WelreZa.Configuration.ThriftWrapper
         {
             // Monitor locks are re-entrant, so this also works when called from ThreadSafeProcess,
             // which already holds the lock.
-            lock (_transport)
+            lock (_syncRoot)
             {
                 Interlocked.Increment(ref _currentTransPackageCount);
                 if (!_transport.IsOpen)
@@ -57,7 +58,7 @@ namespace WelreZa.Configuration.ThriftWrapper
 
         protected void Close()
         {
-            lock (_transport)
+            lock (_syncRoot)
             {
                 if (_transport.IsOpen && Interlocked.Read(ref _currentTransPackageCount) == 1)
                 {
@@ -80,7 +81,7 @@ namespace WelreZa.Configuration.ThriftWrapper
             if (action == null)
                 return;
 
-            lock (_transport)
+            lock (_syncRoot)
             {
                 try
                 {
@@ -109,7 +110,7 @@ namespace WelreZa.Configuration.ThriftWrapper
             if (action == null) return;
             if (retryTimes <= 0) return;
 
-            lock (_transport)
+            lock (_syncRoot)
             {
                 try
                 {
