@@ -121,6 +121,7 @@ namespace IxbeVo.Channel
           Query(channel => channel.ResetComicIndex(comicIndex));
           return;
         }
+        m.ReleaseMutex();
 
         var process = new Process()
         {
