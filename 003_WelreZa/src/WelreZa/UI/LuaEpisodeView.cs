@@ -221,7 +221,9 @@ namespace WelreZa.UI
         {
             var comicIndex = ComicExtension.GetComicIndex(L, 2);
             var episodeIndexs = L.GetList(3, LuaExtension.GetInt32);
-            EpisodeController.OpenEpisodeRange(comicIndex, episodeIndexs);
+            // The reader shows one episode: the range is read from its first episode.
+            if (episodeIndexs.Count > 0)
+                EpisodeController.ReadEpisode(comicIndex, episodeIndexs[0], 0);
             return 0;
         }
         [LuaClassMethod]
