@@ -16,6 +16,7 @@ namespace WelreZa.UI.New.Controller.SubModule
 	{
 		private NotifyIcon _notifyIcon;
 		private NotifyIcon _updateIcon;
+		private Action<NotifyIcon> _updateAction;
 		private ContextMenuStrip _notifyIconMenu;
 		private ToolStripMenuItem _openFolderToolStripMenuItem;
 		private ToolStripMenuItem _officalSiteToolStripMenuItem;
@@ -74,15 +75,17 @@ namespace WelreZa.UI.New.Controller.SubModule
 			if (_updateIcon == null)
 			{
 				_updateIcon = new NotifyIcon();
+				_updateIcon.MouseClick += (s, e) => _updateAction.UICall(_updateIcon);
+				_updateIcon.BalloonTipClicked += (s, e) => _updateAction.UICall(_updateIcon);
 			}
+
+			_updateAction = action;
 
 			_updateIcon.Icon = Resources.update_normal;
 			_updateIcon.Text = tip;
 			_updateIcon.BalloonTipIcon = ToolTipIcon.Info;
 			_updateIcon.BalloonTipTitle = caption;
 			_updateIcon.BalloonTipText = info;
-			_updateIcon.MouseClick += (s, e) => action.UICall(_updateIcon);
-			_updateIcon.BalloonTipClicked += (s, e) => action.UICall(_updateIcon);
 			_updateIcon.Visible = true;
 			// The timeout is in milliseconds; Windows applies its own limits to how long a balloon
 			// stays visible.
