@@ -56,6 +56,7 @@ namespace WelreZa.Core
 		public void Raise<TEventArgs>(CEventKey eventKey, object sender, TEventArgs e)
 		{
 			System.Threading.Monitor.Enter(events);
+			try
 			{
 			    Delegate d;
 			    events.TryGetValue(eventKey, out d);
@@ -66,7 +67,10 @@ namespace WelreZa.Core
 				    d.DynamicInvoke(sender, e);
 			    }
 			}
-			System.Threading.Monitor.Exit(events);
+			finally
+			{
+				System.Threading.Monitor.Exit(events);
+			}
 		}
 	}
 }
