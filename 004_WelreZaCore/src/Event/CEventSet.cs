@@ -93,17 +93,23 @@ namespace WelreZa.Core.Event
         {
             // Handlers run while the lock is held, so a handler that adds, removes or raises on
             // another thread will wait until all handlers finish. If a handler throws,
-            // Monitor.Exit is skipped and the lock stays held.
+            // the lock is still released.
             Monitor.Enter(this.events);
-            Delegate onEvent;
-            this.events.TryGetValue(eventKey, out onEvent);
-            if (null != onEvent)
+            try
             {
-                // DynamicInvoke wraps a handler exception in TargetInvocationException. The
-                // argument types must match the delegate signature at run time, or it throws.
-                onEvent.DynamicInvoke(new object[] {sender, e});
+                Delegate onEvent;
+                this.events.TryGetValue(eventKey, out onEvent);
+                if (null != onEvent)
+                {
+                    // DynamicInvoke wraps a handler exception in TargetInvocationException. The
+                    // argument types must match the delegate signature at run time, or it throws.
+                    onEvent.DynamicInvoke(new object[] {sender, e});
+                }
             }
-            Monitor.Exit(this.events);
+            finally
+            {
+                Monitor.Exit(this.events);
+            }
         }
     }
 }
