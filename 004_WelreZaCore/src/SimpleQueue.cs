@@ -19,8 +19,8 @@ namespace WelreZa.Core
         public void EnqueueRange(IEnumerable<T> range)
         {
             // New items go to the front and Dequeue takes from the back, which gives first in,
-            // first out. A range keeps its own order, so its first element comes out first.
-            _list.InsertRange(0, range);
+            // first out. Each element of a range goes to the front in turn, so its first element comes out first.
+            foreach (var item in range) _list.Insert(0, item);
         }
 
         /// <summary>
