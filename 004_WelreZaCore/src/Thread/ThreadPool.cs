@@ -204,10 +204,10 @@ namespace WelreZa.Core.Thread
                     // At the limit, the runners are sorted first so that Find returns the first
                     // runner in priority order that still has room.
                     _workItemRunners.Sort();
-                    // Find can return null when every runner is full, and a conflicted group would
-                    // then fail on the next line.
+                    // Find can return null when every runner is full, and null is then returned
+                    // to the caller.
                     runner = _workItemRunners.Find(r => !r.IsWorkItemsFulled);
-                    if(conflicdGroup)
+                    if(conflicdGroup && runner != null)
                         runner.WorkItemLimit = 1;
                 }
             }
