@@ -264,14 +264,19 @@ namespace WelreZa.Core.Thread
             bool needToRemove = false;
             lock (_workItemGroupReferenceDic)
             {
-                // Every dequeued item was counted on enqueue, so the group key is expected to be
-                // present here.
-                _workItemGroupReferenceDic[group]--;
-                if (_workItemGroupReferenceDic[group] == 0)
+                // Every dequeued item was counted on enqueue, but the group key may already be
+                // gone if the runner stopped or the group's items were removed meanwhile.
+                int count;
+                if (_workItemGroupReferenceDic.TryGetValue(group, out count))
                 {
-                    // no more workItems related with this group 
-                    _workItemGroupReferenceDic.Remove(group);
-                    needToRemove = true;
+                    count--;
+                    _workItemGroupReferenceDic[group] = count;
+                    if (count == 0)
+                    {
+                        // no more workItems related with this group 
+                        _workItemGroupReferenceDic.Remove(group);
+                        needToRemove = true;
+                    }
                 }
             }
             // Called outside the dictionary lock so the group's runner lock is not taken while
