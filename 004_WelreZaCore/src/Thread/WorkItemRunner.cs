@@ -289,11 +289,12 @@ namespace WelreZa.Core.Thread
             return item;
         }
 
-        internal void RemoveWorkItemsByGroup(WorkItemsGroup group)
+        internal int RemoveWorkItemsByGroup(WorkItemsGroup group)
         {
+            int removed;
             lock (_workItems)
             {
-                _workItems.RemoveAll(item =>
+                removed = _workItems.RemoveAll(item =>
                 {
                     if (item.WorkItemsGroup == group)
                     {
@@ -310,6 +311,7 @@ namespace WelreZa.Core.Thread
             {
                 _workItemGroupReferenceDic.Remove(group);
             }
+            return removed;
         }
         #endregion
     }

@@ -214,9 +214,11 @@ namespace WelreZa.Core.Thread
         private void Stop(bool abort)
         {
             IsFixed = true;
+            int cleared;
             lock (_workItems)
             {
                 // 清除掉WorkItem队列中剩余的任务
+                cleared = _workItems.Count;
                 _workItems.Clear();
             }
             lock (_workItemRunners)
@@ -231,10 +233,16 @@ namespace WelreZa.Core.Thread
                     }
                     else
                     {
-                        runner.RemoveWorkItemsByGroup(this);
+                        cleared += runner.RemoveWorkItemsByGroup(this);
                     }
                 }
                 _workItemRunners.Clear();
+            }
+            // Items dropped without running never complete, so they leave the queued count.
+            lock (_counterLock)
+            {
+                Interlocked.Add(ref _queuedWorkItemCount, -cleared);
+                Interlocked.Add(ref _threadPool.queuedWorkItemInGroups, -cleared);
             }
             // Cancel is raised on every stop, even when no items were pending.
             if (Cancel != null) Cancel();
