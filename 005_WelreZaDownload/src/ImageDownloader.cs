@@ -102,6 +102,7 @@ namespace WelreZa.Download
 
         void _events_StartAction(IDownloadable downloader)
         {
+            _retryTimes = 0;
             // The work runs on the parent episode's work group. Any exception is reported through
             // Error instead of escaping the worker.
             WorkGroup.QueueWorkItem(() =>
@@ -307,11 +308,17 @@ namespace WelreZa.Download
             }
             catch (Exception e)
             {
+                if (Properties.Status != DownloadStatus.Downloading)
+                {
+                    Interlocked.Decrement(ref _connectionCount);
+                    return;
+                }
                 // With RetryTimes set to 3, there is the first attempt plus three retries, then
                 // the failure marker. Each retry re-enters this method and stops early once the
                 // status is no longer Downloading.
                 if (Equals(_retryTimes, Config.RetryTimes))
                 {
+                    Interlocked.Decrement(ref _connectionCount);
                     DownloadFailed(e);
                 }
                 else

@@ -117,6 +117,8 @@ namespace WelreZa.Tests.Download
 
             Assert.True(failed.WaitOne(30000));
             Assert.True(File.Exists(Path.Combine(Config.ComicsFolder, "断章[动漫屋]", "001_第1话", "第1话_001(下载失败).jpg")));
+            // The failed image no longer counts among the connections that share the speed limit.
+            Assert.True(SpinWait.SpinUntil(() => ImageDownloader.ConnectionCount == 0, 10000));
         }
 
         [Fact]
