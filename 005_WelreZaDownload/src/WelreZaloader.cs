@@ -33,7 +33,7 @@ namespace WelreZa.Download
             // 根据下载配置，判断线程的处理方式：
             // 1 下载完一个集数后才开始下载下一集
             // 2 不按集数下载顺序，开始下载所有集数
-            Config.Instance.DownloadEpisodeByOrderChanged += new Action<bool>(delegate(bool order) 
+            _orderChangedHandler = new Action<bool>(delegate(bool order) 
             {
                 if (!order)
                 {
@@ -43,6 +43,7 @@ namespace WelreZa.Download
                     _asyncWait.Set();
                 }
             });
+            Config.Instance.DownloadEpisodeByOrderChanged += _orderChangedHandler;
 
             _events.StartAction = new Action<IDownloadable>(this._events_SartAction);
             _events.PauseAction = new Action<IDownloadable>(this._events_PauseAction);
@@ -241,6 +242,8 @@ namespace WelreZa.Download
             // Calls after the first return at once.
             if (this.disposed) return;
             this.disposed = true;
+            if (disposing)
+                Config.Instance.DownloadEpisodeByOrderChanged -= _orderChangedHandler;
         }
 
         #endregion
@@ -347,6 +350,10 @@ namespace WelreZa.Download
         /// 线程控制
         /// </summary>
         private EventWaitHandle _asyncWait = new AutoResetEvent(false);
+        /// <summary>
+        /// 下载顺序配置变更的响应
+        /// </summary>
+        private Action<bool> _orderChangedHandler;
         
         /// <summary>
         /// 漫画类成员：相关属性，包括线程状态等

@@ -54,6 +54,8 @@ namespace WelreZa.Download
                 if (_welreZaloaders.ContainsValue(downloader))
                 {
                     _welreZaloaders.Remove(downloader.Comic);
+                    // A removed downloader is never started again (a resume builds a new one).
+                    downloader.Close();
                 }
             }
         }
