@@ -91,9 +91,8 @@ namespace WelreZa.Download
             if (statusCallback == null) return;
 
             WelreZaloader downloader;
-            // Unlike the collection operators, this read takes no lock, so a concurrent add or
-            // remove can race with it.
-            _welreZaloaders.TryGetValue(comic, out downloader);
+            // Like the collection operators, this read goes through the locked getter.
+            TryGetWelreZaloader(comic, out downloader);
             if (downloader != null)
             {
                 statusCallback(downloader.Properties.Status);
@@ -105,7 +104,7 @@ namespace WelreZa.Download
             if (statusCallback == null) return;
 
             WelreZaloader welreZaloader;
-            _welreZaloaders.TryGetValue(episode.Comic, out welreZaloader);
+            TryGetWelreZaloader(episode.Comic, out welreZaloader);
 
             if (welreZaloader != null)
             {
@@ -125,7 +124,7 @@ namespace WelreZa.Download
             if (statusCallback == null) return;
 
             WelreZaloader welreZaloader;
-            _welreZaloaders.TryGetValue(image.Episode.Comic, out welreZaloader);
+            TryGetWelreZaloader(image.Episode.Comic, out welreZaloader);
 
             if (welreZaloader != null)
             {
@@ -154,7 +153,7 @@ namespace WelreZa.Download
             if (logAction == null) return;
 
             WelreZaloader downloader;
-            _welreZaloaders.TryGetValue(comic, out downloader);
+            TryGetWelreZaloader(comic, out downloader);
 
             if (downloader != null)
             {
@@ -182,7 +181,7 @@ namespace WelreZa.Download
             if (logAction == null) return;
 
             WelreZaloader welreZaloader;
-            _welreZaloaders.TryGetValue(episode.Comic, out welreZaloader);
+            TryGetWelreZaloader(episode.Comic, out welreZaloader);
 
             if (welreZaloader != null)
             {
@@ -208,13 +207,16 @@ namespace WelreZa.Download
 
         internal void Clear()
         {
-            // Every downloader is closed before the entries are dropped; this runs without the
-            // lock, so a concurrent add while enumerating throws.
-            foreach (var downloader in _welreZaloaders.Values)
+            // Every downloader is closed before the entries are dropped; this runs under the
+            // lock.
+            lock (_welreZaloaders)
             {
-                downloader.Close();
+                foreach (var downloader in _welreZaloaders.Values)
+                {
+                    downloader.Close();
+                }
+                _welreZaloaders.Clear();
             }
-            _welreZaloaders.Clear();
         }
 
         internal List<WelreZaloader> ToList()
@@ -228,8 +230,11 @@ namespace WelreZa.Download
         internal double Speed()
         {
             // Only comics currently Downloading contribute; with none, the sum is 0.
-            return _welreZaloaders.Where(cd => cd.Value.Properties.Status == DownloadStatus.Downloading)
-                .Sum(d => d.Value.DownloadingEpisodeTotalSpeed);
+            lock (_welreZaloaders)
+            {
+                return _welreZaloaders.Where(cd => cd.Value.Properties.Status == DownloadStatus.Downloading)
+                    .Sum(d => d.Value.DownloadingEpisodeTotalSpeed);
+            }
         }
 
         #endregion
