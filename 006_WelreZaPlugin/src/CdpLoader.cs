@@ -21,6 +21,7 @@ namespace WelreZa.Plugin
             using (var stream = new MemoryStream(bytes))
             using (var reader = new BinaryReader(stream))
             {
+                reader.ReadInt32();
                 var sign = reader.ReadString();
                 return sign == SIGN;
             }
@@ -45,7 +46,7 @@ namespace WelreZa.Plugin
                 if (File.Exists(tempFile)) File.Delete(tempFile);
                 File.Copy(dllFile, tempFile); //复制dll文件到temp目录，因为当前dll文件被占用导致无法加载
 
-                var dllversion = Assembly.ReflectionOnlyLoadFrom(tempFile).GetName().Version.ToString();
+                var dllversion = AssemblyName.GetAssemblyName(tempFile).Version.ToString();
 
                 var sb = new StringBuilder();
                 sb.Append(site.Name).Append(site.ComicsCount).Append(dllversion).Append(coreVersion).Append(zipbytes.Length);
