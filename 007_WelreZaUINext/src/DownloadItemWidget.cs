@@ -327,7 +327,8 @@ namespace WelreZa.UI.Next
             this.checkBox.Cheked = false;
             this.StatusInfo = string.Format("{0}%", updatePercent);
             this.statusLabel.ForeColor = settings.StatusUpdatingColor;
-            this.operateButton.Enable = false;
+            this.operateButton.Enable = true;
+            this.operateButton.Text = settings.OperateStopText;
             this.operateButton.LinkedLabelStyle = false;
             Application.DoEvents();
         }
@@ -473,10 +474,10 @@ namespace WelreZa.UI.Next
                         }
                         Application.DoEvents();
                     });
-                    // Both branches run refresh on the calling thread.
+                    // Runs refresh on the host control's UI thread when called from another thread.
                     if (this.Control != null && this.Control.InvokeRequired)
                     {
-                        refresh();
+                        this.Control.Invoke(refresh);
                     }
                     else
                     {
