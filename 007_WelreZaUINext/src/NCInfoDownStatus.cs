@@ -101,6 +101,8 @@ namespace WelreZa.UI.Next {
         private void Bind() {
             _episodeLabel.Text = EpisodeLeadText + EpisodeValue;
             _imageLabel.Text = ImageLeadText + ImageValue;
+            text = _episodeLabel.Text + Environment.NewLine + _imageLabel.Text;
+            textLength = Math.Max(_episodeLabel.Text.Length, _imageLabel.Text.Length);
         }
 
         protected override void OnSizeChanged(EventArgs e) {
@@ -113,11 +115,11 @@ namespace WelreZa.UI.Next {
             }
         }
         protected override void OnMouseMove(MouseEventArgs e) {
+            base.OnMouseMove(e);
             // The tooltip is only shown once textLength is over 16.
             if (textLength <= 16)
                 return;
-            // A repeated position would reset the tooltip, so it is skipped. The base handler is
-            // skipped as well.
+            // A repeated position would reset the tooltip, so it is skipped.
             if (_lastMousePosition == e.Location) {
 
                 return;
@@ -125,7 +127,6 @@ namespace WelreZa.UI.Next {
             }
             _lastMousePosition = e.Location;
             _toolTip.SetToolTip(this, text);
-            base.OnMouseMove(e);
         }
         string TruncateTitle(string title)
         {
