@@ -171,6 +171,14 @@ namespace WelreZa.UI.Next
             int y = (this.Height - this.textBox.Height) / 2 + 1; //文本框y坐标
             this.textBox.Location = new Point(x, y);
         }
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            if (this.textBox != null)
+            {
+                SetTextBoxSize();
+            }
+        }
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
