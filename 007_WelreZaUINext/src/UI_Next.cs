@@ -113,7 +113,12 @@ namespace WelreZa.UI.Next {
                         }
                         // Digit runs compare by numeric value, so "ch2" sorts before "ch10" even
                         // though '1' is below '2' as a character.
-                        int xov = int.Parse(xo), yov = int.Parse(yo);
+                        string xt = xo.TrimStart('0'), yt = yo.TrimStart('0');
+                        int xov = xt.Length, yov = yt.Length;
+                        if (xov == yov) {
+                            xov = string.CompareOrdinal(xt, yt);
+                            yov = 0;
+                        }
                         if (xov > yov)
                             return 1;
                         else if (xov < yov)
