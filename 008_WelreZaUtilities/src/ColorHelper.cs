@@ -37,6 +37,11 @@ namespace WelreZa.Utilities
             char[] chars;
             //去掉#号
             string colorStr = color.TrimStart(new char[] { '#' });
+            Color namedColor = Color.FromName(color);
+            if (namedColor.IsKnownColor)
+            {
+                return namedColor;
+            }
             //去掉g-z,G-Z
             colorStr = Regex.Replace(colorStr.ToLower(), @"[g-zG-Z]", "");
             switch (colorStr.Length)
