@@ -4,37 +4,37 @@ using System.Globalization;
 namespace WelreZa.Utilities {
     public static class DateTimeExtension {
         /// <summary>
-        /// DayOfWeek counts Sunday as 0, so on a Sunday this returns the next day, not the Monday
-        /// six days before; Monday 0:00 is the start of the week on other days.
+        /// DayOfWeek counts Sunday as 0, so the offset is shifted to make Sunday the last day;
+        /// Monday 0:00 is the start of the week.
         /// </summary>
         public static DateTime ThisWeekMonday () {
             DateTime date = DateTime.Today;
-            // Example: on Wednesday (DayOfWeek 3) the offset is -3 + 1 = -2, giving Monday.
-            return new GregorianCalendar ().AddDays (date, -((int)date.DayOfWeek) + 1);
+            // Example: on Wednesday (DayOfWeek 3) the offset is -((3 + 6) % 7) = -2, giving Monday.
+            return new GregorianCalendar ().AddDays (date, -(((int)date.DayOfWeek + 6) % 7));
         }
 
         /// <summary>
-        /// On a Sunday this returns the following Sunday, since DayOfWeek is 0.
+        /// Six days after this week's Monday; on a Sunday this is today.
         /// </summary>
         public static DateTime ThisWeekSunday () {
             DateTime date = DateTime.Today;
-            return new GregorianCalendar ().AddDays (date, -((int)date.DayOfWeek) + 7);
+            return new GregorianCalendar ().AddDays (date, -(((int)date.DayOfWeek + 6) % 7) + 6);
         }
 
         /// <summary>
-        /// Example: on Wednesday the offset is -3 - 6 = -9, the Monday before this week's Monday.
+        /// Example: on Wednesday the offset is -2 - 7 = -9, the Monday before this week's Monday.
         /// </summary>
         public static DateTime LastWeekMonday () {
             DateTime date = DateTime.Today;
-            return new GregorianCalendar ().AddDays (date, -(int)date.DayOfWeek - 6);
+            return new GregorianCalendar ().AddDays (date, -(((int)date.DayOfWeek + 6) % 7) - 7);
         }
 
         /// <summary>
-        /// Returns the Sunday before today; on a Sunday it returns today.
+        /// The day before this week's Monday; on a Sunday it is a week before today.
         /// </summary>
         public static DateTime LastWeekSunday () {
             DateTime date = DateTime.Today;
-            return new GregorianCalendar ().AddDays (date, -(int)date.DayOfWeek);
+            return new GregorianCalendar ().AddDays (date, -(((int)date.DayOfWeek + 6) % 7) - 1);
         }
 
         public static bool IsToday (this long ticks) =>
@@ -55,7 +55,7 @@ namespace WelreZa.Utilities {
 
         /// <summary>
         /// Everything before last Monday 0:00; together with the checks above every tick value
-        /// falls into exactly one bucket, apart from the Sunday offsets.
+        /// falls into exactly one bucket.
         /// </summary>
         public static bool IsHistroy (this long ticks) => ticks < LastWeekMonday ().Ticks;
 
