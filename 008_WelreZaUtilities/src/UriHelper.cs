@@ -54,6 +54,10 @@ namespace WelreZa.Utilities
             {
                 return combine;
             }
+            if (combine.StartsWith("//"))
+            {
+                return new Uri(host).Scheme + ":" + combine;
+            }
             if (combine.StartsWith("/"))
             {
                 return GetHost (host)+combine;
@@ -208,7 +212,7 @@ namespace WelreZa.Utilities
             //a is longer then b
             //is the end of a just a 'index.'?
             String lastPart = a.AbsoluteUri.Substring(b.AbsoluteUri.Length);
-            return lastPart.Contains("?")==false && Path.GetFileNameWithoutExtension(lastPart)=="index";
+            return a.AbsoluteUri.StartsWith(b.AbsoluteUri, StringComparison.Ordinal) && lastPart.Contains("?")==false && Path.GetFileNameWithoutExtension(lastPart)=="index";
         }
 
         public static bool IsSameDomain(Uri a, Uri b)
@@ -251,7 +255,7 @@ namespace WelreZa.Utilities
 
         public static void RedirectTo(string url)
         {
-            url = "http://comic.example/url.php?r=" + url;
+            url = "http://comic.example/url.php?r=" + Encode(url);
             GoTo(url);
         }
 
