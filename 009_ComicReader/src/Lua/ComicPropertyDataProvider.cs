@@ -130,9 +130,10 @@ namespace ComicReader.Lua
 
             var comicProperty = ComicPropertyManager.GetComicProperty(comicIndex);
 
-            // With no stored property only one nil is pushed, although two results are declared.
+            // With no stored property two nils are pushed, matching the two declared results.
             if (comicProperty == null)
             {
+                lua.PushNull(L);
                 lua.PushNull(L);
             }
             else
