@@ -8,6 +8,7 @@ namespace WelreZa.Updator.New
     public class ApplicationUpdateGroup : IUpdateGroup
     {
         private FileUpdateResult _result;
+        private List<IUpdateItem> _items;
         private bool _isCancel;
         private int _applicationProcessID;
         private string _applicationPath;
@@ -69,12 +70,16 @@ namespace WelreZa.Updator.New
         {
             get
             {
-                List<IUpdateItem> result = new List<IUpdateItem>();
-                foreach (var item in _result.Items)
+                if (_items == null)
                 {
-                    result.Add(new FileUpdateItem(item));
+                    List<IUpdateItem> result = new List<IUpdateItem>();
+                    foreach (var item in _result.Items)
+                    {
+                        result.Add(new FileUpdateItem(item));
+                    }
+                    _items = result;
                 }
-                return result;
+                return new List<IUpdateItem>(_items);
             }
         }
 

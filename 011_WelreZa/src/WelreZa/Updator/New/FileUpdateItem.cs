@@ -39,7 +39,8 @@ namespace WelreZa.Updator.New
         {
             if (webclient != null)
             {
-                webclient.Dispose();
+                // Dispose does not stop a running DownloadFile; CancelAsync aborts its request.
+                webclient.CancelAsync();
             }
         }
 
