@@ -139,9 +139,6 @@ namespace WelreZa.Updator.New
                 {
                     RetryThreadSafeProcess(action, _retryTimes);
                 }
-                catch
-                {
-                }
                 finally
                 {
                     Close();
@@ -169,14 +166,13 @@ namespace WelreZa.Updator.New
                 }
                 catch (IOException)
                 {
+                    if (retryTimes <= 1) throw;
                     RetryThreadSafeProcess(action, --retryTimes);
                 }
                 catch (SocketException)
                 {
+                    if (retryTimes <= 1) throw;
                     RetryThreadSafeProcess(action, --retryTimes);
-                }
-                catch
-                {
                 }
                 finally
                 {
