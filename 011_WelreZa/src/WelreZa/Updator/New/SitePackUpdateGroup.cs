@@ -6,11 +6,12 @@ namespace WelreZa.Updator.New
 {
     /// <summary>
     /// Wraps the site pack results. The list passed in must not be null, because Items enumerates
-    /// it on every access.
+    /// it when it is first read.
     /// </summary>
     public class SitePackUpdateGroup
     {
         private List<SitePackInfoResult> _resultList = null;
+        private List<SitePackUpdateItem> _items = null;
 
         public SitePackUpdateGroup(List<SitePackInfoResult> resultList)
         {
@@ -18,19 +19,23 @@ namespace WelreZa.Updator.New
         }
 
         /// <summary>
-        /// Each access builds new SitePackUpdateItem wrappers, so every read of Items or Count
+        /// The SitePackUpdateItem wrappers are built once and reused; every read of Items or Count
         /// allocates a fresh list.
         /// </summary>
         public List<SitePackUpdateItem> Items
         {
             get
             {
-                var items = new List<SitePackUpdateItem>();
-                foreach (var info in _resultList)
+                if (_items == null)
                 {
-                    items.Add(new SitePackUpdateItem(info));
+                    var items = new List<SitePackUpdateItem>();
+                    foreach (var info in _resultList)
+                    {
+                        items.Add(new SitePackUpdateItem(info));
+                    }
+                    _items = items;
                 }
-                return items;
+                return new List<SitePackUpdateItem>(_items);
             }
         }
 

@@ -98,7 +98,8 @@ namespace WelreZa.Updator.New
         {
             if (webClient != null)
             {
-                webClient.Dispose();
+                // Dispose does not stop a running DownloadFile; CancelAsync aborts its request.
+                webClient.CancelAsync();
             }
         }
 
