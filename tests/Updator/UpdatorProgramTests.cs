@@ -94,6 +94,21 @@ namespace WelreZa.Tests.Updator
         }
 
         [Fact]
+        public void APackWhoseDownloadFailsLeavesTheInstalledPack()
+        {
+            File.WriteAllText(Write(root, "data/site/dm5.cdp"), "old");
+            new WelreZa.Updator.New.ApplicationInfo(root, Directory.CreateDirectory(Path.Combine(root, "temp")).FullName, root, 0, "1.0", "4.0");
+            var pack = new IxbeVo.Api.Thrift.Updator.SitePackInfoResult { Name = "dm5", FileName = "dm5.cdp", Url = "http://127.0.0.1:1/dm5.cdp" };
+            var errors = new List<Exception>();
+            // Each pack downloaded is installed, as the updator does.
+            new WelreZa.Updator.New.SitePackUpdateGroup(new List<IxbeVo.Api.Thrift.Updator.SitePackInfoResult> { pack })
+                .DownloadItems(null, (item, index, count) => item.Install(null), errors.Add);
+
+            Assert.IsType<System.Net.WebException>(Assert.Single(errors));
+            Assert.Equal("old", File.ReadAllText(Path.Combine(root, "data/site/dm5.cdp")));
+        }
+
+        [Fact]
         public void TheUpdatorEndsWhenTheProgramQuitsDuringItsAsks()
         {
             // Gone once it has given its PID, the program answers no more asks.

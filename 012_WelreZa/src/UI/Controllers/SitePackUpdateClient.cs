@@ -75,7 +75,14 @@ namespace WelreZa.UI.Controllers
             lock (_items) _items.TryGetValue(name, out item);
             bool finished = false;
             progress(0);
-            if (item != null) item.Download(() => finished = true);
+            try
+            {
+                if (item != null) item.Download(() => finished = true);
+            }
+            catch (Exception)
+            {
+                // A failed download is reported as not finished.
+            }
             if (finished) progress(100);
             done(finished, finished ? Path.Combine(Config.TempFolder, item.FileName) : null);
         }

@@ -91,6 +91,7 @@ namespace WelreZa.Updator.New
             catch
             {
                 Console.WriteLine("-----------------");
+                throw;
             }
         }
 
