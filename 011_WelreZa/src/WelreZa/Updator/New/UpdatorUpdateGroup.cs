@@ -14,6 +14,7 @@ namespace WelreZa.Updator.New
 
         private FileUpdateResult _result;
         private volatile bool _isCancel;
+        private volatile List<IUpdateItem> _downloadingItems;
 
         private int _updatorProcessID;
         private int _applicationProcessID;
@@ -70,7 +71,9 @@ namespace WelreZa.Updator.New
         {
             _isCancel = false;
             int index = 0;
-            foreach (var item in Items)
+            List<IUpdateItem> downloadItems = Items;
+            _downloadingItems = downloadItems;
+            foreach (var item in downloadItems)
             {
                 if (_isCancel)
                 {
@@ -101,7 +104,7 @@ namespace WelreZa.Updator.New
         {
             _isCancel = true;
             int index = 0;
-            foreach (var item in Items)
+            foreach (var item in _downloadingItems ?? Items)
             {
                 try
                 {
