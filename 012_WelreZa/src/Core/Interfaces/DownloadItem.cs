@@ -16,7 +16,13 @@ namespace WelreZa.Core.Interfaces
         /// <summary>
         /// 获取或设置当前项的来源任务
         /// </summary>
-        public virtual DownloadTask Task { get; set; }
+        public virtual DownloadTask Task
+        {
+            get { return _task ?? (Parent == null ? null : Parent.Task); }
+            set { _task = value; }
+        }
+
+        private DownloadTask _task;
 
         /// <summary>
         /// 获取或设置当前项的父项
