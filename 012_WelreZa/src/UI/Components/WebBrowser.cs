@@ -43,11 +43,12 @@ namespace WelreZa.UI.Components
 
             set
             {                
-                // When no document exists yet, DocumentText creates one before the OpenNew and
-                // Write calls below.
+                // When no document exists yet, DocumentText creates one and loads the page
+                // asynchronously, so the OpenNew and Write calls below are skipped.
                 if (Document == null)
                 {
                     DocumentText = value;
+                    return;
                 }
                 Document.OpenNew(true);
                 Document.Write(value);
@@ -116,9 +117,9 @@ namespace WelreZa.UI.Components
 
         void Init()
         {
-            // Navigation is blocked, and WebBrowser_Navigating hands links to UriHelper.GoTo
+            // Navigation is allowed so that WebBrowser_Navigating can hand links to UriHelper.GoTo
             // instead of opening them in this control.
-            AllowNavigation = false;
+            AllowNavigation = true;
             AllowWebBrowserDrop = false;
             Dock = DockStyle.Fill;
             IsWebBrowserContextMenuEnabled = false;
