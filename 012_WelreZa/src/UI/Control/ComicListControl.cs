@@ -324,15 +324,15 @@ namespace WelreZa.UI.Control
         {
             switch (_lastCheckComicsType) {
                 case ComicListRadioType.All:
-                    _lastSelectedComicInAll = GetSelectedComic(AllComics);
+                    _lastSelectedComicInAll = GetSelectedComic(_currentComics);
                     _lastTopIndexInAll = lbComic.TopIndex;
                     break;
                 case ComicListRadioType.Download:
-                    _lastSelectedComicInCommon = GetSelectedComic(CommonComics);
+                    _lastSelectedComicInCommon = GetSelectedComic(_currentComics);
                     _lastTopIndexInCommon = lbComic.TopIndex;
                     break;
                 default:
-                    _lastSelectedComicInMarked = GetSelectedComic(MarkedComics);
+                    _lastSelectedComicInMarked = GetSelectedComic(_currentComics);
                     _lastTopIndexInMarked = lbComic.TopIndex;
                     break;
             }
