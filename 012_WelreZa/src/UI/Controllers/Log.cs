@@ -299,9 +299,10 @@ namespace WelreZa.UI.Controllers
         
         private static void Add(LogItem item)
         {
-            // The queue is not locked here although Save locks it while draining on a worker
+            // The queue is locked here because Save locks it while draining on a worker
             // thread.
-            _logs.Enqueue(item);
+            lock (_logs)
+                _logs.Enqueue(item);
 
             SyncSave();            
         }
