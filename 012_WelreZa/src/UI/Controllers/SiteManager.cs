@@ -57,13 +57,14 @@ namespace WelreZa.UI.Controllers {
                         }
                         else if (cdpFileDict.ContainsKey(siteName)) {
                             var file = cdpFileDict[siteName];
-                            // Unlike LoadSelectedSites, a null result is passed on to
-                            // LoadComicList and cached, so this path does not filter out sites
-                            // that fail to load.
+                            // Like LoadSelectedSites, a site that fails to load is neither
+                            // cached nor yielded.
                             var site = SiteLoader.Load(file.Namespace, file.DllBuffer);
-                            site = SiteLoader.LoadComicList(site, file.ClstBuffer);
-                            siteDict.Add(siteName, site);
-                            yield return site;
+                            if (site != null) {
+                                site = SiteLoader.LoadComicList(site, file.ClstBuffer);
+                                siteDict.Add(siteName, site);
+                                yield return site;
+                            }
                         }
                     }
                 }
