@@ -553,7 +553,10 @@ namespace WelreZa.UI
             this.WindowState = FormWindowState.Normal;
             this.ShowInTaskbar = true;
 
-            comicListControl1.SetSelectedComic(Config.LastSelectedComic);
+            if (comicListControl1.SelectedComic == null)
+            {
+                comicListControl1.SetSelectedComic(Config.LastSelectedComic);
+            }
         }
 
         private void ToggleVisible()
