@@ -194,7 +194,7 @@ namespace WelreZa.Core.Extension
                 return;
             }
             AutoResetEvent waitor = new AutoResetEvent(false);
-            comic.FillDataAsync(c => false, c => waitor.Set(), c => { }, conflicted: false);
+            comic.FillDataAsync(c => false, c => waitor.Set(), c => waitor.Set(), conflicted: false);
             waitor.WaitOne();
         }
         #endregion
@@ -211,7 +211,7 @@ namespace WelreZa.Core.Extension
                 return;
             }
             AutoResetEvent waitor = new AutoResetEvent(false);
-            comic.FillDataAsync(c => false, c => waitor.Set(), c => { }, true);
+            comic.FillDataAsync(c => false, c => waitor.Set(), c => waitor.Set(), true);
             waitor.WaitOne();
         }
         #endregion
@@ -477,17 +477,21 @@ namespace WelreZa.Core.Extension
             }
             ThreadPool.QueueUserWorkItem(o =>
             {
-                var dict = SINClient.Instance.FetchEpisodeCloudIds(keys);
-                // 将网络获取的数据进行本地化存储
-                for (int i = 0; i < count; i++)
+                try
                 {
-                    if (dict.ContainsKey(i))
+                    var dict = SINClient.Instance.FetchEpisodeCloudIds(keys);
+                    // 将网络获取的数据进行本地化存储
+                    for (int i = 0; i < count; i++)
                     {
-                        var episode = comic.Episodes[i];
-                        episode.CloudId = dict[i];
-                        comic.UpdateOfflineEpisodeCloudId(episode, episode.CloudId);
+                        if (dict.ContainsKey(i))
+                        {
+                            var episode = comic.Episodes[i];
+                            episode.CloudId = dict[i];
+                            comic.UpdateOfflineEpisodeCloudId(episode, episode.CloudId);
+                        }
                     }
                 }
+                catch (Exception) { }
             });
         }
         #endregion
