@@ -116,7 +116,7 @@ namespace WelreZa.Core.Extension
         {
             // imageCount still includes failure markers, so a chapter whose only files are failed
             // ones has a count above zero.
-            var imagePaths = episode.ImageFilePaths();
+            var imagePaths = EpisodeExtension.ImageFilePaths(episode);
             var imageCount = imagePaths.Length;
             // 令下载失败的文件无效。
             var validPaths = imagePaths.Where((fileName) => !fileName.Contains("下载失败"));
