@@ -42,7 +42,7 @@ namespace WelreZa.Core.Extension
         {
             try
             {
-                if (image.IsFilled())
+                if (ImageExtension.IsFilled(image))
                 {
                     return;
                 }
