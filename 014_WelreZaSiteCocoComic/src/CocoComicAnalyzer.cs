@@ -309,7 +309,7 @@ namespace WelreZa.Site.CocoComic
                 var imgurl = node.Attributes["src"].Value;
                 if (!string.IsNullOrEmpty(imgurl))
                 {
-                    comic.CoverImageUrl = new Uri(imgurl);
+                    comic.CoverImageUrl = new Uri(page.Url, imgurl);
                 }
             }
 

@@ -83,5 +83,25 @@ namespace WelreZa.Tests.Sites
             Check(new Sites::WelreZa.Site.Xxbh.SiteCreator(), "http://comic.xxbh.net/list/h.html", "海风", "子丑", ComicStatus.Completed, "第1话,第2话",
                 "http://i2.xxbh.net/301/1/1.png", "http://i2.xxbh.net/301/1/2.png");
         }
+
+        [Fact]
+        public void CocoComicResolvesARelativeCover()
+        {
+            var site = new Sites::WelreZa.Site.CocoComic.SiteCreator().Create();
+            var comic = new Comic { Site = site };
+            site.Analyzer.FillComic(Read("www.cococomic.com/comic/1/index.html", "http://www.cococomic.com/comic/1/",
+                html => html.Replace("http://www.cococomic.com/cover/1.png", "/cover/1.png")), comic);
+            Assert.Equal("http://www.cococomic.com/cover/1.png", comic.CoverImageUrl.AbsoluteUri);
+        }
+
+        /// <summary>
+        /// A page of the made-up sites as a site could also write it.
+        /// </summary>
+        static WelreZa.Core.Page Read(string file, string url, Func<string, string> change)
+        {
+            var document = new HtmlAgilityPack.HtmlDocument();
+            document.LoadHtml(change(File.ReadAllText(Path.Combine(Path.GetDirectoryName(new Uri(typeof(SitesTests).Assembly.CodeBase).LocalPath), "sitedata", file))));
+            return new WelreZa.Core.Page { Url = new Uri(url), HtmlDocument = document };
+        }
     }
 }
