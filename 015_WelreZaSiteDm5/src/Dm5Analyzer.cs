@@ -321,6 +321,10 @@ namespace WelreZa.Site.Dm5
 						continue;
 					}
 				}
+				if (wordMode && sb.Length > 0)
+				{
+					comic.AddAlias(sb.ToString().Trim());
+				}
 			}
 
 			//取得状态信息
