@@ -385,7 +385,7 @@ namespace WelreZa.Site.Manhua178
                         // Other lines pass through unchanged.
                         if (line.Trim().StartsWith("eval(function(p,a,c,k,e,d)"))
                         {
-                            line = Decode(line);
+                            line = Decode(line.Trim());
                         }
                         sb.AppendLine(line);
                     }

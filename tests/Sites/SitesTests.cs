@@ -94,6 +94,15 @@ namespace WelreZa.Tests.Sites
             Assert.Equal("http://www.cococomic.com/cover/1.png", comic.CoverImageUrl.AbsoluteUri);
         }
 
+        [Fact]
+        public void Manhua178ReadsAnIndentedPackedScript()
+        {
+            var site = new Sites::WelreZa.Site.Manhua178.SiteCreator().Create();
+            var page = Read("www.dmzj.com/view/yuye/1.shtml", "http://www.dmzj.com/view/yuye/1.shtml", html => html.Replace("\neval(", "\n    eval("));
+            var found = site.Analyzer.GetImages(page, new Episode { Name = "第1话", PageUrl = page.Url });
+            Assert.Equal(new[] { "http://img.dmzj.com/yuye/1/1.png", "http://img.dmzj.com/yuye/1/2.png" }, found.Select(o => o.ImageUrl.AbsoluteUri));
+        }
+
         /// <summary>
         /// A page of the made-up sites as a site could also write it.
         /// </summary>
