@@ -63,7 +63,7 @@ namespace WelreZa.Versioning
                         JToken value = obj.GetValue(meta.Key);
                         if (value != null && value.Type == JTokenType.Object)
                         {
-                            value = meta.Value.Convert(value, from, to);
+                            value = meta.Value.ConvertNested(value);
                             obj[meta.Key] = value;
                         }
                     }
@@ -75,13 +75,20 @@ namespace WelreZa.Versioning
                         JToken value = obj.GetValue(meta.Key);
                         if (value != null && value.Type == JTokenType.Object)
                         {
-                            value = meta.Value.Convert(value, from, to);
+                            value = meta.Value.ConvertNested(value);
                             obj[meta.Key] = value;
                         }
                     }
                 }
                 return obj;
             }
+        }
+
+        private JToken ConvertNested(JToken token)
+        {
+            ClassVersionAttribute attr = Type.GetAttribute<ClassVersionAttribute>();
+            if (attr == null) return token;
+            return Convert(token, Version, attr.Version);
         }
 
         static public MetaData NewMetaData(object obj)
