@@ -101,10 +101,13 @@ namespace WelreZa.UI.Updator
                     if (downloadSuccess)
                     {
 
-                        this._view.SetTitle("WelreZa开始安装更新");
-                        this._view.SetSubTitle("软件使用QQ交流，群:100000001");
-                        nextFrame.SwitchToNextFrame();
-                        this._view.SetStatusInfo("正在安装新版WelreZa");
+                        this._view.SafeUpdate(() =>
+                        {
+                            this._view.SetTitle("WelreZa开始安装更新");
+                            this._view.SetSubTitle("软件使用QQ交流，群:100000001");
+                            nextFrame.SwitchToNextFrame();
+                            this._view.SetStatusInfo("正在安装新版WelreZa");
+                        });
                     }
                 });
             }
