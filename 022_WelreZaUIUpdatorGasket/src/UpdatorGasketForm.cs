@@ -194,7 +194,15 @@ namespace WelreZa.UI.UpdatorGasket
                 Application.Exit();
                 return;
             }
-            Process updatorProcess = Process.GetProcessById(pid);
+            Process updatorProcess = null;
+            try
+            {
+                updatorProcess = Process.GetProcessById(pid);
+            }
+            catch
+            {
+                updatorProcess = null;
+            }
             if (updatorProcess != null)
             {
                 try
