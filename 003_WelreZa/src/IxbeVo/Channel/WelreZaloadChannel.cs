@@ -46,7 +46,7 @@ namespace IxbeVo.Channel
             // completion callback nor the other callbacks set the event, this call never returns.
             comic.FillData(c => false, 
                 c => waitor.Set(),
-                c => {});
+                c => waitor.Set());
             waitor.WaitOne();
 
             var readInfo = new ComicReadInfo
