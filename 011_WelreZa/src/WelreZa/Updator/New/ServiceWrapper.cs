@@ -69,6 +69,7 @@ namespace WelreZa.Updator.New
         protected abstract int Port { get; }
         protected abstract T NewClient(TProtocol p);
         protected int _retryTimes = 3;
+        private readonly object _syncRoot = new object();
 
         public ServiceWrapperBase()
         {
@@ -85,7 +86,7 @@ namespace WelreZa.Updator.New
 
         protected void Connect()
         {
-            lock (_transport)
+            lock (_syncRoot)
             {
                 Interlocked.Increment(ref _currentTransPackageCount);
                 if (!_transport.IsOpen)
@@ -97,7 +98,7 @@ namespace WelreZa.Updator.New
 
         protected void Close()
         {
-            lock (_transport)
+            lock (_syncRoot)
             {
                 if (_transport.IsOpen && Interlocked.Read(ref _currentTransPackageCount) == 1)
                 {
@@ -124,7 +125,7 @@ namespace WelreZa.Updator.New
             {
                 return;
             }
-            lock (_transport)
+            lock (_syncRoot)
             {
                 try
                 {
@@ -156,7 +157,7 @@ namespace WelreZa.Updator.New
             {
                 return;
             }
-            lock (_transport)
+            lock (_syncRoot)
             {
                 try
                 {
