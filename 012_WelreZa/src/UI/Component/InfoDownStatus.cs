@@ -111,8 +111,8 @@ namespace WelreZa.UI.Component
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
-            // Short texts of 16 characters or fewer get no tooltip, and base mouse-move handling
-            // is skipped for them as well.
+            base.OnMouseMove(e);
+            // Short texts of 16 characters or fewer get no tooltip.
             if (Text.Length <= 16)
             {
                 return;
@@ -125,7 +125,6 @@ namespace WelreZa.UI.Component
             }
             _lastMousePosition = e.Location;
             _toolTip.SetToolTip(this, Text);
-            base.OnMouseMove(e);
         }
     }
 }
