@@ -382,12 +382,11 @@ namespace WelreZa.Site.Dm5
 
 			//取得封面图片地址
 			node = page.HtmlDocument.DocumentNode.QuerySelector("div.innr91 img");
-			// An existing cover URL is kept. The src must be absolute, or the Uri constructor
-			// throws.
+			// An existing cover URL is kept. A relative src is resolved against the page address.
 			if (comic.CoverImageUrl == null && node != null)
 			{
 				string imageSrc = node.Attributes["src"].Value;
-				comic.CoverImageUrl = new Uri(imageSrc);
+				comic.CoverImageUrl = new Uri(page.Url, imageSrc);
 			}
 			return comic;
 		}

@@ -303,12 +303,11 @@ namespace WelreZa.Site.U17
 
 
             var coverNode = page.HtmlDocument.DocumentNode.QuerySelector("div.cover a:last-child img");
-            // A cover already set is kept; the src is used as is, so it must be an absolute
-            // address.
+            // A cover already set is kept; a relative src is resolved against the page address.
             if (comic.CoverImageUrl == null && coverNode != null)
             {
                 var src = coverNode.Attributes["src"].Value;
-                comic.CoverImageUrl = new Uri(src);
+                comic.CoverImageUrl = new Uri(page.Url, src);
             }
 
             return comic;

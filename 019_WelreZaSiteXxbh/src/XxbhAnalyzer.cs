@@ -275,7 +275,7 @@ namespace WelreZa.Site.Xxbh
       if (comic.CoverImageUrl == null && node != null)
       {
         var src = node.Attributes["src"].Value;
-        comic.CoverImageUrl = new Uri(src);
+        comic.CoverImageUrl = new Uri(page.Url, src);
       }
       return comic;
     }
