@@ -91,6 +91,7 @@ namespace WelreZa.Updator.New
             catch
             {
                 Console.WriteLine("-----------------");
+                throw;
             }
         }
 
@@ -98,7 +99,8 @@ namespace WelreZa.Updator.New
         {
             if (webClient != null)
             {
-                webClient.Dispose();
+                // Dispose does not stop a running DownloadFile; CancelAsync aborts its request.
+                webClient.CancelAsync();
             }
         }
 
