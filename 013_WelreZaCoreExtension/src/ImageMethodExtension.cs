@@ -1,57 +1,62 @@
+using System;
+using System.IO;
+using WelreZa.Core.Model;
+using WelreZa.Utilities;
+
 namespace WelreZa.Core.Extension
 {
-    public sealed class LoadImageException : System.Exception
+    /// <summary>
+    /// Extension of internal static functions for image.
+    /// </summary>
+    public static class ImageMethodExtension
     {
-        private readonly Model.Image _image;
-
-        public Model.Image Image
+        /// <summary>
+        /// Fill data of image.
+        /// </summary>
+        /// <param name="image">The image.</param>
+        public static void FillData(this Image image)
         {
-            get { return _image; }
-        }
-
-        public override string Message
-        {
-            get
+            // Any failure, including one from the filled check or page fetch, is wrapped in
+            // LoadImageException so callers see which image failed, with the cause as the inner
+            // exception.
+            try
             {
-                // If the image, its episode or its comic is missing, a generic message is used
-                // instead.
-                if (Image == null || Image.Episode == null || Image.Episode.Comic == null) return "读取漫画出错！";
-                return string.Format("读取漫画《{0}》的图片，{1}时发生错误！", Image.Episode.Comic.GetShowName(), Image.GetPath());
+                // Images already filled are skipped, so no page is fetched twice.
+                if(image.IsFilled())
+                    return;
+
+                var page = image.PageUrl.GetPage(image.Episode.Comic.Site.Encoding);
+                image.Episode.Comic.Site.Analyzer.FillImage(page, image);
+            }
+            catch(Exception e)
+            {
+                throw new LoadImageException(image, e);
             }
         }
 
         /// <summary>
-        /// The base message is empty because Message is built from the image when it is read.
+        /// Create failed file.
         /// </summary>
-        public LoadImageException(Model.Image image, System.Exception innerException) : base(string.Empty, innerException)
+        /// <param name="image">The image.</param>
+        public static void CreateFailedFile(this Image image)
         {
-            _image = image;
-        }
-    }
-
-    public sealed class LoadEpisodeException : System.Exception
-    {
-        private readonly Model.Episode _episode;
-        public Model.Episode Episode
-        {
-            get { return _episode; }
-        }
-
-        public override string Message
-        {
-            get
+            // File.Create returns an open stream; disposing it at once leaves an empty marker file
+            // and releases the handle so it can be deleted later.
+            using(File.Create(image.GetFailedPath()))
             {
-                // Assumes Episode and its Comic are set; if either is null, reading Message
-                // throws.
-                return string.Format("读取漫画《{0}》的章节：{1}时发生错误！", Episode.Comic.GetShowName(), Episode.Name);
             }
         }
 
-        public LoadEpisodeException(Model.Episode e, System.Exception innerException)
-            : base(string.Empty, innerException)
+        /// <summary>
+        /// Remove failed file.
+        /// </summary>
+        /// <param name="image">The image.</param>
+        public static void RemoveFailedFile(this Image image)
         {
-            _episode = e;
+            // Deleting only when present keeps removal a no-op for images that never failed.
+            var failedpath = image.GetFailedPath();
+            if(File.Exists(failedpath))
+                File.Delete(failedpath);
         }
-
     }
 }
