@@ -19,7 +19,7 @@ namespace IxbeVo.Cloud.Communication.Thrift
         /// <summary>
         /// Status key in every server reply under which the payload sits on success.
         /// </summary>
-        private const int _accessSuccessful = 1;
+        private const int _accessSuccessful = (int)AccessResult.Successful;
 
         /// <summary>
         /// Only instance. The constructor is private.
@@ -80,9 +80,7 @@ namespace IxbeVo.Cloud.Communication.Thrift
                     // then marked inactive and this callback is never invoked.
                     if (comicStatis.ContainsKey(_accessSuccessful))
                     {
-                        var comics = comicStatis[_accessSuccessful];
-
-                        callback(comics);
+                        callback(comicStatis[_accessSuccessful]);
                     }
                     else
                     {
@@ -155,9 +153,7 @@ namespace IxbeVo.Cloud.Communication.Thrift
                     Dictionary<int, List<Comic>> comicsDict = client.FetchComics(uid, ids);
                     if (comicsDict.ContainsKey(_accessSuccessful))
                     {
-                        var comics = comicsDict[_accessSuccessful];
-
-                        callback(comics);
+                        callback(comicsDict[_accessSuccessful]);
                     }
                     else
                     {
@@ -254,8 +250,7 @@ namespace IxbeVo.Cloud.Communication.Thrift
 
                        if (result.ContainsKey(_accessSuccessful))
                        {
-                           var comics = result[_accessSuccessful];
-                           callback(comics);
+                           callback(result[_accessSuccessful]);
                        }
                        else
                        {
@@ -607,8 +602,7 @@ namespace IxbeVo.Cloud.Communication.Thrift
                     Dictionary<int, List<int>> comicHistoryIdsDic = client.FetchComicReadHistoryIds(uid);
                     if (comicHistoryIdsDic.ContainsKey(_accessSuccessful))
                     {
-                        var result = comicHistoryIdsDic[_accessSuccessful];
-                        callback(result);
+                        callback(comicHistoryIdsDic[_accessSuccessful]);
                     }
                     else
                     {
@@ -632,8 +626,7 @@ namespace IxbeVo.Cloud.Communication.Thrift
                     var comicHistoriesDic = client.FetchComicReadHistories(uid, historyIds);
                     if (comicHistoriesDic.ContainsKey(_accessSuccessful))
                     {
-                        var result = comicHistoriesDic[_accessSuccessful];
-                        callback(result);
+                        callback(comicHistoriesDic[_accessSuccessful]);
                     }
                     else
                     {
@@ -795,8 +788,6 @@ namespace IxbeVo.Cloud.Communication.Thrift
                     var result = client.RemoveEpisodeReadHistories(uid, historyIds);
                     if (result.ContainsKey(_accessSuccessful))
                     {
-                        var ret = result[_accessSuccessful];
-
                         if (callback != null) callback(true);
                     }
                     else
@@ -823,8 +814,6 @@ namespace IxbeVo.Cloud.Communication.Thrift
                     var comicHistoryIdsDic = client.SendEpisodeReadHistories(uid, episodeReadHistories);
                     if (comicHistoryIdsDic.ContainsKey(_accessSuccessful))
                     {
-                        var ret = comicHistoryIdsDic[_accessSuccessful];
-
                         if (callback != null) callback(true);
 
                     }
