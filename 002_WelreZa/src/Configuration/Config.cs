@@ -1056,10 +1056,10 @@ namespace WelreZa.Configuration
             // folder is checked first. The common application data folder is checked only if no
             // Config exists there. Nothing is copied unless a legacy Config file exists.
             string folder = Path.Combine(EnvironmentHelper.GetAllUsersFolder(), SoftwareName);
-            string folders = Path.Combine(folder, "data\\config");
-            string configFile = Path.Combine(folders, "Config");
-            string propertyFile = Path.Combine(folders, ("Properties"));
-            string comicPropertyFolder = Path.Combine(folders, "ComicProperty");
+            string legacyConfigFolder = Path.Combine(folder, "data\\config");
+            string configFile = Path.Combine(legacyConfigFolder, "Config");
+            string propertyFile = Path.Combine(legacyConfigFolder, ("Properties"));
+            string comicPropertyFolder = Path.Combine(legacyConfigFolder, "ComicProperty");
 
             if (File.Exists(configFile))
             {
@@ -1071,9 +1071,9 @@ namespace WelreZa.Configuration
             {
                 // This fallback copies Config and Properties but not the ComicProperty folder.
                 folder = Path.Combine(EnvironmentHelper.GetCommonApplicationDataFolder(), SoftwareName);
-                folders = Path.Combine(folder, "data\\config");
-                configFile = Path.Combine(folders, "Config");
-                propertyFile = Path.Combine(folders, ("Properties"));
+                legacyConfigFolder = Path.Combine(folder, "data\\config");
+                configFile = Path.Combine(legacyConfigFolder, "Config");
+                propertyFile = Path.Combine(legacyConfigFolder, ("Properties"));
 
                 if (File.Exists(configFile))
                 {
@@ -1106,7 +1106,7 @@ namespace WelreZa.Configuration
             // GetValidComicsFolder when that hook is set, and creation is retried without an error
             // handler. The field is assigned directly rather than through the ComicsFolder setter,
             // so the INI key "ComicsFolder" is not touched here.
-            DirectoryEx.TryCreate(ComicsFolder, (Action<Exception>)
+            DirectoryEx.TryCreate(ComicsFolder,
                 ((Exception e) =>
                 {
                     _instance._comicsFolder = GetValidComicsFolder != null ? GetValidComicsFolder(GetDefaultComicSavePath()) : GetDefaultComicSavePath();

@@ -117,18 +117,18 @@ namespace WelreZa.Configuration.Property
 
                 // This assumes the record is a JObject; it is edited in place, so the caller's
                 // token changes too.
-                var obj = prop as JObject;
-                obj.Remove("SiteHash");
-                obj.Remove("ComicHash");
+                var record = prop as JObject;
+                record.Remove("SiteHash");
+                record.Remove("ComicHash");
                 // The older hash and download fields are taken out so that only favourite data is
                 // kept, keyed by the new ComicID.
-                obj.Remove("ComicId");
-                obj.Remove("DownloadStatus");
-                obj.Remove("IsInformed");
-                obj.Remove("LastDownloadEpisodeName");
-                obj.Remove("LastDownloadEpisodeIndex");
-                obj.Remove("LastDownloadTime");
-                obj["ComicID"] = id;
+                record.Remove("ComicId");
+                record.Remove("DownloadStatus");
+                record.Remove("IsInformed");
+                record.Remove("LastDownloadEpisodeName");
+                record.Remove("LastDownloadEpisodeIndex");
+                record.Remove("LastDownloadTime");
+                record["ComicID"] = id;
                 propDict[id] = prop; // store for favorite property
 
                 // create a download property

@@ -221,13 +221,6 @@ namespace WelreZa.Configuration.Property
         /// </summary>
         private void LoadWelreZaloadProperties()
         {
-            #region Value cache
-
-            var tempFolders = new Dictionary<int, ComicFolderInfo>();
-            var folders = welreZaloadPropertyFolderDict;
-
-            #endregion
-            
             // As with comic properties, every kept record is saved back afterwards; records
             // dropped here are not rewritten.
             foreach (var jtoken in welreZaloadPropertyJTokens)
@@ -252,7 +245,7 @@ namespace WelreZa.Configuration.Property
 
                             // info stays null when the comic has no folder entry, so redundancy
                             // below is then false.
-                            if (folders.TryGetValue(property.ComicID, out ComicFolderInfo info))
+                            if (welreZaloadPropertyFolderDict.TryGetValue(property.ComicID, out ComicFolderInfo info))
                             {
                                 info.CurrentFolder = folder;
                             }
@@ -267,11 +260,6 @@ namespace WelreZa.Configuration.Property
 
                                 //出于保险起见，依旧设置好合法的FileName
                                 property.FileName = ComicExtension4Config.GerDownloadPropertyFileName(comic);
-                                
-                                if (redundancy)
-                                {
-                                    tempFolders[comicId] = info;
-                                }
 
                                 welreZaloadProperties[comicId] = property;
                             }
@@ -287,14 +275,12 @@ namespace WelreZa.Configuration.Property
 
         private ComicProperty LoadComicProperty(JToken jtoken)
         {
-            var prop = PropertiesManager.Serializer.DecodeFromJToken<ComicProperty>(jtoken);
-            return prop;
+            return PropertiesManager.Serializer.DecodeFromJToken<ComicProperty>(jtoken);
         }
 
         private WelreZaloadProperty LoadWelreZaloadProperty(JToken jtoken)
         {
-            var prop = PropertiesManager.Serializer.DecodeFromJToken<WelreZaloadProperty>(jtoken);
-            return prop;
+            return PropertiesManager.Serializer.DecodeFromJToken<WelreZaloadProperty>(jtoken);
         }
 
         /// <summary>
@@ -320,12 +306,9 @@ namespace WelreZa.Configuration.Property
             // Files whose token cannot be loaded yield null and are left out.
             var fileDatas = DirectoryEx.EnumerateFiles(Config.ComicPropertyFolder, ComicPropertyFileFuzzyExt);
 
-            var comicPropertyJTokens =
-                fileDatas.Select(file =>
+            return fileDatas.Select(file =>
                     PropertiesManager.LoadJToken(file.Path, COMICGLOBALSIGN, false)).Where(
-                        o => o != null);
-
-            return comicPropertyJTokens.ToList();
+                        o => o != null).ToList();
         }
 
         private List<JToken> LoadWelreZalaodPropertyJTokenList(Func<ComicPropertyHashKey, int> GetComicID)

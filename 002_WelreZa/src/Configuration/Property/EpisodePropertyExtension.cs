@@ -183,12 +183,10 @@ namespace WelreZa.Configuration.Property {
         }
         public static void Save() {
             lock (Locker) {
-                var totalChangeCount = 0;
                 foreach (var kv in EpisodeProperties) {
                     // Only entries with pending changes are written, and their counts are removed
                     // from the shared total.
                     if (kv.Value.ChangeCount > 0) {
-                        totalChangeCount++;
                         EpisodePropertyLoader.SaveEpisodeProperty(kv.Value);
                         _totalChangeCount -= kv.Value.ChangeCount;
                         kv.Value.ChangeCount = 0;
@@ -273,9 +271,7 @@ namespace WelreZa.Configuration.Property {
             var eip = GetImmediateProperty(episode);
             if (eip != null && eip.TotalImageCount > 0) return eip.TotalImageCount;
 
-            var totalImgCnt = episode.Comic.GetEpisodeTotalImageCount(episode);
-
-            return totalImgCnt;
+            return episode.Comic.GetEpisodeTotalImageCount(episode);
         }
 
         public static void SetTotalImageCount(this Episode episode, int value) {

@@ -42,8 +42,7 @@ namespace WelreZa.Configuration.Property
         /// </summary>
         public void Link(ref JToken jtoken, Version from, Version to)
         {
-            var muilnkActors = _linkList.GetList(from, to);
-            foreach (var linkAction in muilnkActors)
+            foreach (var linkAction in _linkList.GetList(from, to))
                 linkAction.Invoke(ref jtoken);
         }
     }

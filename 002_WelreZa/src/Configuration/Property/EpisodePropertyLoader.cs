@@ -73,8 +73,7 @@ namespace WelreZa.Configuration.Property
            if (episodePropertyJTokenDict == null)
            {
               episodePropertyJTokenDict = new Dictionary<EpisodePropertyHashKey, JToken>();
-                var jList                 = GetEpisodePropertyJTokenListInGp();
-                foreach (var token in jList)
+                foreach (var token in GetEpisodePropertyJTokenListInGp())
                 {
                     var comicHashKey = token["ComicHash"];
                     var episodeHashKey = token["EpisodeHash"];
@@ -93,8 +92,7 @@ namespace WelreZa.Configuration.Property
 
         private static EpisodeProperty LoadEpisodeProperty(JToken jtoken)
         {
-            ICSerializeDecode serializer = PropertiesManager.Serializer;
-            var prop                     = serializer.DecodeFromJToken<EpisodeProperty>(jtoken);
+            var prop                     = PropertiesManager.Serializer.DecodeFromJToken<EpisodeProperty>(jtoken);
 
             // A saved Starting or Downloading state cannot still be running after a load, so it is
             // shown as Stopped.

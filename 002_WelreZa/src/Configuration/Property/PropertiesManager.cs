@@ -124,8 +124,8 @@ namespace WelreZa.Configuration.Property
                             return;
                         // The target's directory is created first, because the write fails when a
                         // folder is missing.
-                        string temp = System.IO.Path.GetDirectoryName(fileName) + @"\";
-                        DirectoryEx.TryCreate(temp, null);
+                        string folder = System.IO.Path.GetDirectoryName(fileName) + @"\";
+                        DirectoryEx.TryCreate(folder, null);
                         byte[] bytes = Serializer.Encode(prop, sign);
                         // Clear Hidden before writing, because File.WriteAllBytes throws when it
                         // would overwrite a hidden file.

@@ -69,8 +69,7 @@ namespace WelreZa.Core.Extension
 			string coverFileName = Path.GetFileName(comic.CoverImageUrl.AbsolutePath);
 			string comicName = FileHelper.ClearFileName(comic.Name.Name);
 			string cachedCoverFileName = string.Format(CoverNameFormat, comicName, coverFileName);
-			string coverPath = Path.Combine(Config.CoversFolder, cachedCoverFileName);
-			return coverPath;
+			return Path.Combine(Config.CoversFolder, cachedCoverFileName);
 		}
 
 		/// <summary>
@@ -81,8 +80,7 @@ namespace WelreZa.Core.Extension
 			string coverFileName = Path.GetFileName(coverUrl);
 			string comicName = FileHelper.ClearFileName(comic.Name.Name);
 			string cachedCoverFileName = string.Format(CoverNameFormat, comicName, coverFileName);
-			string coverPath = Path.Combine(Config.CoversFolder, cachedCoverFileName);
-			return coverPath;
+			return Path.Combine(Config.CoversFolder, cachedCoverFileName);
 		}
 	}
 }

@@ -30,7 +30,7 @@ namespace WelreZa.Configuration.Communication.Thrift
         /// </summary>
         public StartupLog NewStartupLog()
         {
-            StartupLog log = new StartupLog(){
+            return new StartupLog(){
                 UserID = this._userId
                 ,Origin = this._orign
                 ,Version = this._version
@@ -41,31 +41,27 @@ namespace WelreZa.Configuration.Communication.Thrift
                 ,Resolution = EnvironmentHelper.ScreenResolution()
                 ,ScreenColor = EnvironmentHelper.ScreenColor()
             };
-
-            return log;
         }
 
         public StatusLog NewStatusLog(StatusAction action)
         {
-            StatusLog log = new StatusLog(){
+            return new StatusLog(){
                 UserID = this._userId
                 ,Origin = this._orign
                 ,Version = this._version
                 ,Action = action
             };
-            return log;
         }
 
         public SearchLog NewSearchLog(string searchKey ,int resultCount)
         {
-            SearchLog log = new SearchLog(){
+            return new SearchLog(){
                 UserID = this._userId
                 ,Origin = this._orign
                 ,Version = this._version
                 ,SearchKey = searchKey
                 ,ResultCount = resultCount
             };
-            return log;
         }
 
         /// <summary>
@@ -74,7 +70,7 @@ namespace WelreZa.Configuration.Communication.Thrift
         /// </summary>
         public BrowseLog NewBrowseLog(int comicId ,List<SearchResult> searchKeys ,int resultIndex)
         {
-            BrowseLog log = new BrowseLog(){
+            return new BrowseLog(){
                 UserID = this._userId
                 ,Origin = this._orign
                 ,Version = this._version
@@ -82,24 +78,22 @@ namespace WelreZa.Configuration.Communication.Thrift
                 ,SearchKeys = searchKeys
                 ,ResultIndex = resultIndex
             };
-            return log;
         }
 
         public CollectLog NewCollectLog(int comicId, CollectStatus status)
         {
-            CollectLog log = new CollectLog(){
+            return new CollectLog(){
                 UserID = this._userId
                 ,Origin = this._orign
                 ,Version = this._version
                 ,ComicID = comicId
                 ,Status = status
             };
-            return log;
         }
 
         public EpisodeDownLog NewEpisodeDownLog(int episodeId, long beginTime, long costTime ,int avgSpeed, int pictureCount, int pictureSize)
         {
-            EpisodeDownLog log = new EpisodeDownLog(){
+            return new EpisodeDownLog(){
                 UserID = this._userId
                 ,Origin = this._orign
                 ,Version = this._version
@@ -110,12 +104,11 @@ namespace WelreZa.Configuration.Communication.Thrift
                 ,PictureCount = pictureCount
                 ,PictureSize = pictureSize
             };
-            return log;
         }
 
         public WelreZaLog NewWelreZaLog(int comicId, long beginTime, long costTime, int episodeCount ,int avgSpeed, int pictureCount, int pictureSize)
         {
-            WelreZaLog log = new WelreZaLog(){
+            return new WelreZaLog(){
                 UserID = this._userId
                 ,Origin = this._orign
                 ,Version = this._version
@@ -127,7 +120,6 @@ namespace WelreZa.Configuration.Communication.Thrift
                 ,PictureCount = pictureCount
                 ,PictureSize = pictureSize
             };
-            return log;
         }
 
         /// <summary>
@@ -139,9 +131,8 @@ namespace WelreZa.Configuration.Communication.Thrift
             // The top-level type name is sent separately from the list so the log can be grouped
             // by the outermost exception.
             String className =e.GetType().ToString();
-            List<Exception> errors;
-            var errorsImpl = errors = new List<Exception>(3);
-            errorsImpl.Add(new Exception(){ClassName = e.GetType().ToString() , Message = e.Message, StackTrace = e.StackTrace , Source = e.Source });
+            List<Exception> errors = new List<Exception>(3);
+            errors.Add(new Exception(){ClassName = e.GetType().ToString() , Message = e.Message, StackTrace = e.StackTrace , Source = e.Source });
 
             var inner = e;
             // The count check stops the walk once three entries exist, so deep or very long chains
@@ -154,7 +145,7 @@ namespace WelreZa.Configuration.Communication.Thrift
 
             // Error logs carry no origin, unlike the other log kinds, and always report the
             // platform as a Windows PC.
-            ErrorLog log = new ErrorLog()
+            return new ErrorLog()
             {
                 UserID = this._userId,
                 OSID = OSCategory.WINPC,
@@ -165,8 +156,6 @@ namespace WelreZa.Configuration.Communication.Thrift
                 DotNetVersion = EnvironmentHelper.DotNetVersion(),
                 ExceptionList =  errors
             };
-
-            return log;
         }
     }
 }

@@ -53,8 +53,7 @@ namespace WelreZa.Configuration.Communication.Thrift
             {
                 // The query is built lazily, so the source dictionary is only read here, when the
                 // call runs; changes made to it before this point are seen.
-                var list = keys.ToList();
-                result = client.FetchEpisodeIds(list);
+                result = client.FetchEpisodeIds(keys.ToList());
             }, null);
         
             return result;
