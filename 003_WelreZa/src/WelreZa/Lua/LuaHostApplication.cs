@@ -24,8 +24,7 @@ namespace WelreZa.Lua
         private static int CloseMainWnd(IntPtr L)
         {
             // Pushes true or false so the script decides whether closing goes ahead.
-            var ret = UI.HostApplication.CheckCloseMainWnd();
-            L.PushBool(ret);
+            L.PushBool(UI.HostApplication.CheckCloseMainWnd());
             return 1;
         }
 
@@ -125,14 +124,14 @@ namespace WelreZa.Lua
             {
                 L.Call(0, 0);
             });
-            var xl = UI.HostApplication.Engine as WelreZa.UI.New.BoltUIEngine;
-            if (xl != null)
+            var boltEngine = UI.HostApplication.Engine as WelreZa.UI.New.BoltUIEngine;
+            if (boltEngine != null)
             {
-                xl.XLBolt.HostForm.MinimizeHotKeyDown += action;
+                boltEngine.XLBolt.HostForm.MinimizeHotKeyDown += action;
 
-                xl.XLBolt.HostForm.RegisterHotKeyWnd(xl.XLBolt.HostForm.Handle);
+                boltEngine.XLBolt.HostForm.RegisterHotKeyWnd(boltEngine.XLBolt.HostForm.Handle);
 
-                xl.XLBolt.HostForm.SetMinimizeHotKey(Config.MinimizeHotKeyFlag, Config.MinimizeHotKeyCode);
+                boltEngine.XLBolt.HostForm.SetMinimizeHotKey(Config.MinimizeHotKeyFlag, Config.MinimizeHotKeyCode);
 
             }
 

@@ -53,8 +53,7 @@ namespace WelreZa.UI
         /// </summary>
         public static DialogResult ShowUpdateBox(string title, string updateInfo)
         {
-            var result = _showUpdateDialog != null ? _showUpdateDialog(title, updateInfo) : DialogResult.None;
-            return result;
+            return _showUpdateDialog != null ? _showUpdateDialog(title, updateInfo) : DialogResult.None;
         }
 
         public static Tuple<DialogResult, bool> Show(

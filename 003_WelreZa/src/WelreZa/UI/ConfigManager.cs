@@ -235,8 +235,7 @@ namespace WelreZa.UI
             browser.Description = "选择漫画保存的根路径\r\n程序会自动根据漫画的名称建立自己的文档";
             browser.SelectedPath = Config.ComicsFolder;
             browser.ShowNewFolderButton = true;
-            var res = browser.ShowDialog();
-            if (res == DialogResult.OK)
+            if (browser.ShowDialog() == DialogResult.OK)
             {
                 // Remember the pick so a later cancelled dialog falls back to it.
                 _basePath = browser.SelectedPath;
@@ -461,12 +460,11 @@ namespace WelreZa.UI
             WebRequest.DefaultWebProxy = proxy;
         }
 
-        private static void TestConnection(DownloadStringCompletedEventHandler client_DownloadStringCompleted)
+        private static void TestConnection(DownloadStringCompletedEventHandler completed)
         {
             var client = new WebClient();
-            var uri = new Uri(Config.TestConnectionUrl);
-            client.DownloadStringAsync(uri);
-            client.DownloadStringCompleted += client_DownloadStringCompleted;
+            client.DownloadStringAsync(new Uri(Config.TestConnectionUrl));
+            client.DownloadStringCompleted += completed;
         }
 
         public static void SetEnableBosskey(bool enableBosskey)
@@ -519,7 +517,6 @@ namespace WelreZa.UI
                 WCFCommunicationManager.UpdateChannelClient.QueryAppHasNewVersionAsync(updateInfo =>
                     {
                         string message;
-                        bool isSeven = false;
                         var result = Tuple.Create(DialogResult.None, false);
                         HostApplication.Invoke(() =>
                             {
@@ -530,7 +527,7 @@ namespace WelreZa.UI
                                     string description = updateInfo.Description;
                                     var comicRocketResult = BoltMessageBox.ShowUpdateBox(message,description);
                                 
-                                    result = Tuple.Create(comicRocketResult, isSeven);
+                                    result = Tuple.Create(comicRocketResult, false);
                                 }
                                 else
                                 {

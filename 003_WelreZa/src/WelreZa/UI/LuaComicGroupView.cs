@@ -33,13 +33,13 @@ namespace WelreZa.UI
 		{
 		    // The Lua function left on the stack becomes the completion callback that
 		    // ReSetComicsAsync invokes with no arguments.
-		    Action y = L.ToAction(delegate
+		    Action done = L.ToAction(delegate
 		        {
 		            L.Call(0, 0);
 		        }
 		    );
 			bool drawImage = L.GetBool(2);
-			ComicGroupController.ReSetComicsAsync (drawImage,y);
+			ComicGroupController.ReSetComicsAsync (drawImage,done);
 			return 0;
 		}
 			
@@ -297,18 +297,18 @@ namespace WelreZa.UI
 		static int GetReaderAllGroupIndexs(IntPtr L)
 		{
 			// Item1 and Item2 are pushed as two separate lists, so Lua receives two return values.
-			var r = ComicGroupController.GetAllReaderGroupInfos();
-			L.PushList(r.Item1);
-			L.PushList(r.Item2);
+			var readerGroups = ComicGroupController.GetAllReaderGroupInfos();
+			L.PushList(readerGroups.Item1);
+			L.PushList(readerGroups.Item2);
 			return 2;
 		}
 
 		[LuaClassMethod]
 		static int SetReadFilteType(IntPtr L)
 		{
-			var reader = L.GetString(2);
+			var filteType = L.GetString(2);
 			// The string from Lua is converted with ToReadFilteType before being stored.
-			ComicGroupController.ReaderListBlockInfo.ReadFilteType=reader.ToReadFilteType();
+			ComicGroupController.ReaderListBlockInfo.ReadFilteType=filteType.ToReadFilteType();
 			return 0;
 		}
 

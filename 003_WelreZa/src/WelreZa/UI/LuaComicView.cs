@@ -94,8 +94,8 @@ namespace WelreZa.UI
         {
             string siteName = L.GetString(2);
             // Slot 2 holds the site name and slot 3 the comic index.
-            int siteIndex = L.GetComicIndex(3);
-            ComicController.SetSelectedComic(siteName, siteIndex);
+            int comicIndex = L.GetComicIndex(3);
+            ComicController.SetSelectedComic(siteName, comicIndex);
             return 0;
         }
 
@@ -147,8 +147,8 @@ namespace WelreZa.UI
         static private int IsComicFolderExist(IntPtr L)
         {
             int comicIndex = L.GetComicIndex(2);
-            bool success = ComicController.IsComicFolderExist(comicIndex);
-            L.PushBool(success);
+            bool exists = ComicController.IsComicFolderExist(comicIndex);
+            L.PushBool(exists);
             return 1;
         }
 

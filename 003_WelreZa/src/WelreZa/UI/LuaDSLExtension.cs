@@ -16,7 +16,7 @@ namespace WelreZa.UI
         /// </summary>
         public static ShowMessageBoxDelegate ToShowMessageBox(this IntPtr L)
         {
-            Func<string, string, BoltMessageBoxButtons, BoltMessageBoxIcon, bool, string, Tuple<DialogResult, bool>> result = L.ToFunc<string, string, BoltMessageBoxButtons, BoltMessageBoxIcon, bool, string, Tuple<DialogResult, bool>>(new Func<string, string, BoltMessageBoxButtons, BoltMessageBoxIcon, bool, string, Tuple<DialogResult, bool>>(
+            return L.ToFunc<string, string, BoltMessageBoxButtons, BoltMessageBoxIcon, bool, string, Tuple<DialogResult, bool>>(
                 (string message, string caption, BoltMessageBoxButtons buttonEnum, BoltMessageBoxIcon icoEnum, bool showCheckBox, string checkBoxText) =>
                 {
                     // Push order must match the script function's parameter order; the enum values
@@ -34,13 +34,12 @@ namespace WelreZa.UI
                     Tuple<string, bool> values = L.GetTuple(-1, LuaExtension.GetString, LuaExtension.GetBool);
                     var dialogResult = values.Item1.ToDialogResult();
                     return Tuple.Create(dialogResult, values.Item2);
-                }));
-            return result.ConvertTo<ShowMessageBoxDelegate>();
+                }).ConvertTo<ShowMessageBoxDelegate>();
         }
 
         public static ShowMessageBoxDelegate2 ToShowMessageBox2(this IntPtr L)
         {
-            Func<string, string, BoltMessageBoxButtons, BoltMessageBoxIcon, bool, string, AnimationData, Tuple<DialogResult, bool>> result = L.ToFunc<string, string, BoltMessageBoxButtons, BoltMessageBoxIcon, bool, string, AnimationData, Tuple<DialogResult, bool>>(new Func<string, string, BoltMessageBoxButtons, BoltMessageBoxIcon, bool, string, AnimationData, Tuple<DialogResult, bool>>(
+            return L.ToFunc<string, string, BoltMessageBoxButtons, BoltMessageBoxIcon, bool, string, AnimationData, Tuple<DialogResult, bool>>(
                 (string message, string caption, BoltMessageBoxButtons buttonEnum, BoltMessageBoxIcon icoEnum, bool showCheckBox, string checkBoxText, AnimationData animationData) =>
                 {
                     L.PushString(message);
@@ -58,13 +57,12 @@ namespace WelreZa.UI
                     Tuple<string, bool> values = L.GetTuple(-1, LuaExtension.GetString, LuaExtension.GetBool);
                     var dialogResult = values.Item1.ToDialogResult();
                     return Tuple.Create(dialogResult, values.Item2);
-                }));
-            return result.ConvertTo<ShowMessageBoxDelegate2>();
+                }).ConvertTo<ShowMessageBoxDelegate2>();
         }
 
         public static ShowUpdateDialogDelegate ToShowUpdateDialog(this IntPtr L)
         {
-            Func<string, string, DialogResult> result = L.ToFunc<string, string, DialogResult>(new Func<string, string, DialogResult>(
+            return L.ToFunc<string, string, DialogResult>(
                 (string title, string updateText) =>
                 {
                     L.PushString(title);
@@ -72,10 +70,8 @@ namespace WelreZa.UI
                     // The script returns one string naming the dialog result, which is converted
                     // back to DialogResult.
                     L.Call(2, 1);
-                    var dResultString = L.GetString(-1);
-                    return dResultString.ToDialogResult();
-                }));
-            return result.ConvertTo<ShowUpdateDialogDelegate>();
+                    return L.GetString(-1).ToDialogResult();
+                }).ConvertTo<ShowUpdateDialogDelegate>();
         }
 
         /// <summary>

@@ -30,8 +30,7 @@ namespace WelreZa.UI
         {
             var comicIndex = ComicExtension.GetComicIndex(L, 2);
             var episodeIndex = L.GetInt32(3);
-            var result = EpisodeController.IsEpisodeHasNew(comicIndex, episodeIndex);
-            L.PushBool(result);
+            L.PushBool(EpisodeController.IsEpisodeHasNew(comicIndex, episodeIndex));
             return 1;
         }
         [LuaClassMethod]
@@ -47,8 +46,7 @@ namespace WelreZa.UI
         {
             var comicIndex = ComicExtension.GetComicIndex(L, 2);
             var episodeIndex = L.GetInt32(3);
-            var result = EpisodeController.GetEpisodeName(comicIndex, episodeIndex);
-            L.PushString(result);
+            L.PushString(EpisodeController.GetEpisodeName(comicIndex, episodeIndex));
             return 1;
         }
         [LuaClassMethod]
@@ -56,8 +54,7 @@ namespace WelreZa.UI
         {
             var comicIndex = ComicExtension.GetComicIndex(L, 2);
             var episodeIndex = L.GetInt32(3);
-            var result = EpisodeController.GetEpisodeStatus(comicIndex, episodeIndex);
-            L.PushString(result.ToString());
+            L.PushString(EpisodeController.GetEpisodeStatus(comicIndex, episodeIndex).ToString());
             return 1;
         }
 
@@ -66,10 +63,10 @@ namespace WelreZa.UI
         {
             var comicIndex = ComicExtension.GetComicIndex(L, 2);
             var episodeIndex = L.GetInt32(3);
-            var callback = L.ToAction<int, int, string, string, string>((comicIndex2, episodeIndex2, name, percentage, status) =>
+            var callback = L.ToAction<int, int, string, string, string>((replyComicIndex, replyEpisodeIndex, name, percentage, status) =>
             {
-                L.PushInt32(comicIndex2);
-                L.PushInt32(episodeIndex2);
+                L.PushInt32(replyComicIndex);
+                L.PushInt32(replyEpisodeIndex);
                 L.PushString(name);
                 L.PushString(percentage);
                 L.PushString(status);
@@ -98,9 +95,9 @@ namespace WelreZa.UI
         {
             var comicIndex = ComicExtension.GetComicIndex(L, 2);
             var episodeIndex = L.GetInt32(3);
-            var result = EpisodeController.GetEpisodeProgressInfo(comicIndex, episodeIndex);
-            L.PushInt32(result.Item1);
-            L.PushString(result.Item2);
+            var progress = EpisodeController.GetEpisodeProgressInfo(comicIndex, episodeIndex);
+            L.PushInt32(progress.Item1);
+            L.PushString(progress.Item2);
             return 2;
         }
         [LuaClassMethod]
@@ -108,8 +105,7 @@ namespace WelreZa.UI
         {
             var comicIndex = ComicExtension.GetComicIndex(L, 2);
             var episodeIndex = L.GetInt32(3);
-            var result = EpisodeController.GetDownloadedImageCount(comicIndex, episodeIndex);
-            L.PushInt32(result);
+            L.PushInt32(EpisodeController.GetDownloadedImageCount(comicIndex, episodeIndex));
             return 1;
         }
         [LuaClassMethod]
@@ -117,8 +113,7 @@ namespace WelreZa.UI
         {
             var comicIndex = ComicExtension.GetComicIndex(L, 2);
             var episodeIndex = L.GetInt32(3);
-            var result = EpisodeController.RefreshAndGetDownloadStatus(comicIndex, episodeIndex);
-            L.PushStringOrNull(result);
+            L.PushStringOrNull(EpisodeController.RefreshAndGetDownloadStatus(comicIndex, episodeIndex));
             return 1;
         }
         #endregion ---- 章节查询 ----
@@ -436,11 +431,11 @@ namespace WelreZa.UI
         {
             if (L.IsLuaFunction(2))
             {
-                EpisodeController.ClearForm.ClearProgressChangeEvent += L.ToAction<int, string, string, int>((comicIndex, text1, text2, progress) =>
+                EpisodeController.ClearForm.ClearProgressChangeEvent += L.ToAction<int, string, string, int>((comicIndex, episodeName, fileName, progress) =>
                 {
                     L.PushInt32(comicIndex);
-                    L.PushString(text1);
-                    L.PushString(text2);
+                    L.PushString(episodeName);
+                    L.PushString(fileName);
                     L.PushInt32(progress);
                     L.Call(4, 0);
                 });
@@ -480,11 +475,11 @@ namespace WelreZa.UI
         {
             if (L.IsLuaFunction(2))
             {
-                EpisodeController.ProgressForm.ProgressChangeEvent += L.ToAction<int, string, string, int>((comicIndex, text1, text2, value) =>
+                EpisodeController.ProgressForm.ProgressChangeEvent += L.ToAction<int, string, string, int>((comicIndex, comicName, episodeName, value) =>
                 {
                     L.PushInt32(comicIndex);
-                    L.PushString(text1);
-                    L.PushString(text2);
+                    L.PushString(comicName);
+                    L.PushString(episodeName);
                     L.PushInt32(value);
                     L.Call(4, 0);
                 });

@@ -108,8 +108,7 @@ namespace WelreZa.UI
         {
             // Stores a script-supplied delegate so later message boxes are drawn by the script
             // instead of a native dialog.
-            ShowMessageBoxDelegate dele = L.ToShowMessageBox();
-            BoltMessageBox.SetMessageBox(dele);
+            BoltMessageBox.SetMessageBox(L.ToShowMessageBox());
             return 0;
         }
 
@@ -121,8 +120,7 @@ namespace WelreZa.UI
         [LuaClassMethod]
         static int OnShowMessageBox2(IntPtr L)
         {
-            ShowMessageBoxDelegate2 dele = L.ToShowMessageBox2();
-            BoltMessageBox.SetMessageBox2(dele);
+            BoltMessageBox.SetMessageBox2(L.ToShowMessageBox2());
             return 0;
         }
 
@@ -134,8 +132,7 @@ namespace WelreZa.UI
         [LuaClassMethod]
         static int OnShowUpdateDialog(IntPtr L)
         {
-            ShowUpdateDialogDelegate dele = L.ToShowUpdateDialog();
-            BoltMessageBox.SetUpdateDialog(dele);
+            BoltMessageBox.SetUpdateDialog(L.ToShowUpdateDialog());
             return 0;
         }
 
@@ -150,15 +147,14 @@ namespace WelreZa.UI
             // The wrapped script function must return two values: a result string that is
             // converted to a DialogResult, then a bool. After the call the bool is at -1 and the
             // string at -2.
-            var dele = L.ToFunc(() =>
+            CancelMessageBox.SetMessageBox(L.ToFunc(() =>
             {
                 L.Call(0, 2);
                 bool delete = L.GetBool(-1);
                 string result = L.GetString(-2);
                 DialogResult dialogResult = result.ToDialogResult();
                 return Tuple.Create(dialogResult, delete);
-            });
-            CancelMessageBox.SetMessageBox(dele);
+            }));
             return 0;
         }
 
@@ -364,16 +360,16 @@ namespace WelreZa.UI
         /// beneath elements whose own name contained a dash; children of a dash-free element keep
         /// their names.
         /// </summary>
-        static void FixedName(XElement e)
+        static void FixedName(XElement element)
         {
-            var name = e.Name.ToString();
+            var name = element.Name.ToString();
             var index = name.IndexOf("-", StringComparison.Ordinal);
             if (index != -1)
             {
-                e.Name = name.Remove(index);
-                foreach (var ne in e.Elements())
+                element.Name = name.Remove(index);
+                foreach (var child in element.Elements())
                 {
-                    FixedName(ne);
+                    FixedName(child);
                 }
             }
         }
@@ -418,15 +414,15 @@ namespace WelreZa.UI
             return 1;
         }
 
-        static int c;
+        static int dumpCount;
         [LuaClassMethod]
         static int Dump(IntPtr L)
         {
             var table = L.GetString(2);
             // The counter gives each call its own file, e.g. c:\mtable0.txt, then c:\mtable1.txt.
             // An existing file is left unchanged and the counter still advances.
-            string path = @"c:\mtable" + c + ".txt";
-            c++;
+            string path = @"c:\mtable" + dumpCount + ".txt";
+            dumpCount++;
             if (!File.Exists(path))
             {
                 File.WriteAllText(path, table);

@@ -17,11 +17,10 @@ namespace WelreZa.UI
         private static int StartLoading(IntPtr L)
         {
             if (!L.IsLuaFunction(2)) return 0;
-            var func = L.ToAction(() =>
+            SystemData.StartLoadingEvent += L.ToAction(() =>
                 {
                     L.Call(0, 0);
                 });
-            SystemData.StartLoadingEvent += func;
             return 0;
         }
 
@@ -31,12 +30,11 @@ namespace WelreZa.UI
             if (!L.IsLuaFunction(2)) return 0;
             // Each loading message is pushed as the single argument of the Lua callback, which
             // returns nothing.
-            var func = L.ToAction((string info) =>
+            SystemData.LoadingEvent += L.ToAction((string info) =>
             {
                 L.PushString(info);
                 L.Call(1, 0);
             });
-            SystemData.LoadingEvent += func;
             return 0;
         }
 
@@ -44,11 +42,10 @@ namespace WelreZa.UI
         private static int FinishLoading(IntPtr L)
         {
             if (!L.IsLuaFunction(2)) return 0;
-            var func = L.ToAction(() =>
+            SystemData.FinishLoadingEvent += L.ToAction(() =>
             {
                 L.Call(0, 0);
             });
-            SystemData.FinishLoadingEvent += func;
             return 0;
         }
 

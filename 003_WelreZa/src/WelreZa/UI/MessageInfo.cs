@@ -38,8 +38,7 @@ namespace WelreZa.UI
         /// </summary>
         public Tuple<DialogResult, bool> Show2()
         {
-            var re = BoltMessageBox.Show2(Message, Caption, Button, ICO, ShowCheckBox, CheckBoxText, AnimationInfo);
-            return re;
+            return BoltMessageBox.Show2(Message, Caption, Button, ICO, ShowCheckBox, CheckBoxText, AnimationInfo);
         }
     }
 }

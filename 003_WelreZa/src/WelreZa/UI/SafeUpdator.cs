@@ -61,8 +61,7 @@ namespace WelreZa.UI
             string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.FriendlyName);
             string appFile = Convert.ToBase64String(Encoding.UTF8.GetBytes(file));
 
-            string parameters = string.Format("{0} {1} {2} {3}", step, version, dotnet, appFile);
-            return parameters;
+            return string.Format("{0} {1} {2} {3}", step, version, dotnet, appFile);
         }
 
         private static bool IsValid(string fileFullName, string sign)

@@ -24,8 +24,7 @@ namespace IxbeVo.Api.WCF {
 
 		public string GetComicScore (int comicIndex)
 		{
-			var s=Dependency.GetComicScore(comicIndex);
-		    return s;
+			return Dependency.GetComicScore(comicIndex);
 		}
 
 		public int GetComicScoreStarCount (int comicIndex)

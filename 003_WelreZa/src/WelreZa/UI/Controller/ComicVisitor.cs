@@ -31,17 +31,17 @@ namespace WelreZa.UI.Controller
             base.VisitWelreZaloader(downloader, type);
 
             var comic = downloader.Comic;
-            var tp = Getter.GetComicIndexInfo(comic);
-            if (!tp.Item1 || type == DownloaderEventType.ProgressChange)
+            var indexInfo = Getter.GetComicIndexInfo(comic);
+            if (!indexInfo.Item1 || type == DownloaderEventType.ProgressChange)
             {
                 return;
             }
 
             OnComicStatusChange(comic);
-            ComicIdleChange.Call(tp.Item2, type != DownloaderEventType.BeforeStart);
+            ComicIdleChange.Call(indexInfo.Item2, type != DownloaderEventType.BeforeStart);
             if (type == DownloaderEventType.Done)
             {
-                WelreZaloadDone.Call(Tuple.Create(tp.Item2, downloader.Branch.ItemCount), comic.Site.Name, comic.Name.Name,
+                WelreZaloadDone.Call(Tuple.Create(indexInfo.Item2, downloader.Branch.ItemCount), comic.Site.Name, comic.Name.Name,
                     downloader.DoneEpisodeCount, downloader.DoneImageCount);
             }
         }
@@ -61,8 +61,8 @@ namespace WelreZa.UI.Controller
             base.VisitImageDownloader(downloader, type);
 
             var comic = downloader.Image.Episode.Comic;
-            var tp = Getter.GetComicIndexInfo(comic);
-            if (!tp.Item1 || type != DownloaderEventType.Done)
+            var indexInfo = Getter.GetComicIndexInfo(comic);
+            if (!indexInfo.Item1 || type != DownloaderEventType.Done)
             {
                 return;
             }
@@ -70,21 +70,21 @@ namespace WelreZa.UI.Controller
             // The share of the images of the download's episodes that are on disk.
             var episodes = downloader.Parent.Parent.Episodes.ToList();
             var total = episodes.Sum(e => e.GetTotalImageCount());
-            WelreZaloadPercentChange.Call(tp.Item2, total == 0 ? 0 : episodes.Sum(e => e.GetDownloadedImageCount()) * 100.0 / total);
-            ComicEpisodeProgressChange.Call(tp.Item2, comic.GetEpisodeProgress());
-            ComicImageProgressChange.Call(tp.Item2, comic.GetImageProgress());
+            WelreZaloadPercentChange.Call(indexInfo.Item2, total == 0 ? 0 : episodes.Sum(e => e.GetDownloadedImageCount()) * 100.0 / total);
+            ComicEpisodeProgressChange.Call(indexInfo.Item2, comic.GetEpisodeProgress());
+            ComicImageProgressChange.Call(indexInfo.Item2, comic.GetImageProgress());
         }
 
         private void OnComicStatusChange(Comic comic)
         {
-            var tp = Getter.GetComicIndexInfo(comic);
-            if (!tp.Item1)
+            var indexInfo = Getter.GetComicIndexInfo(comic);
+            if (!indexInfo.Item1)
             {
                 return;
             }
 
             var status = comic.GetBehaviorStatusWithRefresh();
-            ComicStatusChange.Call(tp.Item2, status.DownloadStatus.ToString(), status.TaskStatus.ToString());
+            ComicStatusChange.Call(indexInfo.Item2, status.DownloadStatus.ToString(), status.TaskStatus.ToString());
         }
 
         private void OnComicsStatusChange(IEnumerable<Comic> comics)

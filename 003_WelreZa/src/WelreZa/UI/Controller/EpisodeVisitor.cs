@@ -41,10 +41,10 @@ namespace WelreZa.UI.Controller
 
 		private void OnEpisodeProgressChange(Episode episode)
 		{
-			var tp = Getter.GetEpisodeIndexInfo(episode);
+			var indexInfo = Getter.GetEpisodeIndexInfo(episode);
 			// If Item1 is false, no event is raised. Item2 and Item3 become the two index
 			// arguments.
-			if (!tp.Item1)
+			if (!indexInfo.Item1)
 			{
 				return;
 			}
@@ -52,29 +52,29 @@ namespace WelreZa.UI.Controller
 			int progress = episode.GetDownloadProgress();
 			string percentage = episode.GetDownloadPercentage();
 
-			EpisodeProgressChange.UICall(tp.Item2, tp.Item3, progress, percentage);
+			EpisodeProgressChange.UICall(indexInfo.Item2, indexInfo.Item3, progress, percentage);
 		}
 
 		private void OnEpisodeDownloadDone(Episode episode)
 		{
-			var tp = Getter.GetEpisodeIndexInfo(episode);
-			if (!tp.Item1)
+			var indexInfo = Getter.GetEpisodeIndexInfo(episode);
+			if (!indexInfo.Item1)
 			{
 				return;
 			}
 
-			EpisodeDownloadDone.UICall(tp.Item2, tp.Item3);
+			EpisodeDownloadDone.UICall(indexInfo.Item2, indexInfo.Item3);
 		}
 
 		private void OnEpisodeDownloadStop(Episode episode)
 		{
-			var tp = Getter.GetEpisodeIndexInfo(episode);
-			if (!tp.Item1)
+			var indexInfo = Getter.GetEpisodeIndexInfo(episode);
+			if (!indexInfo.Item1)
 			{
 				return;
 			}
 
-			EpisodeDownloadStop.UICall(tp.Item2, tp.Item3, episode.Name);
+			EpisodeDownloadStop.UICall(indexInfo.Item2, indexInfo.Item3, episode.Name);
 		}
 
 		#endregion
@@ -95,7 +95,7 @@ namespace WelreZa.UI.Controller
 			var downloadStatus = episode.GetDownloadStatus();
 			var comicIndex = comic.UUID;
 
-			if (state == DownloaderEventType.ProgressChange || state == 0)
+			if (state == DownloaderEventType.ProgressChange || state == DownloaderEventType.BeforeStart)
 			{
 				// The empty lock block waits until any other thread holding the comic's monitor
 				// releases it.
@@ -254,12 +254,9 @@ namespace WelreZa.UI.Controller
 
 		public void OnAfterCancelEpisodes(IEnumerable<Episode> episodes)
 		{
-			int changeCount = 0;
-
 			foreach (var episode in episodes)
 			{
 				episode.SetDownloadStatusForce(DownloadStatus.NoneDown, true);
-				changeCount += episode.IsPropertyChange() ? 1 : 0;
 				episode.SetDownloadedImageCount(0, false);
 			}
 		}

@@ -63,9 +63,9 @@ namespace WelreZa.UI.Controller
             ShowEvent.Call(comicIndex, caption);
         }
 
-        internal void Progress(int comicIndex, string text1, string text2, int value)
+        internal void Progress(int comicIndex, string episodeName, string fileName, int value)
         {
-            ClearProgressChangeEvent.Call(comicIndex, text1, text2, value);
+            ClearProgressChangeEvent.Call(comicIndex, episodeName, fileName, value);
         }
 
         internal void Close(int comicIndex)
@@ -88,9 +88,9 @@ namespace WelreZa.UI.Controller
             ShowEvent.Call(comicIndex, caption);
         }
 
-        internal void Progress(int comicIndex, string text1, string text2, int value)
+        internal void Progress(int comicIndex, string comicName, string episodeName, int value)
         {
-            ProgressChangeEvent.Call(comicIndex, text1, text2, value);
+            ProgressChangeEvent.Call(comicIndex, comicName, episodeName, value);
         }
 
         internal void Close(int comicIndex)

@@ -44,11 +44,11 @@ namespace WelreZa.UI.New
                 do
                 {
                     previous = onFavoriteComicHasUpdate;
-                    Action<List<int>> value2 = (Action<List<int>>)Delegate.Combine(previous, value);
+                    Action<List<int>> combined = (Action<List<int>>)Delegate.Combine(previous, value);
                     // Lock-free subscribe. If another thread swaps the delegate between the read
                     // and the exchange, CompareExchange returns that newer value and the loop
                     // retries against it, so no handler is lost.
-                    onFavoriteComicHasUpdate = Interlocked.CompareExchange<Action<List<int>>>(ref this._onFavoriteComicHasUpdate, value2, previous);
+                    onFavoriteComicHasUpdate = Interlocked.CompareExchange<Action<List<int>>>(ref this._onFavoriteComicHasUpdate, combined, previous);
                 }
                 while (onFavoriteComicHasUpdate != previous);
             }
@@ -59,10 +59,10 @@ namespace WelreZa.UI.New
                 do
                 {
                     previous = onFavoriteComicHasUpdate;
-                    Action<List<int>> value2 = (Action<List<int>>)Delegate.Remove(previous, value);
+                    Action<List<int>> remaining = (Action<List<int>>)Delegate.Remove(previous, value);
                     // Same retry loop as add. Removing a handler that is not subscribed leaves the
                     // list unchanged.
-                    onFavoriteComicHasUpdate = Interlocked.CompareExchange<Action<List<int>>>(ref this._onFavoriteComicHasUpdate, value2, previous);
+                    onFavoriteComicHasUpdate = Interlocked.CompareExchange<Action<List<int>>>(ref this._onFavoriteComicHasUpdate, remaining, previous);
                 }
                 while (onFavoriteComicHasUpdate != previous);
             }
@@ -72,29 +72,29 @@ namespace WelreZa.UI.New
         {
             add
             {
-                Action<ComicBlockType> action = this._onBlockDataChanged;
-                Action<ComicBlockType> action2;
+                Action<ComicBlockType> current = this._onBlockDataChanged;
+                Action<ComicBlockType> previous;
                 do
                 {
-                    action2 = action;
-                    Action<ComicBlockType> value2 = (Action<ComicBlockType>)Delegate.Combine(action2, value);
+                    previous = current;
+                    Action<ComicBlockType> combined = (Action<ComicBlockType>)Delegate.Combine(previous, value);
                     // Same lock-free pattern as OnFavoriteComicHasUpdate. Handlers may be added or
                     // removed from any thread.
-                    action = Interlocked.CompareExchange<Action<ComicBlockType>>(ref this._onBlockDataChanged, value2, action2);
+                    current = Interlocked.CompareExchange<Action<ComicBlockType>>(ref this._onBlockDataChanged, combined, previous);
                 }
-                while (action != action2);
+                while (current != previous);
             }
             remove
             {
-                Action<ComicBlockType> action = this._onBlockDataChanged;
-                Action<ComicBlockType> action2;
+                Action<ComicBlockType> current = this._onBlockDataChanged;
+                Action<ComicBlockType> previous;
                 do
                 {
-                    action2 = action;
-                    Action<ComicBlockType> value2 = (Action<ComicBlockType>)Delegate.Remove(action2, value);
-                    action = Interlocked.CompareExchange<Action<ComicBlockType>>(ref this._onBlockDataChanged, value2, action2);
+                    previous = current;
+                    Action<ComicBlockType> remaining = (Action<ComicBlockType>)Delegate.Remove(previous, value);
+                    current = Interlocked.CompareExchange<Action<ComicBlockType>>(ref this._onBlockDataChanged, remaining, previous);
                 }
-                while (action != action2);
+                while (current != previous);
             }
         }
         /// <summary>
@@ -108,8 +108,7 @@ namespace WelreZa.UI.New
             {
                 ComicGroupControllerBuilder builder = Builder;
                 builder.AccessVisitor(Visitor);
-                ComicGroupControllerDirector result = new ComicGroupControllerDirector(builder);
-                return result;
+                return new ComicGroupControllerDirector(builder);
             }
         }
 
@@ -117,8 +116,7 @@ namespace WelreZa.UI.New
         {
             get
             {
-                ComicGroupControllerBuilder result = new ComicGroupControllerBuilder(this);
-                return result;
+                return new ComicGroupControllerBuilder(this);
             }
         }
 
@@ -126,38 +124,37 @@ namespace WelreZa.UI.New
         {
             get
             {
-                ComicGroupControllerVisitor result = new ComicGroupControllerVisitor
+                return new ComicGroupControllerVisitor
                 {
-                    ComicGroupDictSetter = delegate (SortedList<int, ComicGroupInfoBase> arg)
+                    ComicGroupDictSetter = delegate (SortedList<int, ComicGroupInfoBase> groups)
                     {
                         // Writes the shared static table, not per-instance state.
-                        ComicGroupController._dict = arg;
+                        ComicGroupController._dict = groups;
                     },
-                    AllListInfoSetter = delegate (ComicBlockInfo arg)
+                    AllListInfoSetter = delegate (ComicBlockInfo info)
                     {
-                        _blockManager.AllListInfo = arg;
+                        _blockManager.AllListInfo = info;
                     },
-                    DownloadListInfoSetter = delegate (DownloadBlockInfo arg)
+                    DownloadListInfoSetter = delegate (DownloadBlockInfo info)
                     {
-                        _blockManager.DownloadListBlockInfo = arg;
+                        _blockManager.DownloadListBlockInfo = info;
                     },
-                    FavoriteListInfoSetter = delegate (FavoriteBlockInfo arg)
+                    FavoriteListInfoSetter = delegate (FavoriteBlockInfo info)
                     {
-                        _blockManager.FavoriteListBlockInfo = arg;
+                        _blockManager.FavoriteListBlockInfo = info;
                     },
-                    ReaderListInfoSetter = delegate (ReaderBlockInfo arg)
+                    ReaderListInfoSetter = delegate (ReaderBlockInfo info)
                     {
-                        _blockManager.ReaderListBlockInfo = arg;
+                        _blockManager.ReaderListBlockInfo = info;
                     },
-                    ComicsSetter = delegate (IEnumerable<Comic> arg)
+                    ComicsSetter = delegate (IEnumerable<Comic> comics)
                     {
                         // Takes a snapshot list. Later changes to the source sequence are not
                         // reflected in Comics until the next construction.
-                        _comics = arg.ToList<Comic>();
+                        _comics = comics.ToList<Comic>();
                     },
                     SearchedComicCatagroryGetter = (int comicIndex) => ThriftClientManager.QxCommonThriftClient.GetCategory(comicIndex)
                 };
-                return result;
             }
         }
 
@@ -218,11 +215,11 @@ namespace WelreZa.UI.New
             IEnumerable<Site> allSites = SiteManager.Instance.GetAllSites();
             if (allSites != null)
             {
-                foreach (Site current in allSites)
+                foreach (Site site in allSites)
                 {
                     // Drops each site's cached groups after the rebuild, so they are recomputed
                     // from the new table.
-                    current.ComicGroups = null;
+                    site.ComicGroups = null;
                 }
             }
             if (AccountManager.Instance.IsCurrentUserLogin)
@@ -275,9 +272,8 @@ namespace WelreZa.UI.New
                     {
                         return;
                     }
-                    ComicGroupInfoBase comicGroupInfoBase = _dict[groupIndex];
-                    string arg = comicGroupInfoBase.GetComicCatagory(comic.UUID);
-                    callback.UICall(arg);
+                    string category = _dict[groupIndex].GetComicCatagory(comic.UUID);
+                    callback.UICall(category);
                     return;
                 }
                 );
@@ -320,20 +316,18 @@ namespace WelreZa.UI.New
         {
             // Throws KeyNotFoundException for an index absent from the current table. The other
             // single-group accessors below share this rule.
-            ComicGroupInfoBase comicGroupInfoBase = _dict[groupIndex];
-            return comicGroupInfoBase.ComicIndexs;
+            return _dict[groupIndex].ComicIndexs;
         }
 
         public IEnumerable<int> GetCloudFavoriteComicIndexs()
         {
             // Most recently favorited first. For example, favorite times 300, 100, 200 yield UUIDs
             // in order 300, 200, 100.
-            IEnumerable<int> indexs = (
+            return (
                 from c in Comics
                 where c.IsCloudFavorite()
                 orderby c.GetFavoriteTime() descending
                 select c).Select(c => c.UUID);
-            return indexs;
         }
 
         public IEnumerable<int> GetLocalFavoriteComicIndexs()
@@ -342,12 +336,11 @@ namespace WelreZa.UI.New
             // makes UploadFavoriteComics a no-op.
             if (Config.NeedUploadFavorite)
             {
-                IEnumerable<int> indexs = (
+                return (
                     from c in Comics
                     where c.IsLocalFavorite()
                     orderby c.GetFavoriteTime() descending
                     select c).Select(c => c.UUID);
-                return indexs;
             }
             return new List<int>();
         }
@@ -401,32 +394,27 @@ namespace WelreZa.UI.New
 
         public bool GetGomicGroupExpand(int groupIndex)
         {
-            ComicGroupInfoBase comicGroupInfoBase = _dict[groupIndex];
-            return comicGroupInfoBase.Expand;
+            return _dict[groupIndex].Expand;
         }
 
         public bool GetComicGroupShowBackground(int groupIndex)
         {
-            ComicGroupInfoBase comicGroupInfoBase = _dict[groupIndex];
-            return comicGroupInfoBase.ShowBackground;
+            return _dict[groupIndex].ShowBackground;
         }
 
         public bool GetComicGroupCanSelect(int groupIndex)
         {
-            ComicGroupInfoBase comicGroupInfoBase = _dict[groupIndex];
-            return comicGroupInfoBase.CanSelect;
+            return _dict[groupIndex].CanSelect;
         }
 
         public void SetGomicGroupExpand(int groupIndex, bool expand)
         {
-            ComicGroupInfoBase comicGroupInfoBase = _dict[groupIndex];
-            comicGroupInfoBase.Expand = expand;
+            _dict[groupIndex].Expand = expand;
         }
 
         public string GetComicGroupName(int groupIndex)
         {
-            ComicGroupInfoBase comicGroupInfoBase = _dict[groupIndex];
-            return comicGroupInfoBase.Name;
+            return _dict[groupIndex].Name;
         }
 
         public void AutoComplete(string key, string blockType, Action<List<string>> callback)
@@ -442,11 +430,11 @@ namespace WelreZa.UI.New
                 delegate (object o)
                 {
                     ComicBlockType type = filteType.ToComicListRadioType();
-                    List<int> arg = _blockManager.Search(type, searchText);
+                    List<int> comicIndexs = _blockManager.Search(type, searchText);
                     // The callback runs on the pool thread, not the UI thread. The activity log is
                     // written only after the callback returns.
-                    callback.Invoke(arg);
-                    WelreZa.UI.Controller.SystemData.UserActivitiesLogger.Search(searchText, arg.Count);
+                    callback.Invoke(comicIndexs);
+                    WelreZa.UI.Controller.SystemData.UserActivitiesLogger.Search(searchText, comicIndexs.Count);
                     return;
                 }
                 );
@@ -461,12 +449,12 @@ namespace WelreZa.UI.New
             CloudClient.Instance.FetchComicsAsync(comicIndexs, delegate (List<IxbeVo.Api.Thrift.Cloud.Comic> comics)
             {
                 FavoriteComicUpdateTipsForm favoriteComicUpdateTipsForm = new FavoriteComicUpdateTipsForm();
-                foreach (var current in comics)
+                foreach (var comic in comics)
                 {
                     // The lookup result is discarded. Tip entries use only the cloud-side id, name
                     // and cover URL.
-                    SiteManager.Instance.GetComicByIndex(current.Id);
-                    favoriteComicUpdateTipsForm.Add(new TipFormComicInfo(current.Id, current.Name, current.CoverImageUrl));
+                    SiteManager.Instance.GetComicByIndex(comic.Id);
+                    favoriteComicUpdateTipsForm.Add(new TipFormComicInfo(comic.Id, comic.Name, comic.CoverImageUrl));
                 }
                 callback.Invoke(favoriteComicUpdateTipsForm);
             });
@@ -498,45 +486,45 @@ namespace WelreZa.UI.New
             IEnumerable<Comic> favoriteComics = SiteManager.Instance.GetComicsByIndexs(comicIndexs);
             // ToDictionary throws if two comics share a UUID. Favorite ticks are converted to Unix
             // seconds, matching the UpdateTime of the subscriptions.
-            Dictionary<int, int> dictionary = favoriteComics.ToDictionary((Comic c) => c.UUID, (Comic c) => new DateTime(c.GetFavoriteTime()).ToUnixTimeStamp());
-            List<ComicSubscription> list = new List<ComicSubscription>();
-            foreach (Comic current in favoriteComics)
+            Dictionary<int, int> favoriteTimes = favoriteComics.ToDictionary((Comic c) => c.UUID, (Comic c) => new DateTime(c.GetFavoriteTime()).ToUnixTimeStamp());
+            List<ComicSubscription> subscriptions = new List<ComicSubscription>();
+            foreach (Comic comic in favoriteComics)
             {
-                int num = new DateTime(current.GetFavoriteTime()).ToUnixTimeStamp();
-                list.Add(new ComicSubscription
+                int favoriteTime = new DateTime(comic.GetFavoriteTime()).ToUnixTimeStamp();
+                subscriptions.Add(new ComicSubscription
                 {
                     Id = 0,
                     UserId = currentAccount.UserID,
-                    ComicId = current.UUID,
+                    ComicId = comic.UUID,
                     EpisodeCount = 0,
-                    UpdateTime = num
+                    UpdateTime = favoriteTime
                 });
             }
             // The local flag is cleared only after the cloud confirms. On failure, the comics stay
             // local favorites and are retried on the next upload.
-            CloudClient.Instance.SendFavoriteComicIdsWithTimestampAsync(dictionary, delegate (bool successed)
+            CloudClient.Instance.SendFavoriteComicIdsWithTimestampAsync(favoriteTimes, delegate (bool successed)
             {
                 callback.Invoke(successed);
                 if (successed)
                 {
-                    foreach (Comic current in favoriteComics)
+                    foreach (Comic comic in favoriteComics)
                     {
-                        current.SetLocalFavorite(false);
+                        comic.SetLocalFavorite(false);
                     }
                 }
             });
             // Subscriptions are sent in parallel with the favorite ids, and their outcome is
             // ignored.
-            CloudClient.Instance.SendComicSubscriptionsAsyncWithTimestampAsync(list, delegate (bool success)
+            CloudClient.Instance.SendComicSubscriptionsAsyncWithTimestampAsync(subscriptions, delegate (bool success)
             {
             });
         }
 
         public void ClearCloudFavoriteComicsAsync()
         {
-            foreach (int current in this.GetCloudFavoriteComicIndexs())
+            foreach (int comicIndex in this.GetCloudFavoriteComicIndexs())
             {
-                Comic comic = SiteManager.Instance.GetComicByIndex(current);
+                Comic comic = SiteManager.Instance.GetComicByIndex(comicIndex);
                 // Assumes every index from GetCloudFavoriteComicIndexs resolves to a comic.
                 comic.SetCloudFavorite(false);
             }
@@ -550,16 +538,16 @@ namespace WelreZa.UI.New
                     // Synchronous cloud call, which is why this whole method runs on the thread
                     // pool.
                     List<int> cloudFavoriteComicIndexs = CloudClient.Instance.FetchFavoriteComicIds();
-                    IEnumerable<Comic> enumerable = from cfc in this.Comics
+                    IEnumerable<Comic> cloudFavoriteComics = from cfc in this.Comics
                                                     where cloudFavoriteComicIndexs.Contains(cfc.UUID)
                                                     select cfc;
                     // The order number follows the sequence of Comics, not the order of the ids
                     // returned by the cloud.
-                    int num = 0;
-                    foreach (Comic current in enumerable)
+                    int order = 0;
+                    foreach (Comic comic in cloudFavoriteComics)
                     {
-                        current.SetCloudFavorite(true);
-                        current.SetCloudFavoriteOrder(num++);
+                        comic.SetCloudFavorite(true);
+                        comic.SetCloudFavoriteOrder(order++);
                     }
                     // Raised from the pool thread. Handlers touching controls must marshal to the
                     // UI thread themselves.
@@ -629,28 +617,28 @@ namespace WelreZa.UI.New
             }
             CloudClient.Instance.FetchEpisodesByComicIdAsync(comicIndex, delegate (List<IxbeVo.Api.Thrift.Cloud.Episode> svcEpisodes)
             {
-                List<string> list = new List<string>();
-                foreach (IxbeVo.Api.Thrift.Cloud.Episode current in svcEpisodes)
+                List<string> newPageUrls = new List<string>();
+                foreach (IxbeVo.Api.Thrift.Cloud.Episode svcEpisode in svcEpisodes)
                 {
                     // An episode counts as new only if strictly newer than the saved timestamp.
                     // With a stored value of 1000, episodes at 1000 or earlier are ignored and one
                     // at 1001 is marked.
-                    if (current.UpdateTime > updateComicsDict[comicIndex])
+                    if (svcEpisode.UpdateTime > updateComicsDict[comicIndex])
                     {
-                        WelreZa.Core.Model.Episode episode = comic.GetEpisodeByPageUrl(current.PageUrl);
+                        WelreZa.Core.Model.Episode episode = comic.GetEpisodeByPageUrl(svcEpisode.PageUrl);
                         // Server episodes with no local counterpart by page URL are skipped.
                         if (episode != null)
                         {
                             episode.SetIsNew(true);
-                            list.Add(current.PageUrl);
+                            newPageUrls.Add(svcEpisode.PageUrl);
                         }
                     }
                 }
                 // When nothing is new, the callback is never invoked from this path.
-                if (list.Count<string>() > 0)
+                if (newPageUrls.Count<string>() > 0)
                 {
                     callback.Call(true);
-                    comic.SetNewEpisodePageurls(list);
+                    comic.SetNewEpisodePageurls(newPageUrls);
                     // Marks the subscription on the cloud once new episodes were found locally.
                     // The send result is not observed.
                     CloudClient.Instance.SendComicSubscriptionsAsync(new Dictionary<int, bool>
@@ -676,10 +664,10 @@ namespace WelreZa.UI.New
                 this.GetLastWeekGroupIndex(),
                 this.GetHistroyGroupIndex()
             };
-            string[] array = (
+            string[] groupNames = (
                 from i in groupIndexs
                 select this.GetComicGroupName(i)).ToArray<string>();
-            return Tuple.Create<int[], string[]>(groupIndexs, array);
+            return Tuple.Create<int[], string[]>(groupIndexs, groupNames);
         }
 
         public void FillCloudHistoriesAsync(Action<bool> callback = null)
@@ -691,20 +679,20 @@ namespace WelreZa.UI.New
                     {
                         // Two blocking cloud calls: first the history ids, then the histories for
                         // those ids.
-                        List<int> list = CloudClient.Instance.FetchComicReadHistoryIds();
-                        List<ComicReadHistory> list2 = CloudClient.Instance.FetchComicReadHistories(list);
-                        foreach (ComicReadHistory current in list2)
+                        List<int> historyIds = CloudClient.Instance.FetchComicReadHistoryIds();
+                        List<ComicReadHistory> histories = CloudClient.Instance.FetchComicReadHistories(historyIds);
+                        foreach (ComicReadHistory history in histories)
                         {
-                            Comic comic = SiteManager.Instance.GetComicByIndex(current.ComicId);
+                            Comic comic = SiteManager.Instance.GetComicByIndex(history.ComicId);
                             if (comic != null)
                             {
                                 // Cloud time is in Unix seconds and is stored as DateTime ticks,
                                 // the same unit as the local read properties.
-                                comic.SetCloudReadProperty(current.EpisodeId, current.EpisodeIndex, current.EpisodeName, current.CurrPage, DateTimeExtension.UnixTimeStampToDateTime(current.UpdateTime).Ticks, true);
+                                comic.SetCloudReadProperty(history.EpisodeId, history.EpisodeIndex, history.EpisodeName, history.CurrPage, DateTimeExtension.UnixTimeStampToDateTime(history.UpdateTime).Ticks, true);
                                 ComicReadProperty cloudReadProperty = comic.GetCloudReadProperty();
                                 // The cloud history id is kept so later updates can address the
                                 // same server record.
-                                cloudReadProperty.HistoryId = current.Id;
+                                cloudReadProperty.HistoryId = history.Id;
                             }
                         }
                         this._onBlockDataChanged.Call(ComicBlockType.ReaderList);
@@ -749,22 +737,22 @@ namespace WelreZa.UI.New
             // kept, and Yes still downloads this time.
             if (unCompleteOpt.Equals(DownloadUnCompleteOpType.Ask))
             {
-                Tuple<DialogResult, bool> tuple = BoltMessageBox.Show("您有漫画未下载完成，是否继续下载", "千寻漫画盒提示", BoltMessageBoxButtons.YesNo, BoltMessageBoxIcon.Question, true, "不再提醒");
-                if (tuple.Item1.IsYes() && tuple.Item2)
+                Tuple<DialogResult, bool> answer = BoltMessageBox.Show("您有漫画未下载完成，是否继续下载", "千寻漫画盒提示", BoltMessageBoxButtons.YesNo, BoltMessageBoxIcon.Question, true, "不再提醒");
+                if (answer.Item1.IsYes() && answer.Item2)
                 {
                     ConfigManager.Instance.SetUnCompleteOpt(DownloadUnCompleteOpType.DownloadAll);
                     startDownload();
                 }
-                if (!tuple.Item1.IsYes() && tuple.Item2)
+                if (!answer.Item1.IsYes() && answer.Item2)
                 {
                     ConfigManager.Instance.SetUnCompleteOpt(DownloadUnCompleteOpType.DownloadNone);
                 }
-                if (tuple.Item1.IsYes() && !tuple.Item2)
+                if (answer.Item1.IsYes() && !answer.Item2)
                 {
                     ConfigManager.Instance.SetUnCompleteOpt(DownloadUnCompleteOpType.Ask);
                     startDownload();
                 }
-                if (!tuple.Item1.IsYes() && !tuple.Item2)
+                if (!answer.Item1.IsYes() && !answer.Item2)
                 {
                     ConfigManager.Instance.SetUnCompleteOpt(DownloadUnCompleteOpType.Ask);
                 }

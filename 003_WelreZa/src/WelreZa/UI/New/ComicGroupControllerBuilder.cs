@@ -52,57 +52,57 @@ namespace WelreZa.UI.New
         /// </summary>
         public void BuildAllListInfo()
         {
-            var a = new SearchedComicGroupInfo(ComicBlockType.All, _groupIndex++, "搜索结果", _visitor.SearchedComicCatagroryGetter, SearchFromAllComic)
+            var searchGroup = new SearchedComicGroupInfo(ComicBlockType.All, _groupIndex++, "搜索结果", _visitor.SearchedComicCatagroryGetter, SearchFromAllComic)
             {
                 CanSelect = true
             };
-            var e = new ComicBlockInfo(ComicBlockType.All, a);
-            _visitor.AllListInfoSetter(e);
+            var blockInfo = new ComicBlockInfo(ComicBlockType.All, searchGroup);
+            _visitor.AllListInfoSetter(blockInfo);
             // Queued so that BuildComicGroupDict can put the special groups ahead of the site
             // groups in the sorted dictionary.
-            _specialGroupInfoCollector.Enqueue(a);
+            _specialGroupInfoCollector.Enqueue(searchGroup);
         }
 
         public void BuildDownloadListInfo()
         {
-            var a = new SearchedComicGroupInfo(ComicBlockType.Download, _groupIndex++, "搜索结果", _visitor.SearchedComicCatagroryGetter, SearchFromDownloadComic){CanSelect = true};
-            var a1 = new SearchedComicGroupInfo(ComicBlockType.Download, _groupIndex++, "下载中", _visitor.SearchedComicCatagroryGetter, SearchDownloadingComics) { ShowBackground = true };
-            var a2 = new SearchedComicGroupInfo(ComicBlockType.Download, _groupIndex++, "已完成", _visitor.SearchedComicCatagroryGetter, SearchDownloadedComics) { ShowBackground = true };
-            var a3 = new SearchedComicGroupInfo(ComicBlockType.Download, _groupIndex++, "垃圾箱", _visitor.SearchedComicCatagroryGetter, SearchDiscardedComics) { ShowBackground = true };
-            var e = new DownloadBlockInfo(ComicBlockType.Download, a, a1, a2, a3);
-            _visitor.DownloadListInfoSetter(e);
-            _specialGroupInfoCollector.Enqueue(a);
-            _specialGroupInfoCollector.Enqueue(a1);
-            _specialGroupInfoCollector.Enqueue(a2);
-            _specialGroupInfoCollector.Enqueue(a3);
+            var searchGroup = new SearchedComicGroupInfo(ComicBlockType.Download, _groupIndex++, "搜索结果", _visitor.SearchedComicCatagroryGetter, SearchFromDownloadComic){CanSelect = true};
+            var downloadingGroup = new SearchedComicGroupInfo(ComicBlockType.Download, _groupIndex++, "下载中", _visitor.SearchedComicCatagroryGetter, SearchDownloadingComics) { ShowBackground = true };
+            var downloadedGroup = new SearchedComicGroupInfo(ComicBlockType.Download, _groupIndex++, "已完成", _visitor.SearchedComicCatagroryGetter, SearchDownloadedComics) { ShowBackground = true };
+            var discardedGroup = new SearchedComicGroupInfo(ComicBlockType.Download, _groupIndex++, "垃圾箱", _visitor.SearchedComicCatagroryGetter, SearchDiscardedComics) { ShowBackground = true };
+            var blockInfo = new DownloadBlockInfo(ComicBlockType.Download, searchGroup, downloadingGroup, downloadedGroup, discardedGroup);
+            _visitor.DownloadListInfoSetter(blockInfo);
+            _specialGroupInfoCollector.Enqueue(searchGroup);
+            _specialGroupInfoCollector.Enqueue(downloadingGroup);
+            _specialGroupInfoCollector.Enqueue(downloadedGroup);
+            _specialGroupInfoCollector.Enqueue(discardedGroup);
         }
 
         public void BuildFavoriteListInfo()
         {
-            var a = new SearchedComicGroupInfo(ComicBlockType.Favorite, _groupIndex++, "搜索结果", _visitor.SearchedComicCatagroryGetter, SearchFromFavoriteComic){CanSelect = true};
-            var a1 = new SearchedComicGroupInfo(ComicBlockType.Favorite, _groupIndex++, "收藏", _visitor.SearchedComicCatagroryGetter, SearchFavoriteComics){ShowBackground = true};
-            var e = new FavoriteBlockInfo(ComicBlockType.Favorite, a, a1);
-            _visitor.FavoriteListInfoSetter(e);
-            _specialGroupInfoCollector.Enqueue(a);
-            _specialGroupInfoCollector.Enqueue(a1);
+            var searchGroup = new SearchedComicGroupInfo(ComicBlockType.Favorite, _groupIndex++, "搜索结果", _visitor.SearchedComicCatagroryGetter, SearchFromFavoriteComic){CanSelect = true};
+            var favoriteGroup = new SearchedComicGroupInfo(ComicBlockType.Favorite, _groupIndex++, "收藏", _visitor.SearchedComicCatagroryGetter, SearchFavoriteComics){ShowBackground = true};
+            var blockInfo = new FavoriteBlockInfo(ComicBlockType.Favorite, searchGroup, favoriteGroup);
+            _visitor.FavoriteListInfoSetter(blockInfo);
+            _specialGroupInfoCollector.Enqueue(searchGroup);
+            _specialGroupInfoCollector.Enqueue(favoriteGroup);
         }
 
         public void BuildReaderListInfo()
         {
-            var a = new SearchedComicGroupInfo(ComicBlockType.Reader, _groupIndex++, "搜索结果", _visitor.SearchedComicCatagroryGetter, SearchFromReaderComic){CanSelect = true};
-            var a1 = new SearchedComicGroupInfo(ComicBlockType.Reader, _groupIndex++, "今天", _visitor.SearchedComicCatagroryGetter, SearchTodayReadComics){ShowBackground = true};
-            var a2 = new SearchedComicGroupInfo(ComicBlockType.Reader, _groupIndex++, "昨天", _visitor.SearchedComicCatagroryGetter, SearchYesterdayReadComics){ShowBackground = true};
-            var a3 = new SearchedComicGroupInfo(ComicBlockType.Reader, _groupIndex++, "本周早些时候", _visitor.SearchedComicCatagroryGetter, SearchEarlierThisWeekReadComics){ShowBackground = true};
-            var a4 = new SearchedComicGroupInfo(ComicBlockType.Reader, _groupIndex++, "上周", _visitor.SearchedComicCatagroryGetter, SearchLastWeekReadComics){ShowBackground = true};
-            var a5 = new SearchedComicGroupInfo(ComicBlockType.Reader, _groupIndex++, "更早", _visitor.SearchedComicCatagroryGetter, SearchHistoryReadComics){ShowBackground = true};
-            var e = new ReaderBlockInfo(ComicBlockType.Reader, a, a1, a2, a3, a4, a5);
-            _visitor.ReaderListInfoSetter(e);
-            _specialGroupInfoCollector.Enqueue(a);
-            _specialGroupInfoCollector.Enqueue(a1);
-            _specialGroupInfoCollector.Enqueue(a2);
-            _specialGroupInfoCollector.Enqueue(a3);
-            _specialGroupInfoCollector.Enqueue(a4);
-            _specialGroupInfoCollector.Enqueue(a5);
+            var searchGroup = new SearchedComicGroupInfo(ComicBlockType.Reader, _groupIndex++, "搜索结果", _visitor.SearchedComicCatagroryGetter, SearchFromReaderComic){CanSelect = true};
+            var todayGroup = new SearchedComicGroupInfo(ComicBlockType.Reader, _groupIndex++, "今天", _visitor.SearchedComicCatagroryGetter, SearchTodayReadComics){ShowBackground = true};
+            var yesterdayGroup = new SearchedComicGroupInfo(ComicBlockType.Reader, _groupIndex++, "昨天", _visitor.SearchedComicCatagroryGetter, SearchYesterdayReadComics){ShowBackground = true};
+            var earlierThisWeekGroup = new SearchedComicGroupInfo(ComicBlockType.Reader, _groupIndex++, "本周早些时候", _visitor.SearchedComicCatagroryGetter, SearchEarlierThisWeekReadComics){ShowBackground = true};
+            var lastWeekGroup = new SearchedComicGroupInfo(ComicBlockType.Reader, _groupIndex++, "上周", _visitor.SearchedComicCatagroryGetter, SearchLastWeekReadComics){ShowBackground = true};
+            var historyGroup = new SearchedComicGroupInfo(ComicBlockType.Reader, _groupIndex++, "更早", _visitor.SearchedComicCatagroryGetter, SearchHistoryReadComics){ShowBackground = true};
+            var blockInfo = new ReaderBlockInfo(ComicBlockType.Reader, searchGroup, todayGroup, yesterdayGroup, earlierThisWeekGroup, lastWeekGroup, historyGroup);
+            _visitor.ReaderListInfoSetter(blockInfo);
+            _specialGroupInfoCollector.Enqueue(searchGroup);
+            _specialGroupInfoCollector.Enqueue(todayGroup);
+            _specialGroupInfoCollector.Enqueue(yesterdayGroup);
+            _specialGroupInfoCollector.Enqueue(earlierThisWeekGroup);
+            _specialGroupInfoCollector.Enqueue(lastWeekGroup);
+            _specialGroupInfoCollector.Enqueue(historyGroup);
         }
 
         public void BuildComicGroupDict()
@@ -152,8 +152,7 @@ namespace WelreZa.UI.New
                 }
             }
 
-            var comigGroupListModel = SiteManager.Instance.GetSelectSiteComicGroups();
-            foreach (var pair in comigGroupListModel)
+            foreach (var pair in SiteManager.Instance.GetSelectSiteComicGroups())
             {
                 // Site groups share the same counter as the special groups. Their indexes stay
                 // unique only while _groupIndex is never reset between the list builders and this
@@ -166,35 +165,30 @@ namespace WelreZa.UI.New
         {
             // The query is deferred, so Comics and SerachText are read when the caller enumerates,
             // not when this method returns.
-            var a = _collection.Comics.Search(_collection.AllListInfo.SerachText);
-            return a.Select(c => c.UUID);
+            return _collection.Comics.Search(_collection.AllListInfo.SerachText).Select(c => c.UUID);
         }
 
         private IEnumerable<int> SearchFromDownloadComic()
         {
             // Only comics with at least one started episode are searched in the download list.
-            var a = _collection.Comics.Where(c => c.HasEpisodeStarted()).Search(_collection.DownloadListBlockInfo.SerachText);
-            return a.Select(c => c.UUID);
+            return _collection.Comics.Where(c => c.HasEpisodeStarted()).Search(_collection.DownloadListBlockInfo.SerachText).Select(c => c.UUID);
         }
 
         private IEnumerable<int> SearchFromFavoriteComic()
         {
-            var a = _collection.Comics.Where(c => c.IsFavorite()).Search(_collection.FavoriteListBlockInfo.SerachText);
-            return a.Select(c => c.UUID);
+            return _collection.Comics.Where(c => c.IsFavorite()).Search(_collection.FavoriteListBlockInfo.SerachText).Select(c => c.UUID);
         }
 
         private IEnumerable<int> SearchDownloadingComics()
         {
             var comics = _collection.Comics;
-            var a = comics.Where(c => c.IsWorking(false)).OrderByDescending(c => c.GetLatestChangeTime()).Select(c => c.UUID);
-            return a;
+            return comics.Where(c => c.IsWorking(false)).OrderByDescending(c => c.GetLatestChangeTime()).Select(c => c.UUID);
         }
 
         private IEnumerable<int> SearchDownloadedComics()
         {
             var comics = _collection.Comics;
-            var a = comics.Where(c => c.IsFinish()).OrderByDescending(c => c.GetLatestChangeTime()).Select(c => c.UUID);
-            return a;
+            return comics.Where(c => c.IsFinish()).OrderByDescending(c => c.GetLatestChangeTime()).Select(c => c.UUID);
         }
 
         private IEnumerable<int> SearchDiscardedComics()
@@ -202,8 +196,7 @@ namespace WelreZa.UI.New
             var comics = _collection.Comics;
             // Trash is ordered by task-status change time, not by the latest change time used for
             // the downloading and finished groups.
-            var a = comics.Where(c => c.IsDiscarded()).OrderByDescending(c => c.GetTaskStatusChangeTime()).Select(c => c.UUID);
-            return a;
+            return comics.Where(c => c.IsDiscarded()).OrderByDescending(c => c.GetTaskStatusChangeTime()).Select(c => c.UUID);
         }
 
         /// <summary>
@@ -216,15 +209,14 @@ namespace WelreZa.UI.New
             var comics = _collection.Comics;
             if (AccountManager.Instance.IsCurrentUserLogin)
             {
-                var a = comics.Where(c => c.IsCloudFavorite()).OrderByDescending(c => c.GetCloudFavoriteOrder()).Select(c => c.UUID);
-                return a;
+                return comics.Where(c => c.IsCloudFavorite()).OrderByDescending(c => c.GetCloudFavoriteOrder()).Select(c => c.UUID);
             }
             if (WelreZa.Configuration.Config.NeedUploadFavorite)
             {
-                var a = comics.Where(c => c.IsLocalFavorite());
+                var localFavorites = comics.Where(c => c.IsLocalFavorite());
                 // Ordering is skipped when there are no local favourites, and the empty list below
                 // is returned instead.
-                if (a.Any()) return a.OrderByDescending(c => c.GetFavoriteTime()).Select(c => c.UUID);
+                if (localFavorites.Any()) return localFavorites.OrderByDescending(c => c.GetFavoriteTime()).Select(c => c.UUID);
             }
             return new List<int>();
         }
@@ -235,8 +227,7 @@ namespace WelreZa.UI.New
         /// </summary>
         private IEnumerable<int> SearchFromReaderComic()
         {
-            var collection = _collection.ReaderListBlockInfo;
-            var readFilteType = collection.ReadFilteType;
+            var readFilteType = _collection.ReaderListBlockInfo.ReadFilteType;
             var localSectionId = SectionId.Local;
             var cloudSectionId = SectionId.Cloud;
             // The search text is read each time the query runs, not when the lambda is built. A
@@ -287,8 +278,7 @@ namespace WelreZa.UI.New
         /// </summary>
         private IEnumerable<int> SearchReadComicGroup(System.Func<Comic, bool> local, System.Func<Comic, bool> cloud)
         {
-            var collection = _collection.ReaderListBlockInfo;
-            var readFilteType = collection.ReadFilteType;
+            var readFilteType = _collection.ReaderListBlockInfo.ReadFilteType;
             var localSectionId = SectionId.Local;
             var cloudSectionId = SectionId.Cloud;
             // Items are ordered newest read first within each section.
@@ -324,15 +314,15 @@ namespace WelreZa.UI.New
         /// Both section ids are always emitted, local first and then cloud, each followed by its
         /// own values.
         /// </summary>
-        private IEnumerable<int> GetSections(int sectionId, IEnumerable<int> values, int sectionId2, IEnumerable<int> values2)
+        private IEnumerable<int> GetSections(int localSectionId, IEnumerable<int> localValues, int cloudSectionId, IEnumerable<int> cloudValues)
         {
-            yield return sectionId;
-            foreach (var value in values)
+            yield return localSectionId;
+            foreach (var value in localValues)
             {
                 yield return value;
             }
-            yield return sectionId2;
-            foreach (var value in values2)
+            yield return cloudSectionId;
+            foreach (var value in cloudValues)
             {
                 yield return value;
             }

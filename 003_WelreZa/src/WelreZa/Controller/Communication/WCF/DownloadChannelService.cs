@@ -60,13 +60,13 @@ namespace WelreZa.Controller.Communication.WCF {
 		/// callback never runs.
 		/// </summary>
 		ComicReadInfo FetchComicReadInfo(int comicIndex, int sectionId) {
-		    ComicReadInfo r = null;
+		    ComicReadInfo readInfo = null;
 			ComicController.FillComicDataUnConflicted(comicIndex, comic => {
 
                 // The cloud section uses cloud progress. Any other section id falls back to local
                 // progress.
-                var crp = sectionId == SectionId.Cloud ? comic.GetCloudReadProperty() : comic.GetLocalReadProperty();
-                if(crp == null)
+                var readProperty = sectionId == SectionId.Cloud ? comic.GetCloudReadProperty() : comic.GetLocalReadProperty();
+                if(readProperty == null)
                     return;
 
                 var episodeInfos=comic.Episodes.Select(e=>{
@@ -76,13 +76,13 @@ namespace WelreZa.Controller.Communication.WCF {
 		                	;
 		        }).ToList();
 		        // CurrentEpisodeIndex is -1 when no episode name matches the stored progress.
-		        r = new ComicReadInfo {ComicName = comic.Name,
-		        	CurrentEpisodeIndex=comic.Episodes.FindIndex(e=>e.Name==crp.EpisodeName),
-		        	CurrentImageIndex=crp.ImageID,
+		        readInfo = new ComicReadInfo {ComicName = comic.Name,
+		        	CurrentEpisodeIndex=comic.Episodes.FindIndex(e=>e.Name==readProperty.EpisodeName),
+		        	CurrentImageIndex=readProperty.ImageID,
 		        	EpisodeInfos=episodeInfos,
 		        };
 		    });
-            return r;
+            return readInfo;
 		}
     }
 }
