@@ -216,8 +216,7 @@ namespace WelreZa.Core.Thread
             {
                 // Reads the flag atomically; a closed runner refuses items so the caller keeps
                 // them in the group queue.
-                int value = Interlocked.CompareExchange(ref _fixedWorkItems, 0, 0);
-                if (value == 0)
+                if (Interlocked.CompareExchange(ref _fixedWorkItems, 0, 0) == 0)
                 {
                     return false;
                 }
@@ -229,7 +228,7 @@ namespace WelreZa.Core.Thread
                     item.WorkItemRunner = this;
                     // Runner priority drops as the summed priority of its queued items grows, so a
                     // runner with fewer or lighter items runs at higher priority.
-                    this.Priority = (ThreadPriority)(ThreadPriority.Highest - (int)_workItems.PrioritySum);
+                    this.Priority = ThreadPriority.Highest - _workItems.PrioritySum;
                     lock (_workItemGroupReferenceDic)
                     {
                         int count = 0;
@@ -255,7 +254,7 @@ namespace WelreZa.Core.Thread
             lock (_workItems)
             {
                 item = _workItems.Dequeue();
-                this.Priority = (ThreadPriority)(ThreadPriority.Highest - (int)_workItems.PrioritySum);
+                this.Priority = ThreadPriority.Highest - _workItems.PrioritySum;
             }
 
             if (item == null) return null;
@@ -305,7 +304,7 @@ namespace WelreZa.Core.Thread
                     }
                     return false;
                 });
-                this.Priority = (ThreadPriority)(ThreadPriority.Highest - (int)_workItems.PrioritySum);
+                this.Priority = ThreadPriority.Highest - _workItems.PrioritySum;
             }
             lock (_workItemGroupReferenceDic)
             {

@@ -312,9 +312,9 @@ namespace WelreZa.Core.Thread
                 Interlocked.Increment(ref _completedWorkItemCount);
                 Interlocked.Increment(ref _threadPool.completedWorkItemInGroups);
                 // CompareExchange with equal values is used as an atomic read.
-                int value = Interlocked.CompareExchange(ref _completedWorkItemCount, 0, 0);
+                int completed = Interlocked.CompareExchange(ref _completedWorkItemCount, 0, 0);
                 int total = Interlocked.CompareExchange(ref _queuedWorkItemCount, 0, 0);
-                if (value >= total)
+                if (completed >= total)
                 {
                     if(Idle != null) Idle(this);
                 }
