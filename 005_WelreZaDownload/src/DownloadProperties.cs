@@ -229,7 +229,7 @@ namespace WelreZa.Download
                     // Whole seconds since the start, truncated: 1.9 s gives 1, so speed stays 0
                     // during the first second; with no start time set, the MinValue start makes
                     // the span large.
-                    int dx = (int)((DateTime.Now.Ticks - _startTime.Ticks) / 10000000);
+                    int dx = (int)((DateTime.Now.Ticks - _startTime.Ticks) / TimeSpan.TicksPerSecond);
                     // Guards the division for a start time in the future or under one second ago.
                     if (dx <= 0)
                         return 0;

@@ -37,10 +37,10 @@ namespace WelreZa.Download
       _events = new DownloadEvents(this);
       _branch = new DownloadBranch<EpisodeDownloader, ImageDownloader>(this);
 
-      _events.StartAction = new Action<IDownloadable>(_events_StartAction);
-      _events.PauseAction = new Action<IDownloadable>(_events_PauseAction);
-      _events.ResumeAction = new Action<IDownloadable>(_events_ResumeAction);
-      _events.StopAction = new Action<IDownloadable>(_events_StopAction);
+      _events.StartAction = _events_StartAction;
+      _events.PauseAction = _events_PauseAction;
+      _events.ResumeAction = _events_ResumeAction;
+      _events.StopAction = _events_StopAction;
     }
 
     ~EpisodeDownloader()
@@ -62,16 +62,14 @@ namespace WelreZa.Download
           // Clearing first means each start or resume replaces the old image downloaders instead
           // of adding duplicates.
           this._branch.Clear();
-          ImageDownloader imgDownloader;
           foreach (Image img in Episode.Images)
           {
-            imgDownloader = new ImageDownloader(this, img);
-            this._branch.AddItem(imgDownloader);
+            this._branch.AddItem(new ImageDownloader(this, img));
           }
           // download images of current episode
-          foreach (ImageDownloader imd in this._branch)
+          foreach (ImageDownloader imageDownloader in this._branch)
           {
-            imd.DownloadStart();
+            imageDownloader.DownloadStart();
           }
         }
         catch (Exception ex)
@@ -85,9 +83,9 @@ namespace WelreZa.Download
 
     void _events_StopAction(IDownloadable downloader)
     {
-      foreach (ImageDownloader imd in this._branch)
+      foreach (ImageDownloader imageDownloader in this._branch)
       {
-        imd.DownloadStop();
+        imageDownloader.DownloadStop();
       }
     }
 

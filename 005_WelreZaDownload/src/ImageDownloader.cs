@@ -113,11 +113,7 @@ namespace WelreZa.Download
                                                 // start reports an error without touching any files.
                                                 if (!DownloadHelper.IsInternetConnetionAvailable())
                                                 {
-                                                    var exception =
-                                                        new DownloadImageException(Image,
-                                                                                   new WebException(
-                                                                                       "Web Connection Failed!"));
-                                                    _events.Error(exception);
+                                                    _events.Error(new DownloadImageException(Image, new WebException("Web Connection Failed!")));
                                                     return;
                                                 }
                                                 // Order matters here. IsLastDone deletes leftover
@@ -136,11 +132,7 @@ namespace WelreZa.Download
                                                 }
                                                 if (!IsImageValid())
                                                 {
-                                                    var exception =
-                                                        new DownloadImageException(Image,
-                                                                                   new InvalidDataException(
-                                                                                       "Image Url Invalid!"));
-                                                    _events.Error(exception);
+                                                    _events.Error(new DownloadImageException(Image, new InvalidDataException("Image Url Invalid!")));
                                                     return;
                                                 }
                                                 if (IsFileExits())

@@ -254,14 +254,14 @@ namespace WelreZa.Download
         /// Each episode downloader is wired here as its comic downloader adds it, and its image
         /// downloaders are wired the same way in turn.
         /// </summary>
-        private void welreZaloader_EpisodeDownloaderAdded(EpisodeDownloader obj)
+        private void welreZaloader_EpisodeDownloaderAdded(EpisodeDownloader episodeDownloader)
         {
-            obj.Events.BeforeStartEvent += this.episodeDownloader_BeforeStart;
-            obj.Events.ProgressChangedEvent += this.episodeDownloader_ProgressChange;
-            obj.Events.AfterStopEvent += this.episodeDownloader_AfterStop;
-            obj.Events.DoneEvent += this.episodeDownloader_Done;
-            obj.Events.ErrorEvent += this.episodeDownloader_Error;
-            obj.Branch.ItemAddedEvent += episodeDownloader_ImageDownloaderAdded;
+            episodeDownloader.Events.BeforeStartEvent += this.episodeDownloader_BeforeStart;
+            episodeDownloader.Events.ProgressChangedEvent += this.episodeDownloader_ProgressChange;
+            episodeDownloader.Events.AfterStopEvent += this.episodeDownloader_AfterStop;
+            episodeDownloader.Events.DoneEvent += this.episodeDownloader_Done;
+            episodeDownloader.Events.ErrorEvent += this.episodeDownloader_Error;
+            episodeDownloader.Branch.ItemAddedEvent += episodeDownloader_ImageDownloaderAdded;
         }
 
         /// <summary>
@@ -361,13 +361,13 @@ namespace WelreZa.Download
         #endregion
 
         #region Episode下载器事件
-        private void episodeDownloader_ImageDownloaderAdded(ImageDownloader obj)
+        private void episodeDownloader_ImageDownloaderAdded(ImageDownloader imageDownloader)
         {
-            obj.Events.BeforeStartEvent += this.imageDownloader_BeforeStart;
-            obj.Events.ProgressChangedEvent += this.ImageDownloader_ProgressChange;
-            obj.Events.AfterStopEvent += this.imageDownloader_AfterStop;
-            obj.Events.DoneEvent += this.imageDownloader_Done;
-            obj.Events.ErrorEvent += this.imageDownloader_Error;
+            imageDownloader.Events.BeforeStartEvent += this.imageDownloader_BeforeStart;
+            imageDownloader.Events.ProgressChangedEvent += this.ImageDownloader_ProgressChange;
+            imageDownloader.Events.AfterStopEvent += this.imageDownloader_AfterStop;
+            imageDownloader.Events.DoneEvent += this.imageDownloader_Done;
+            imageDownloader.Events.ErrorEvent += this.imageDownloader_Error;
         }
 
         /// <summary>

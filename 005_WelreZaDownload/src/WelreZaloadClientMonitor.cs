@@ -197,12 +197,12 @@ namespace WelreZa.Download
                     // Image counters are keyed by episode, so a comic's image totals come from
                     // scanning every episode key whose comic part matches. The cost grows with the
                     // number of tracked episodes.
-                    var ret = _imageDownloaderCount.Where(kv => kv.Key.ComicHashCode.Equals(comicHashCode))
+                    var imageMonitors = _imageDownloaderCount.Where(kv => kv.Key.ComicHashCode.Equals(comicHashCode))
                         .Select(kv => kv.Value);
                     // The query is lazy and is enumerated twice here, once per sum. Both passes
                     // run under the same lock, so they see the same entries.
-                    int imageDoneCount = ret.Sum(imd => imd.DoneCount);
-                    int imageStartedCount = ret.Sum(imd => imd.StartedCount);
+                    int imageDoneCount = imageMonitors.Sum(imd => imd.DoneCount);
+                    int imageStartedCount = imageMonitors.Sum(imd => imd.StartedCount);
                     imageCounter(imageDoneCount, imageStartedCount);
                 }
             }

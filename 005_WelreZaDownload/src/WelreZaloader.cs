@@ -33,7 +33,7 @@ namespace WelreZa.Download
             // 根据下载配置，判断线程的处理方式：
             // 1 下载完一个集数后才开始下载下一集
             // 2 不按集数下载顺序，开始下载所有集数
-            _orderChangedHandler = new Action<bool>(delegate(bool order) 
+            _orderChangedHandler = delegate(bool order) 
             {
                 if (!order)
                 {
@@ -42,13 +42,13 @@ namespace WelreZa.Download
                     // because the loop reads the setting after each episode it starts.
                     _asyncWait.Set();
                 }
-            });
+            };
             Config.Instance.DownloadEpisodeByOrderChanged += _orderChangedHandler;
 
-            _events.StartAction = new Action<IDownloadable>(this._events_SartAction);
-            _events.PauseAction = new Action<IDownloadable>(this._events_PauseAction);
-            _events.ResumeAction = new Action<IDownloadable>(this._events_ResumeAction);
-            _events.StopAction = new Action<IDownloadable>(this._events_StopAction);
+            _events.StartAction = this._events_SartAction;
+            _events.PauseAction = this._events_PauseAction;
+            _events.ResumeAction = this._events_ResumeAction;
+            _events.StopAction = this._events_StopAction;
         }
 
         ~WelreZaloader()
@@ -72,7 +72,7 @@ namespace WelreZa.Download
         {
             // 主线程做为下载线程
             // 主线程然后等待所有子线程的完成
-            this.WorkGroup.QueueWorkItemImmediately(new Action(() =>
+            this.WorkGroup.QueueWorkItemImmediately(() =>
             {                                
                 this.WorkGroup.Reset();
                 // The children are rebuilt on every start, so a second start does not add
@@ -81,8 +81,8 @@ namespace WelreZa.Download
                 // 创建每集的下载线程，但不马上执行
                 foreach (var episode in _episodes)
                 {                    
-                    EpisodeDownloader ed = new EpisodeDownloader(this, episode);
-                    ed.Events.DoneEvent += new Action<IDownloadable>(delegate(IDownloadable d)
+                    EpisodeDownloader episodeDownloader = new EpisodeDownloader(this, episode);
+                    episodeDownloader.Events.DoneEvent += delegate(IDownloadable d)
                     {
                         if (IsWaitBetweenEpisode())
                         {
@@ -91,26 +91,26 @@ namespace WelreZa.Download
                             // episode that finishes before the loop reaches WaitOne is not lost.
                             this._asyncWait.Set();
                         }
-                    });
+                    };
                     // A failed episode releases the wait too, so the next one still starts.
-                    ed.Events.ErrorEvent += (d, e) =>
+                    episodeDownloader.Events.ErrorEvent += (d, e) =>
                     {
                         if (IsWaitBetweenEpisode())
                         {
                             this._asyncWait.Set();
                         }
                     };
-                    this._branch.AddItem(ed);
+                    this._branch.AddItem(episodeDownloader);
                 }
                 
                 // 开启各集数的下载线程，释放信号说明该集数已经下载，根据下载配置判断是否开始下载下一集
-                foreach (var eBranch in this._branch)
+                foreach (var episodeDownloader in this._branch)
                 {
                     // This is checked before each episode so that a stop also ends the loop after
                     // it has been woken.
                     if (this.IsStop())
                         break;
-                    eBranch.DownloadStart();
+                    episodeDownloader.DownloadStart();
                     if (IsWaitBetweenEpisode())
                     {
                         // This blocks the work item until the current episode is done, a stop is
@@ -118,7 +118,7 @@ namespace WelreZa.Download
                         _asyncWait.WaitOne();
                     }
                 }
-            }));            
+            });            
         }
 
         private bool IsStop()
@@ -138,9 +138,9 @@ namespace WelreZa.Download
             // 停止所有的下载线程
             this.WorkGroup.Stop();
             // The branch is empty if start has never run, and then this loop does nothing.
-            foreach (EpisodeDownloader eBranch in this._branch)
+            foreach (EpisodeDownloader episodeDownloader in this._branch)
             {
-                eBranch.DownloadStop();
+                episodeDownloader.DownloadStop();
             }
             if (IsWaitBetweenEpisode())
             {
@@ -291,9 +291,9 @@ namespace WelreZa.Download
                 foreach (var episode in episodes.Where(e => !_episodes.Contains(e)).ToList())
                 {
                     _episodes.Add(episode);
-                    EpisodeDownloader ed = new EpisodeDownloader(this, episode);
-                    this._branch.AddItem(ed);
-                    ed.DownloadStart();
+                    EpisodeDownloader episodeDownloader = new EpisodeDownloader(this, episode);
+                    this._branch.AddItem(episodeDownloader);
+                    episodeDownloader.DownloadStart();
                 }
                 return true;
             }

@@ -81,9 +81,9 @@ namespace WelreZa.Download
         /// Episode downloaders are hooked as the comic downloader adds them, and image downloaders
         /// as each episode adds them, so binding spreads down the tree without a full walk.
         /// </summary>
-        void welreZaloader_EpisodeDownloaderAdded(EpisodeDownloader obj)
+        void welreZaloader_EpisodeDownloaderAdded(EpisodeDownloader episodeDownloader)
         {
-            BindEpisodeDownloaderEvents(obj);
+            BindEpisodeDownloaderEvents(episodeDownloader);
         }
 
         void welreZaloader_BeforeStart(IDownloadable item)
@@ -160,9 +160,9 @@ namespace WelreZa.Download
 
         #region EpisodeDownloader （eventhander）
 
-        void episodeDownloader_ImageDownloaderAdded(ImageDownloader obj)
+        void episodeDownloader_ImageDownloaderAdded(ImageDownloader imageDownloader)
         {
-            BindImageDownloaderEvents(obj);
+            BindImageDownloaderEvents(imageDownloader);
         }
 
         void episodeDownloader_BeforeStart(IDownloadable item)
@@ -275,25 +275,25 @@ namespace WelreZa.Download
         /// <summary>
         /// 绑定ImageDownloader 事件
         /// </summary>
-        private void BindImageDownloaderEvents(ImageDownloader obj)
+        private void BindImageDownloaderEvents(ImageDownloader imageDownloader)
         {
-            obj.Events.BeforeStartEvent += imageDownloader_BeforeStart;
-            obj.Events.ProgressChangedEvent += ImageDownloader_ProgressChange;
-            obj.Events.AfterStopEvent += imageDownloader_AfterStop;
-            obj.Events.DoneEvent += imageDownloader_Done;
-            obj.Events.ErrorEvent += imageDownloader_Error;
+            imageDownloader.Events.BeforeStartEvent += imageDownloader_BeforeStart;
+            imageDownloader.Events.ProgressChangedEvent += ImageDownloader_ProgressChange;
+            imageDownloader.Events.AfterStopEvent += imageDownloader_AfterStop;
+            imageDownloader.Events.DoneEvent += imageDownloader_Done;
+            imageDownloader.Events.ErrorEvent += imageDownloader_Error;
         }
 
         /// <summary>
         /// 解除绑定ImageDownloader 事件
         /// </summary>
-        private void UnBindImageDownloaderEvents(ImageDownloader obj)
+        private void UnBindImageDownloaderEvents(ImageDownloader imageDownloader)
         {
-            obj.Events.BeforeStartEvent -= imageDownloader_BeforeStart;
-            obj.Events.ProgressChangedEvent -= ImageDownloader_ProgressChange;
-            obj.Events.AfterStopEvent -= imageDownloader_AfterStop;
-            obj.Events.DoneEvent -= imageDownloader_Done;
-            obj.Events.ErrorEvent -= imageDownloader_Error;
+            imageDownloader.Events.BeforeStartEvent -= imageDownloader_BeforeStart;
+            imageDownloader.Events.ProgressChangedEvent -= ImageDownloader_ProgressChange;
+            imageDownloader.Events.AfterStopEvent -= imageDownloader_AfterStop;
+            imageDownloader.Events.DoneEvent -= imageDownloader_Done;
+            imageDownloader.Events.ErrorEvent -= imageDownloader_Error;
         }
         #endregion
         #endregion
@@ -306,27 +306,27 @@ namespace WelreZa.Download
         /// <summary>
         /// 绑定EpisodeDownloader 事件
         /// </summary>
-        private void BindEpisodeDownloaderEvents(EpisodeDownloader obj)
+        private void BindEpisodeDownloaderEvents(EpisodeDownloader episodeDownloader)
         {
-            obj.Events.BeforeStartEvent += episodeDownloader_BeforeStart;
-            obj.Events.ProgressChangedEvent += episodeDownloader_ProgressChange;
-            obj.Events.AfterStopEvent += episodeDownloader_AfterStop;
-            obj.Events.DoneEvent += episodeDownloader_Done;
-            obj.Events.ErrorEvent += episodeDownloader_Error;
-            obj.Branch.ItemAddedEvent += episodeDownloader_ImageDownloaderAdded;
+            episodeDownloader.Events.BeforeStartEvent += episodeDownloader_BeforeStart;
+            episodeDownloader.Events.ProgressChangedEvent += episodeDownloader_ProgressChange;
+            episodeDownloader.Events.AfterStopEvent += episodeDownloader_AfterStop;
+            episodeDownloader.Events.DoneEvent += episodeDownloader_Done;
+            episodeDownloader.Events.ErrorEvent += episodeDownloader_Error;
+            episodeDownloader.Branch.ItemAddedEvent += episodeDownloader_ImageDownloaderAdded;
         }
 
         /// <summary>
         /// 解除绑定EpisodeDownloader 事件
         /// </summary>
-        private void UnBindEpisodeDownloaderEvents(EpisodeDownloader obj)
+        private void UnBindEpisodeDownloaderEvents(EpisodeDownloader episodeDownloader)
         {
-            obj.Events.BeforeStartEvent -= episodeDownloader_BeforeStart;
-            obj.Events.ProgressChangedEvent -= episodeDownloader_ProgressChange;
-            obj.Events.AfterStopEvent -= episodeDownloader_AfterStop;
-            obj.Events.DoneEvent -= episodeDownloader_Done;
-            obj.Events.ErrorEvent -= episodeDownloader_Error;
-            obj.Branch.ItemAddedEvent -= episodeDownloader_ImageDownloaderAdded;
+            episodeDownloader.Events.BeforeStartEvent -= episodeDownloader_BeforeStart;
+            episodeDownloader.Events.ProgressChangedEvent -= episodeDownloader_ProgressChange;
+            episodeDownloader.Events.AfterStopEvent -= episodeDownloader_AfterStop;
+            episodeDownloader.Events.DoneEvent -= episodeDownloader_Done;
+            episodeDownloader.Events.ErrorEvent -= episodeDownloader_Error;
+            episodeDownloader.Branch.ItemAddedEvent -= episodeDownloader_ImageDownloaderAdded;
         }
         #endregion
         #endregion

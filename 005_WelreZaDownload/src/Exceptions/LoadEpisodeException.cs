@@ -33,10 +33,10 @@ namespace WelreZa.Download.Exceptions
         /// The cause is passed to the base class so the original error stays reachable through the
         /// inner exception.
         /// </summary>
-        public LoadEpisodeException(Episode e,Exception innerException)
+        public LoadEpisodeException(Episode episode,Exception innerException)
             : base(innerException)
         {
-            _episode = e;
+            _episode = episode;
         }
     }
 }

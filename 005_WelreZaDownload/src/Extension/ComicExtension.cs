@@ -325,8 +325,7 @@ namespace WelreZa.Download.Extension
         {
             // Throws in the same way as GetPath for a name that is not valid.
             string path = GetPath(comic);
-            bool exists = Directory.Exists(path);
-            return exists;
+            return Directory.Exists(path);
         }
     }
 }

@@ -33,7 +33,7 @@ namespace WelreZa.Download.Extension
             Console.WriteLine("②All        : {0} M", downloader.Properties.TotalBytesToRecive / 1024 / 1024);
             // A tick is 100 ns, so dividing by 10,000,000 gives whole seconds; for example,
             // 25,000,000 ticks prints 2. Elapsed time runs to the current moment, not to EndTime.
-            Console.WriteLine("③Time       : {0} S", (DateTime.Now.Ticks - downloader.Properties.StartTime.Ticks) / 1000 / 1000 / 10);
+            Console.WriteLine("③Time       : {0} S", (DateTime.Now.Ticks - downloader.Properties.StartTime.Ticks) / TimeSpan.TicksPerSecond);
             // Speed and percentage are printed as stored, with no unit conversion here.
             Console.WriteLine("④Speed      : {0} K/S", downloader.Properties.Speed);
             Console.WriteLine("⑤Percentage : {0} %", downloader.Properties.ProgressPercentage);

@@ -96,46 +96,45 @@ namespace WelreZa.Download.Extension
 				return null;
 			}
 			var path = episode.GetPathWithoutCreating();
-			var filePaths = Directory.GetFiles(path, "*", SearchOption.TopDirectoryOnly);
-			return filePaths;
+			return Directory.GetFiles(path, "*", SearchOption.TopDirectoryOnly);
 		}
 
 		/// <summary>
 		/// The three-character prefix marks the status: "#" means downloaded, "*" means
 		/// downloading, and blanks mean anything else.
 		/// </summary>
-		public static String GetEpisodeListViewName(this Episode o)
+		public static String GetEpisodeListViewName(this Episode episode)
 		{
-			var status = o.GetDownloadStatus();
-			var retVal = "   " + o.Name;
+			var status = episode.GetDownloadStatus();
+			var retVal = "   " + episode.Name;
 			if (status == DownloadStatus.Downloaded)
 			{
-				retVal = "#  " + o.Name;
+				retVal = "#  " + episode.Name;
 			}
 			else if (status == DownloadStatus.Downloading)
 			{
-				retVal = "*  " + o.Name;
+				retVal = "*  " + episode.Name;
 			}
 			return retVal;
 		}
 
-		public static String GetEpisodeToolTipName(this Episode o)
+		public static String GetEpisodeToolTipName(this Episode episode)
 		{
-			String retVal = o.Name;
-			if (o.GetDownloadStatus() == DownloadStatus.Downloaded && o.GetDownloadedImageCount() > 0)
+			String retVal = episode.Name;
+			if (episode.GetDownloadStatus() == DownloadStatus.Downloaded && episode.GetDownloadedImageCount() > 0)
 			{
-				retVal = o.Name + "（下载完成）";
+				retVal = episode.Name + "（下载完成）";
 			}
-			else if (o.GetDownloadStatus() == DownloadStatus.Downloading)
+			else if (episode.GetDownloadStatus() == DownloadStatus.Downloading)
 			{
-				retVal = o.Name + "（下载中）";
+				retVal = episode.Name + "（下载中）";
 			}
 			return retVal;
 		}
 
 		public static void CreateDirectoryIfNotExit(this Episode episode)
 		{
-			var path = episode.GetPath();
+			episode.GetPath();
 		}
 
 		/// <summary>
@@ -161,15 +160,12 @@ namespace WelreZa.Download.Extension
 				int imageCount = 0;
 				foreach (var filePath in filePaths)
 				{
-					var isImage = PathHelper.IsImagePath(filePath);
-					if (isImage)
+					if (PathHelper.IsImagePath(filePath))
 					{
 						imageCount++;
 					}
-					var cdlExt = ".cdl";
-					var ext = Path.GetExtension(filePath);
 					// Any leftover ".cdl" temp file marks the episode as still downloading.
-					if (cdlExt.Equals(ext))
+					if (".cdl".Equals(Path.GetExtension(filePath)))
 					{
 						episode.SetDownloadStatus(DownloadStatus.Downloading);
 					}

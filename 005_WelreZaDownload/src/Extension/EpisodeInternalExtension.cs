@@ -22,15 +22,13 @@ namespace WelreZa.Download.Extension
         /// </summary>
         internal static void BindDownloader(this Episode episode, EpisodeDownloader downloader)
         {
-            string message;
             lock (Locker)
             {
                 // An episode can hold only one downloader at a time; a second bind throws until
                 // UnBindDownloader removes the first.
                 if (_episodeDownloaders.ContainsKey(episode))
                 {
-                    message = string.Format("一部章节同时只能绑定一个Downloader！{0}", episode.Name);
-                    throw new Exception(message);
+                    throw new Exception(string.Format("一部章节同时只能绑定一个Downloader！{0}", episode.Name));
                 }
                 _episodeDownloaders.Add(episode, downloader);
             }
@@ -57,17 +55,17 @@ namespace WelreZa.Download.Extension
         internal static EpisodeDownloader GetDownloader(this Episode episode)
         {
             // Returns null, not an exception, when the episode has no downloader bound.
-            EpisodeDownloader hdId2Pair;
+            EpisodeDownloader downloader;
             lock (Locker)
             {
                 if (_episodeDownloaders.ContainsKey(episode))
                 {
-                    hdId2Pair = _episodeDownloaders[episode];
+                    downloader = _episodeDownloaders[episode];
                 }
                 else
-                    hdId2Pair = null;
+                    downloader = null;
             }
-            return hdId2Pair;
+            return downloader;
         }
     }
 }

@@ -57,8 +57,7 @@ namespace WelreZa.Download.Extension
 
 		public static string GetFailedFileName(this Image image)
 		{
-			var filename = String.Format("{0}(下载失败)", image.GetFileName());
-			return filename;
+			return String.Format("{0}(下载失败)", image.GetFileName());
 		}
 
 		/// <summary>
@@ -72,8 +71,7 @@ namespace WelreZa.Download.Extension
 			var filename = image.GetFileName();
 			if (image.ImageUrl != null)
 			{
-				var ext = Path.GetExtension(image.ImageUrl.AbsolutePath);
-				filename += ext;
+				filename += Path.GetExtension(image.ImageUrl.AbsolutePath);
 				path = Path.Combine(path, filename);
 			}
 			return path;
@@ -95,8 +93,7 @@ namespace WelreZa.Download.Extension
 		{
 			var path = image.Episode.GetPath();
 			var filename = image.GetFailedFileName();
-			var ext = ".jpg";
-			filename += ext;
+			filename += ".jpg";
 			path = Path.Combine(path, filename);
 			return path;
 		}
