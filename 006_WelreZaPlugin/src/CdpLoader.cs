@@ -78,20 +78,20 @@ namespace WelreZa.Plugin
                 cdp.Header = head;
                 var zipbuf = reader.ReadBytes((int)stream.Length);
                 zipbuf = DecodeBodyToSevenZipBytes(zipbuf);
-                var s = new MemoryStream(zipbuf);
+                var zipStream = new MemoryStream(zipbuf);
                 try
                 {
                     var file = string.Empty;
-                    var dllbuf = SevenZipHelper.ExtractBytesFromStreamWithExtension(s, ".dll", out file);
+                    var dllbuf = SevenZipHelper.ExtractBytesFromStreamWithExtension(zipStream, ".dll", out file);
                     var nameSpace = Path.GetFileNameWithoutExtension(file);
                     cdp.DllBuffer = dllbuf;
                     cdp.Namespace = nameSpace;
-                    var clstbuf = SevenZipHelper.ExtractBytesFromStreamWithExtension(s, ".clst", out file);
+                    var clstbuf = SevenZipHelper.ExtractBytesFromStreamWithExtension(zipStream, ".clst", out file);
                     cdp.ClstBuffer = clstbuf;
                 }
                 finally
                 {
-                    if (s != null) s.Dispose();
+                    if (zipStream != null) zipStream.Dispose();
                 }
             }
             return cdp;
@@ -145,9 +145,9 @@ namespace WelreZa.Plugin
         public static List<CdpFile> LoadCdpFolder(string path, WelreZa.Core.Thread.Delegates.Action<string, string> error, Action<string> higher)
         {
             if (!Directory.Exists(path)) return null;
-            var fs = Directory.GetFiles(path, "*.cdp"); //获取cdp文件列表
-            var lst = new List<CdpFile>();
-            foreach (var file in fs)
+            var files = Directory.GetFiles(path, "*.cdp"); //获取cdp文件列表
+            var cdpFiles = new List<CdpFile>();
+            foreach (var file in files)
             {
                 CdpFile cdp = null;
                 var cdpfilename = Path.GetFileNameWithoutExtension(file);
@@ -167,9 +167,9 @@ namespace WelreZa.Plugin
                 {
                     if (error != null) error.Invoke(cdpfilename, "加载站点包失败:\n" + file);
                 }
-                if (cdp != null) lst.Add(cdp);
+                if (cdp != null) cdpFiles.Add(cdp);
             }
-            return lst;
+            return cdpFiles;
         }
 
         public static byte[] EncodeBodyFromSevenZipBytes(byte[] bytes)
@@ -270,7 +270,7 @@ namespace WelreZa.Plugin
 
         public static CdpHeader DecodeCdpHeader(byte[] buffer)
         {
-            return (CdpHeader)SerializeHelper.JsonDecode<CdpHeader>(buffer);
+            return SerializeHelper.JsonDecode<CdpHeader>(buffer);
         }
     }
 }

@@ -14,27 +14,27 @@ namespace WelreZa.Plugin
         public static List<Site> LoadDllsFolder(string path)
         {
             if (!Directory.Exists(path)) return null;
-            var fs = Directory.GetFiles(path, "*.dll"); //获取dll文件列表
-            var lst = new List<Site>();
-            foreach (var file in fs)
+            var files = Directory.GetFiles(path, "*.dll"); //获取dll文件列表
+            var sites = new List<Site>();
+            foreach (var file in files)
             {
                 var site = LoadFromDll(file);
-                if (site != null) lst.Add(site);
+                if (site != null) sites.Add(site);
             }
-            return lst;
+            return sites;
         }
 
         public static List<Site> LoadCdpFolder(string path)
         {
             if (!Directory.Exists(path)) return null;
-            var fs = Directory.GetFiles(path, "*.cdp"); //获取cdp文件列表
-            var lst = new List<Site>();
-            foreach (var file in fs)
+            var files = Directory.GetFiles(path, "*.cdp"); //获取cdp文件列表
+            var sites = new List<Site>();
+            foreach (var file in files)
             {
                 var site = LoadFromCdp(file);
-                if (site != null) lst.Add(site);
+                if (site != null) sites.Add(site);
             }
-            return lst;
+            return sites;
         }
 
         public static Site LoadFromDll(string path)
@@ -54,8 +54,7 @@ namespace WelreZa.Plugin
             var bytes = File.ReadAllBytes(path);
             var cdp = CdpLoader.DecodeCdp(bytes);
             if (cdp == null) return null;
-            var site = Load(cdp.Namespace, cdp.DllBuffer);
-            return site;
+            return Load(cdp.Namespace, cdp.DllBuffer);
         }
 
         public static Site Load(string nameSpace, byte[] bytes)
@@ -78,8 +77,7 @@ namespace WelreZa.Plugin
                 var creater = (ISiteCreator) Activator.CreateInstance(type);
                 if (creater != null)
                 {
-                    var site = creater.Create();
-                    return site;
+                    return creater.Create();
                 }
             }
             catch (Exception e)
@@ -92,7 +90,7 @@ namespace WelreZa.Plugin
 
         public static Site LoadComicList(Site site, byte[] bytes)
         {
-            var comics = (Site) SerializeHelper.JsonDecode<Site>(bytes);
+            var comics = SerializeHelper.JsonDecode<Site>(bytes);
             if (comics == null || comics.Comics == null) return site;
             site.Comics = comics.Comics;
             foreach (var comic in site.Comics)
@@ -105,7 +103,7 @@ namespace WelreZa.Plugin
             var bytes = File.ReadAllBytes(path);
             var cdp = CdpLoader.DecodeCdp(bytes);
             if (cdp == null) return null;
-            var comics = (Site) SerializeHelper.JsonDecode<Site>(cdp.ClstBuffer);
+            var comics = SerializeHelper.JsonDecode<Site>(cdp.ClstBuffer);
             if (comics == null || comics.Comics == null) return site;
             site.Comics = comics.Comics;
             foreach (var comic in site.Comics)
