@@ -417,11 +417,11 @@ namespace WelreZa.UI.Next
             this.ItemStatus = DownloadItemStatus.Checking;
             downloadEvents.DownloadStatusChanged(ItemStatus);
             // The callback decides the final state. A null result is a failed check.
-            downloadEvents.CheckUpdate((DownloadCheckEventArg arg2) =>
+            downloadEvents.CheckUpdate((DownloadCheckEventArg result) =>
             {
-                if (arg2 != null)
+                if (result != null)
                 {  
-                    if (arg2.IsLatest)
+                    if (result.IsLatest)
                     {
                         this.ItemStatus = DownloadItemStatus.Latest;
                     }
@@ -431,11 +431,11 @@ namespace WelreZa.UI.Next
                     }
                     // This is set after ItemStatus, so the setters above see the previous flag
                     // until ResolveCheckBoxEnable runs.
-                    this.unsupport = arg2.UnSupport;
+                    this.unsupport = result.UnSupport;
                     downloadEvents.DownloadStatusChanged(ItemStatus);
-                    if(arg2.StatusText != null)
+                    if(result.StatusText != null)
                     {
-                        this.StatusInfo = arg2.StatusText;
+                        this.StatusInfo = result.StatusText;
                     }
                 }
                 else
@@ -495,9 +495,9 @@ namespace WelreZa.UI.Next
             });
         }
 
-        private void checkBox_CheckStatusChanged(bool obj)
+        private void checkBox_CheckStatusChanged(bool isChecked)
         {
-            downloadEvents.CheckStatusChanged(obj);
+            downloadEvents.CheckStatusChanged(isChecked);
         }
 
         /// <summary>

@@ -35,10 +35,10 @@ namespace WelreZa.UI.Next
         {
             GraphicsPath roundedRect = new GraphicsPath();
             int diameter = cornerRadius * 2;
-            int t_right = rect.Right;
+            int right = rect.Right;
             roundedRect.AddArc(rect.X, rect.Y, diameter, diameter, 180, 90);
             var x1 = rect.X + diameter;
-            var x2 = t_right - diameter;
+            var x2 = right - diameter;
             // Unlike the other three edges, this test is strict, so a width of exactly two
             // diameters gets no top line.
             if (x1 < x2)
@@ -51,23 +51,23 @@ namespace WelreZa.UI.Next
             var y2 = rect.Bottom - diameter;
             if(y1<=y2)
             {
-                roundedRect.AddLine(t_right, y1, t_right, y2);
+                roundedRect.AddLine(right, y1, right, y2);
             }
 
             roundedRect.AddArc(rect.Right - diameter, rect.Bottom - diameter, diameter, diameter, 0, 90);
-            var q1 = rect.X + diameter;
-            var q2 = t_right - diameter;
-            if (q1 <= q2)
+            var bottomLeftX = rect.X + diameter;
+            var bottomRightX = right - diameter;
+            if (bottomLeftX <= bottomRightX)
             {
-                roundedRect.AddLine(q2, rect.Bottom, q1, rect.Bottom);
+                roundedRect.AddLine(bottomRightX, rect.Bottom, bottomLeftX, rect.Bottom);
             }
 
             roundedRect.AddArc(rect.X, rect.Bottom - diameter, diameter, diameter, 90, 90);
-            var w1 = rect.Bottom - diameter;
-            var w2 = rect.Y + diameter;
-            if (w2 <= w1)
+            var leftBottomY = rect.Bottom - diameter;
+            var leftTopY = rect.Y + diameter;
+            if (leftTopY <= leftBottomY)
             {
-                roundedRect.AddLine(rect.X, w1, rect.X, w2);
+                roundedRect.AddLine(rect.X, leftBottomY, rect.X, leftTopY);
             }
             
             roundedRect.CloseFigure();

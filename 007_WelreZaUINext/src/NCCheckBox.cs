@@ -93,21 +93,21 @@ namespace WelreZa.UI.Next
 			// and disabled in that order.
 			if (!Enable) {
 				InitializeRenderer (4);
-				visualStyleRenderer.DrawBackground ((IDeviceContext)g, checkBox);
+				visualStyleRenderer.DrawBackground (g, checkBox);
 			} else {
 				// Any other Status draws nothing.
 				switch (Status) {
 				case WidgetStatus.Active:
 					InitializeRenderer (3);
-					visualStyleRenderer.DrawBackground ((IDeviceContext)g, checkBox);
+					visualStyleRenderer.DrawBackground (g, checkBox);
 					break;
 				case WidgetStatus.Hover:
 					InitializeRenderer (2);
-					visualStyleRenderer.DrawBackground ((IDeviceContext)g, checkBox);
+					visualStyleRenderer.DrawBackground (g, checkBox);
 					break;
 				case WidgetStatus.Normal:
 					InitializeRenderer (1);
-					visualStyleRenderer.DrawBackground ((IDeviceContext)g, checkBox);
+					visualStyleRenderer.DrawBackground (g, checkBox);
 					break;
 				}
 			}
@@ -142,20 +142,20 @@ namespace WelreZa.UI.Next
 		{
 			if (!Enable) {
 				InitializeRenderer (8);
-				visualStyleRenderer.DrawBackground ((IDeviceContext)g, checkBox);
+				visualStyleRenderer.DrawBackground (g, checkBox);
 			} else {
 				switch (Status) {
 				case WidgetStatus.Active:
 					InitializeRenderer (7);
-					visualStyleRenderer.DrawBackground ((IDeviceContext)g, checkBox);
+					visualStyleRenderer.DrawBackground (g, checkBox);
 					break;
 				case WidgetStatus.Hover:
 					InitializeRenderer (6);
-					visualStyleRenderer.DrawBackground ((IDeviceContext)g, checkBox);
+					visualStyleRenderer.DrawBackground (g, checkBox);
 					break;
 				case WidgetStatus.Normal:
 					InitializeRenderer (5);
-					visualStyleRenderer.DrawBackground ((IDeviceContext)g, checkBox);
+					visualStyleRenderer.DrawBackground (g, checkBox);
 					break;
 				}
 			}

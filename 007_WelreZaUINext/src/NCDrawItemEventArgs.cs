@@ -13,12 +13,12 @@ namespace WelreZa.UI.Next
 		public Graphics Graphics { get; private set; }
 		public Rectangle Bounds { get; private set; }
 
-		public NCDrawItemEventArgs (int i, bool s, Graphics g, Rectangle r)
+		public NCDrawItemEventArgs (int index, bool selected, Graphics graphics, Rectangle bounds)
 		{
-			Index = i;
-			Selected = s;
-			Graphics = g;
-			Bounds = r;
+			Index = index;
+			Selected = selected;
+			Graphics = graphics;
+			Bounds = bounds;
 		}
 	}
 }

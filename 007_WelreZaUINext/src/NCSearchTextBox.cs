@@ -63,7 +63,7 @@ namespace WelreZa.UI.Next
 
             try
             {
-                bool flag = false;
+                bool alphaFound = false;
                 //输入法优先使用英文
                 ImeMode[] modes = (ImeMode[])Enum.GetValues(typeof(ImeMode));
                 foreach (ImeMode mode in modes)
@@ -72,10 +72,10 @@ namespace WelreZa.UI.Next
                     if (mode == ImeMode.Alpha) //优先选择英文
                     {
                         this.textBox.ImeMode = ImeMode.Alpha;
-                        flag = true;
+                        alphaFound = true;
                     }
                 }
-                if (!flag)
+                if (!alphaFound)
                 {
                     foreach (ImeMode mode in modes)
                     {
@@ -183,9 +183,9 @@ namespace WelreZa.UI.Next
         {
             base.OnPaint(e);
 
-            Graphics g1 = e.Graphics;
+            Graphics screen = e.Graphics;
             Bitmap img = new Bitmap(this.Width, this.Height); //绘制缓冲区
-            Graphics g2 = Graphics.FromImage(img);
+            Graphics buffer = Graphics.FromImage(img);
             // Width and height are reduced by the pen width to keep the stroke within the bitmap.
             Rectangle rect = new Rectangle(0, 0, Width - this.BorderWidth, Height - this.BorderWidth);
             this.BorderStyle = BorderStyle.None;
@@ -193,18 +193,18 @@ namespace WelreZa.UI.Next
             // Focused is redeclared above to report the inner textBox, not the panel.
             if (this.Focused) //获取焦点
             {
-                g2.DrawRectangle(new Pen(FocusBorderColor, BorderWidth), rect);
-                DrawIcon(g2, ClearIcon);
+                buffer.DrawRectangle(new Pen(FocusBorderColor, BorderWidth), rect);
+                DrawIcon(buffer, ClearIcon);
             }
             else //失去焦点
             {
-                g2.DrawRectangle(new Pen(BorderColor, BorderWidth), rect);
-                DrawIcon(g2, SearchIcon);
-                DrawInitText(g1);
+                buffer.DrawRectangle(new Pen(BorderColor, BorderWidth), rect);
+                DrawIcon(buffer, SearchIcon);
+                DrawInitText(screen);
             }
-            g1.DrawImage(img, 0, 0);
+            screen.DrawImage(img, 0, 0);
             img.Dispose();
-            g2.Dispose();
+            buffer.Dispose();
         }
         protected override void OnMouseClick(MouseEventArgs e)
         {

@@ -80,8 +80,7 @@ namespace WelreZa.UI.Next
                 foreach (var data in dataRow.Datas) {
                     // The column name at the same position becomes the label key;
                     // dataRow_DataChanged later finds the label by that name again.
-                    int j = i;
-                    item.AddTextLabel(headItem.GetColumnNameAt(j), data);
+                    item.AddTextLabel(headItem.GetColumnNameAt(i), data);
                     i++;
                 }
                 item.Events.UpdateEvent += new Action<DownloadItemWidget, Action<int>, Action>(downloadItem_UpdateEvent);
@@ -181,8 +180,7 @@ namespace WelreZa.UI.Next
         /// </summary>
         NCDownloadItemDataRow GetDataRow(DownloadItemWidget sender)
         {
-            var dataRow = items.Where(pair => pair.Value == sender).Select(pair=>pair.Key).FirstOrDefault();
-            return dataRow;
+            return items.Where(pair => pair.Value == sender).Select(pair=>pair.Key).FirstOrDefault();
         }
 
         NCDownloadItem GetDownloadItem(int index)
@@ -278,13 +276,13 @@ namespace WelreZa.UI.Next
                 Rectangle rect = new Rectangle(s.X + 5, e.Bounds.Y, 122, e.Bounds.Height);
                 Rectangle rect_l = new Rectangle(s.X, e.Bounds.Y, 5, e.Bounds.Height);
 
-                Color color1 = Color.FromArgb(255, 198, 0);
-                Color color2 = Color.FromArgb(255, 235, 125);
-                Color color3 = Color.FromArgb(255, 255, 255);
-                using (SolidBrush brush = new SolidBrush(color1)) {
+                Color barColor = Color.FromArgb(255, 198, 0);
+                Color gradientStart = Color.FromArgb(255, 235, 125);
+                Color gradientEnd = Color.White;
+                using (SolidBrush brush = new SolidBrush(barColor)) {
                     e.Graphics.FillRectangle(brush, rect_l);
                 }
-                using (LinearGradientBrush brush = new LinearGradientBrush(rect, color2, color3, LinearGradientMode.Horizontal)) {
+                using (LinearGradientBrush brush = new LinearGradientBrush(rect, gradientStart, gradientEnd, LinearGradientMode.Horizontal)) {
                     e.Graphics.FillRectangle(brush, rect);
                 }
             } else {
@@ -373,12 +371,12 @@ namespace WelreZa.UI.Next
             item.SetStatusInfoWithourEvent(statusText);
         }
 
-        protected override void OnListBoxScrollBarVisbleChanged(bool obj)
+        protected override void OnListBoxScrollBarVisbleChanged(bool visible)
         {
-            base.OnListBoxScrollBarVisbleChanged(obj);
+            base.OnListBoxScrollBarVisbleChanged(visible);
             // Space on the right of the header is given up or restored to stay aligned with the
             // rows when the vertical scroll bar appears or hides.
-            headItem.ClipRightSpace(obj);
+            headItem.ClipRightSpace(visible);
         }
     }
 }
