@@ -27,8 +27,7 @@ namespace WelreZa.Utilities
                     ms.Write(line_buffer, 0, readed_length);
                 }
             }
-            var r = ms.ToArray();
-            return r;
+            return ms.ToArray();
         }
 
         /// <summary>
@@ -42,8 +41,7 @@ namespace WelreZa.Utilities
             {
                 gz.Write(buffer, 0, buffer.Length);
             }
-            var r = ms.ToArray();
-            return r;
+            return ms.ToArray();
         }
 
         /// <summary>

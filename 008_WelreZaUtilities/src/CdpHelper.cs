@@ -43,12 +43,12 @@ namespace WelreZa.Utilities
         public static byte[] EncodeFromSevenZipBytes(byte[] bytes)
         {
             int minStart = 1024 * 4;
-            int pos1 = NumberHelper.Random(8);
+            int swapLength = NumberHelper.Random(8);
             int length = bytes.Length;
-            // pos2 is the start of the first swapped range near the front and pos3 of the second
-            // near the last 4 KB; pos1 is reused as the swap length.
-            int pos2 = NumberHelper.Random(4, length - minStart - pos1);
-            int pos3 = NumberHelper.Random(length - minStart, length - pos1 - 1);
+            // frontStart is the start of the first swapped range near the front and backStart of
+            // the second near the last 4 KB; swapLength is the length of both ranges.
+            int frontStart = NumberHelper.Random(4, length - minStart - swapLength);
+            int backStart = NumberHelper.Random(length - minStart, length - swapLength - 1);
 
             //构建文件
             using (MemoryStream ms = new MemoryStream())
@@ -56,12 +56,12 @@ namespace WelreZa.Utilities
                 using (BinaryWriter w = new BinaryWriter(ms))
                 {
                     w.Write(SIGN);
-                    w.Write(pos1);
-                    w.Write(pos2);
-                    w.Write(pos3);
+                    w.Write(swapLength);
+                    w.Write(frontStart);
+                    w.Write(backStart);
                     // Swapping is its own inverse, so decoding applies the same swap with the same
                     // three values.
-                    byte[] swapBytes = SwapBytes(bytes, pos2, pos3, pos1);
+                    byte[] swapBytes = SwapBytes(bytes, frontStart, backStart, swapLength);
                     w.Write(swapBytes);
                     ms.Position = 0;
                     return ms.ToArray();
@@ -85,23 +85,22 @@ namespace WelreZa.Utilities
                     {
                         return bytes;
                     }
-                    int pos1 = r.ReadInt32();
-                    int pos2 = r.ReadInt32();
-                    int pos3 = r.ReadInt32();
+                    int swapLength = r.ReadInt32();
+                    int frontStart = r.ReadInt32();
+                    int backStart = r.ReadInt32();
                     // Asks for the whole stream length, which is more than remains after the
                     // header; ReadBytes returns only what is left.
                     byte[] reading = r.ReadBytes((int)ms.Length);
                     // Casting to long keeps pos + length from overflowing before the comparison,
                     // so a bad header throws instead of indexing past the array.
-                    if (pos1 < 0 || pos2 < 0 || pos3 < 0
-                        || (long)pos2 + pos1 > reading.Length
-                        || (long)pos3 + pos1 > reading.Length)
+                    if (swapLength < 0 || frontStart < 0 || backStart < 0
+                        || (long)frontStart + swapLength > reading.Length
+                        || (long)backStart + swapLength > reading.Length)
                     {
                         throw new InvalidDataException("cdp header positions are out of range.");
                     }
                     // Same argument order as encoding, so the two ranges go back to their places.
-                    reading = SwapBytes(reading, pos2, pos3, pos1);
-                    return reading;
+                    return SwapBytes(reading, frontStart, backStart, swapLength);
                 }
             }
         }

@@ -113,11 +113,11 @@ namespace WelreZa.Utilities
                     continue;
                 }
 
-                string temp = item.Substring(0, item.Length - 1);
+                string toneless = item.Substring(0, item.Length - 1);
 
-                if (!result.Contains(temp))
+                if (!result.Contains(toneless))
                 {
-                    result.Add(temp);
+                    result.Add(toneless);
                 }
             }
 

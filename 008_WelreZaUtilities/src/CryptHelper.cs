@@ -45,8 +45,7 @@ namespace WelreZa.Utilities
         /// <returns>结果</returns>
         public static string Encode(string data, string key)
         {
-            key = genarateKey(key);
-            return Discuz.Common.DiscuzAuthcodeEncode(data, key);
+            return Discuz.Common.DiscuzAuthcodeEncode(data, genarateKey(key));
         }
 
         /// <summary>
@@ -78,8 +77,7 @@ namespace WelreZa.Utilities
         /// <returns>结果</returns>
         public static string Decode(string data, string key)
         {
-            key = genarateKey(key);
-            return Discuz.Common.DiscuzAuthcodeDecode(data, key);
+            return Discuz.Common.DiscuzAuthcodeDecode(data, genarateKey(key));
         }
 
         /// <summary>

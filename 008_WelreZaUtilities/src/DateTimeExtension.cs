@@ -97,8 +97,7 @@ namespace WelreZa.Utilities {
             DateTime dtStart = new DateTime (1970, 1, 1, 0, 0, 0, 0);
             // The seconds are added to an Unspecified-kind epoch, which ToLocalTime treats as UTC,
             // so the result is shifted to local time.
-            dtStart = dtStart.AddSeconds (unixTimeStamp).ToLocalTime ();
-            return dtStart;
+            return dtStart.AddSeconds (unixTimeStamp).ToLocalTime ();
         }
     }
 }

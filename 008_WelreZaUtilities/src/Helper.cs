@@ -8,8 +8,7 @@ namespace WelreZa.Utilities {
             // CodeBase is a URI, so it goes through Uri.LocalPath to get a file-system path; this
             // needs an entry assembly.
             string path = System.IO.Path.Combine (new Uri (Assembly.GetEntryAssembly ().CodeBase).LocalPath);
-            string startPath = System.IO.Path.GetDirectoryName (path);
-            return startPath;
+            return System.IO.Path.GetDirectoryName (path);
         }
 
         /// <summary>

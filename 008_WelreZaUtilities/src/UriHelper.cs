@@ -20,8 +20,7 @@ namespace WelreZa.Utilities
         /// <returns></returns>
         public static string GetBase(string uri)
         {
-            Uri u = new Uri(uri);
-            return GetBase(u);
+            return GetBase(new Uri(uri));
         }
 
         public static string GetBase(Uri uri)
@@ -37,8 +36,7 @@ namespace WelreZa.Utilities
         /// <returns></returns>
         public static string GetHost(string uri)
         {
-            Uri u = new Uri(uri, UriKind.RelativeOrAbsolute);
-            return u.GetLeftPart(UriPartial.Authority);
+            return new Uri(uri, UriKind.RelativeOrAbsolute).GetLeftPart(UriPartial.Authority);
         }
 
         /// <summary>
@@ -63,8 +61,7 @@ namespace WelreZa.Utilities
                 return GetHost (host)+combine;
             }
             host = GetBase(host);
-            combine = host.EndsWith("/") ? host + combine : host + "/" + combine;
-            return combine;
+            return host.EndsWith("/") ? host + combine : host + "/" + combine;
         }
 
         /// <summary>
@@ -82,9 +79,7 @@ namespace WelreZa.Utilities
                 }
             }
 
-            uri = StringHelper.TakeOffQuote(uri);
-
-            return uri;
+            return StringHelper.TakeOffQuote(uri);
         }
 
         /// <summary>
