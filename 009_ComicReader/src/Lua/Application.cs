@@ -40,9 +40,7 @@ namespace ComicReader.Lua
         {
             var callback = lua.ToAction(L, () => lua.Call(L, 0, 0));
 
-            Action callbackW = () => HostApplication.Invoke(callback);
-
-            HostApplication.ComicData.OnLoadError(callbackW);
+            HostApplication.ComicData.OnLoadError(() => HostApplication.Invoke(callback));
 
             return 0;
         }

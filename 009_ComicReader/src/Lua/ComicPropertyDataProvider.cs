@@ -54,24 +54,24 @@ namespace ComicReader.Lua
             var bookmarkCount = 1;
 
             // BookMarkItem的数据写发已经放这里了，如果这个结构以后更改了这里可以自动适应
-            foreach (var x in bookmarkList)
+            foreach (var bookmark in bookmarkList)
             {
                 // Each bookmark is a 1-based array: name, episode index, image index, date, time.
                 XLLuaRuntime.lua_newtable(L);
 
-                lua.PushString(L, x.EpisodeName);
+                lua.PushString(L, bookmark.EpisodeName);
                 XLLuaRuntime.lua_rawseti(L, -2, 1);
 
-                lua.PushInt32(L, x.EpisodeIndex);
+                lua.PushInt32(L, bookmark.EpisodeIndex);
                 XLLuaRuntime.lua_rawseti(L, -2, 2);
 
-                lua.PushInt32(L, x.ImageIndex);
+                lua.PushInt32(L, bookmark.ImageIndex);
                 XLLuaRuntime.lua_rawseti(L, -2, 3);
 
-                lua.PushString(L, x.Date);
+                lua.PushString(L, bookmark.Date);
                 XLLuaRuntime.lua_rawseti(L, -2, 4);
 
-                lua.PushString(L, x.Time);
+                lua.PushString(L, bookmark.Time);
                 XLLuaRuntime.lua_rawseti(L, -2, 5);
 
                 // Stores the entry table at position bookmarkCount in the outer table; the first
