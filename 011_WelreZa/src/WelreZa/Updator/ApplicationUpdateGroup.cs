@@ -129,14 +129,14 @@ namespace WelreZa.Updator
             Boolean isSuccess = true;
             // A failed install does not stop the loop. The remaining items are still installed,
             // and only the restart below is skipped.
-            foreach (IUpdateItem iitem in this._currentItems)
+            foreach (IUpdateItem item in this._currentItems)
             {
                 try
                 {
-                    iitem.Install();
+                    item.Install();
                     hadDown++;
                     if (done != null)
-                        done.Invoke(iitem, hadDown, this.Count);
+                        done.Invoke(item, hadDown, this.Count);
                     continue;
                 }
                 catch (Exception ex)

@@ -1277,8 +1277,7 @@ namespace WelreZa.Updator
                     SitePackHashes = _localInfo.SiteVersionHashes
                 };
 
-                LatestResult result = client.IsLatest(versionHash);
-                _updateInfo = new UpdateInfo(result);
+                _updateInfo = new UpdateInfo(client.IsLatest(versionHash));
             }, error);
 
         }
@@ -1297,10 +1296,8 @@ namespace WelreZa.Updator
 
             QueryUpdateServer(client =>
             {
-                var result = client.GetUpdator(_localInfo.UpdatorVersion);
-
                 //有错误时，传入的updatorPID是调用者进程PID，安全
-                _updatorUpdateGroup = new UpdatorUpdateGroup(result, _localInfo.UpdatorProcessID, _localInfo.ApplicationProcessID, _localInfo.ApplicationPath, _localInfo.CallFlag);
+                _updatorUpdateGroup = new UpdatorUpdateGroup(client.GetUpdator(_localInfo.UpdatorVersion), _localInfo.UpdatorProcessID, _localInfo.ApplicationProcessID, _localInfo.ApplicationPath, _localInfo.CallFlag);
             }, error);
         }
 
@@ -1314,8 +1311,7 @@ namespace WelreZa.Updator
 
             QueryUpdateServer(client =>
             {
-                var result = client.GetMain(_localInfo.ApplicationVersion);
-                _applicationUpdateGroup = new ApplicationUpdateGroup(result, _localInfo.ApplicationProcessID, _localInfo.ApplicationPath);
+                _applicationUpdateGroup = new ApplicationUpdateGroup(client.GetMain(_localInfo.ApplicationVersion), _localInfo.ApplicationProcessID, _localInfo.ApplicationPath);
             }, error);
         }
 
@@ -1338,7 +1334,7 @@ namespace WelreZa.Updator
 
                 query(client);
 
-                Console.WriteLine("test" + _localInfo.IP.ToString());
+                Console.WriteLine("test" + _localInfo.IP);
             }
             catch (Exception ex)
             {

@@ -5,11 +5,11 @@ namespace WelreZa.Updator.New
 {
     public static class DownloadExtension
     {
-        public class MyWebClient : WebClient
+        public class TimeoutWebClient : WebClient
         {
             private int _timeout;
 
-            public MyWebClient()
+            public TimeoutWebClient()
             {
                 _timeout = 500000;
             }
@@ -24,7 +24,7 @@ namespace WelreZa.Updator.New
 
         public static WebClient GetWebClient()
         {
-            return new MyWebClient();
+            return new TimeoutWebClient();
         }
     }
 }

@@ -15,11 +15,11 @@ namespace WelreZa.Updator.New
         public FileUpdateItem(FileUpdateResultItem result)
         {
             this._result = result;
-            string savePath = Path.GetFileName(_result.FileName);
-            string downloadPath = Path.Combine(Config.TempDirectory, savePath);
+            string fileName = Path.GetFileName(_result.FileName);
+            string downloadPath = Path.Combine(Config.TempDirectory, fileName);
             string installPath = Path.Combine(Config.RootDirectory, _result.SavePath + _result.FileName);
             _backupFileName = installPath + ".bak";
-            _itemInfo = new UpdateItemInfo(savePath, downloadPath, installPath, _result.Url);
+            _itemInfo = new UpdateItemInfo(fileName, downloadPath, installPath, _result.Url);
         }
 
         public void Download()

@@ -7,8 +7,7 @@ namespace WelreZa.Updator.New
     {
         public static string ToBase64(this StringBuilder builder)
         {
-            byte[] bytes = Encoding.Default.GetBytes(builder.ToString());
-            return Convert.ToBase64String(bytes);
+            return Convert.ToBase64String(Encoding.Default.GetBytes(builder.ToString()));
         }
     }
 }
