@@ -87,7 +87,7 @@ namespace WelreZa.UI
         /// Status changes raised while rows are built, before OnLoad finishes, do not recompute the
         /// subtitle.
         /// </summary>
-        private void dataRow_StatusChanged(NCDownloadItemDataRow arg1, string arg2)
+        private void dataRow_StatusChanged(NCDownloadItemDataRow row, string status)
         {
             if (!loaded)
             {
@@ -248,9 +248,9 @@ namespace WelreZa.UI
                                 // zero, so 100 is only ever reported by ProcessDownloadedItem
                                 // after the pack loads and installs. For example, 100 becomes 99,
                                 // and 1 or 0 both become 0.
-                                var aa = percentage - 1;
-                                aa = aa > 0 ? aa : 0;
-                                progress(aa);
+                                var shown = percentage - 1;
+                                shown = shown > 0 ? shown : 0;
+                                progress(shown);
                             });
                     }
                 }, (bool finished, string savePath) =>
@@ -589,7 +589,7 @@ namespace WelreZa.UI
         /// This applies the same rule as ResetSetCheckBox. cbChooseAllChanging is checked so that
         /// rows changed by choose-all do not recompute it once per row.
         /// </summary>
-        private void dataRow_SelectedChanged(NCDownloadItemDataRow arg1, bool arg2)
+        private void dataRow_SelectedChanged(NCDownloadItemDataRow row, bool selected)
         {
             if (cbChooseAllChanging)
             {
@@ -663,14 +663,12 @@ namespace WelreZa.UI
             // A file is copied only when it loads successfully. It keeps its own file name and
             // overwrites any existing copy in the sites folder. The method returns true whenever
             // the user confirmed the dialog, even if every file failed.
-            DialogResult result = openCdpDialog.ShowDialog(this);
-            if (result != System.Windows.Forms.DialogResult.OK || openCdpDialog.FileNames == null || openCdpDialog.FileNames.Length == 0)
+            if (openCdpDialog.ShowDialog(this) != System.Windows.Forms.DialogResult.OK || openCdpDialog.FileNames == null || openCdpDialog.FileNames.Length == 0)
             {
                 return false;
             }
-            foreach (var item in openCdpDialog.FileNames)
+            foreach (var fileName in openCdpDialog.FileNames)
             {
-                string fileName = item;
                 string siteName = Path.GetFileName(fileName);
                 CdpLoader.LoadFromFile(fileName,
                 (done) =>
@@ -810,19 +808,18 @@ namespace WelreZa.UI
                     {
                         // The list box is the control used for Invoke, so new rows for fresh local
                         // packs are created and added on the UI thread.
-                        var dataRow = listBox;
-                        SafeUpdate(dataRow, () =>
+                        SafeUpdate(listBox, () =>
                         {
-                            NCDownloadItemDataRow dataRow2 = new NCDownloadItemDataRow(IsItemLastSelected(cf.Header.SiteName),
+                            NCDownloadItemDataRow newRow = new NCDownloadItemDataRow(IsItemLastSelected(cf.Header.SiteName),
                             new string[] { cf.Header.SiteName, StringHelper.ToUniversalShortTimeString(cf.Header.UpdateTime), cf.Header.ComicsCount.ToString() });
 
-                            dataRow2.StatusChanged += new Action<NCDownloadItemDataRow, string>(dataRow_StatusChanged);
-                            dataRow2.SelectedChanged += new Action<NCDownloadItemDataRow, bool>(dataRow_SelectedChanged);
+                            newRow.StatusChanged += new Action<NCDownloadItemDataRow, string>(dataRow_StatusChanged);
+                            newRow.SelectedChanged += new Action<NCDownloadItemDataRow, bool>(dataRow_SelectedChanged);
 
-                            dataRowsDict.Add(cf.Header.SiteName, dataRow2);
-                            listBox.AddDataRow(dataRow2);
+                            dataRowsDict.Add(cf.Header.SiteName, newRow);
+                            listBox.AddDataRow(newRow);
 
-                            dataRow2.OperateStatus = DownloadItemStatus.ReadyToCheck;
+                            newRow.OperateStatus = DownloadItemStatus.ReadyToCheck;
                         });
                     }
                 }
@@ -990,9 +987,7 @@ namespace WelreZa.UI
             {
                 try
                 {
-                    string path = savePath;
-
-                    CdpLoader.LoadFromFile(path, (done) =>
+                    CdpLoader.LoadFromFile(savePath, (done) =>
                     {
                         SafeUpdate(() =>
                             {
@@ -1003,7 +998,7 @@ namespace WelreZa.UI
                                 progress(100);
                             });
                     },
-                    (error2) =>
+                    (loadError) =>
                     {
                         SafeUpdate(() =>
                             {
@@ -1020,8 +1015,7 @@ namespace WelreZa.UI
                         });
                         string tip = "该站点包：" + siteName + " 仅支持" + version + "以上版本的漫画下载器，是否立即更新漫画下载器？";
                         string caption = "站点包更新提示";
-                        DialogResult dr = MessageBox.Show(tip, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-                        if (dr == System.Windows.Forms.DialogResult.Yes)
+                        if (MessageBox.Show(tip, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes)
                         {
                             UpdateApplication();
                         }

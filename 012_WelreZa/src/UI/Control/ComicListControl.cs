@@ -516,10 +516,10 @@ namespace WelreZa.UI.Control
             var cl = _currentComics;
             // Matched by PageUrl rather than by reference, because InitComics builds new lists. If
             // the comic is missing, the first item is selected.
-            var com1 = cl.FirstOrDefault(o => o.PageUrl.Equals(comic.PageUrl));
-            var ind1 = cl.IndexOf(com1);
-            if (ind1 >= 0)
-                lbComic.SelectedIndex = ind1;
+            var match = cl.FirstOrDefault(o => o.PageUrl.Equals(comic.PageUrl));
+            var matchIndex = cl.IndexOf(match);
+            if (matchIndex >= 0)
+                lbComic.SelectedIndex = matchIndex;
             else
                 lbComic.SelectedIndex = 0;
         }
@@ -701,8 +701,7 @@ namespace WelreZa.UI.Control
             // text.
             if (cl.Count > e.Index && e.Index >= 0)
             {
-                Comic com = cl[e.Index];
-                txt = com.GetShowName();
+                txt = cl[e.Index].GetShowName();
             }
             lbComic.DefaultDrawItem(e, txt);
         }

@@ -283,17 +283,17 @@ namespace WelreZa.UI.Controllers
             }
 
             List<string> nameList = new List<string>();
-            System.Windows.Forms.Control t = control;
-            while (t != null)
+            System.Windows.Forms.Control current = control;
+            while (current != null)
             {
-                nameList.Add(t.Name);
+                nameList.Add(current.Name);
                 // Stops at the first Form so paths start at the owning form rather than any
                 // container above it.
-                if (t is Form)
+                if (current is Form)
                 {
                     break;
                 }
-                t = t.Parent;
+                current = current.Parent;
             }
             nameList.Reverse();
 

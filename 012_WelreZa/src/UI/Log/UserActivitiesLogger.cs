@@ -143,12 +143,11 @@ namespace WelreZa.UI.Log
 
         void SearchAndNotClicked(string keyword, int resultCount)
         {
-            SearchResult result = new SearchResult
-                                      {
-                                          SearchKey = keyword,
-                                          ResultCount = resultCount
-                                      };
-            searchKeys.Add(result);
+            searchKeys.Add(new SearchResult
+                               {
+                                   SearchKey = keyword,
+                                   ResultCount = resultCount
+                               });
         }
 
         public void Browse(Core.Model.Comic comic, int resultIndex)
@@ -292,10 +291,10 @@ namespace WelreZa.UI.Log
             }
 
             FillComicId(episode.Comic);
-            var idr = IdDataFactory.GetEpisodeIDRequest(episode.Comic.GetLogId(), episode.Name,
+            var episodeRequest = IdDataFactory.GetEpisodeIDRequest(episode.Comic.GetLogId(), episode.Name,
                                                  episode.PageUrl.ToString(), episode.Index, episode.IsPaid);
 
-            episodeId = IdServiceClient.GetEpisodeID(idr);
+            episodeId = IdServiceClient.GetEpisodeID(episodeRequest);
 
             episode.SetLogId(episodeId);
         }
@@ -326,11 +325,11 @@ namespace WelreZa.UI.Log
                 tags = comic.Tags.Select(o => IdDataFactory.GetTag(o.Name, (TagType)o.Type)).ToList();
             }
 
-            var icr = IdDataFactory.GetComicIDRequest(comic.Site.Id, comic.Name.ToString(), names, comic.Author,
+            var comicRequest = IdDataFactory.GetComicIDRequest(comic.Site.Id, comic.Name.ToString(), names, comic.Author,
                                                       comic.Introduction, comic.PageUrl.ToString(),
                                                       comic.CoverImageUrl.ToString(), tags);
 
-            comicId = IdServiceClient.GetComicID(icr);
+            comicId = IdServiceClient.GetComicID(comicRequest);
 
             comic.SetLogId(comicId);
         }
