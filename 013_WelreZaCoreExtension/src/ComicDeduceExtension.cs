@@ -78,8 +78,7 @@ namespace WelreZa.Core.Extension
         public static bool HasImages(this Comic comic)
         {
             var comicDir = comic.GetPath();
-            bool exists = Directory.Exists(comicDir);
-            if (!exists)
+            if (!Directory.Exists(comicDir))
             {
                 return false;
             }
@@ -270,8 +269,7 @@ namespace WelreZa.Core.Extension
         public static bool IsError(this Comic comic, IEnumerable<DownloadStatus> statuses)
         {
             // 如果没有下载中动作，而有错误任务执行，则为“网络错误”
-            bool result = !IsDownloading(comic, statuses) && !IsStopped(comic, statuses) && !IsWaitting(comic, statuses) && statuses.Contains(DownloadStatus.Exception);
-            return result;
+            return !IsDownloading(comic, statuses) && !IsStopped(comic, statuses) && !IsWaitting(comic, statuses) && statuses.Contains(DownloadStatus.Exception);
         }
 
         /// <summary>

@@ -559,22 +559,21 @@ namespace WelreZa.Core.Extension
                 {
                     foreach (var d in dir.GetDirectories())
                     {
-                        var propName = string.Format("{0}{1}", d.Name, ".ep");
+                        var propName = string.Format("{0}{1}", d.Name, EpisodePropertyLoader.EpisodePropertyFileExt);
                         var propPath = Path.Combine(d.FullName, propName);
                         if (File.Exists(propPath))
                         {
                             var ep = EpisodePropertyLoader.LoadEpisodePropertyFromFile(propPath);
                             if(ep != null)
                             { 
-                                var downloadStatus = ep.DownloadStatus;
-                                fillStatusDict(ep.EpisodeID, downloadStatus);
+                                fillStatusDict(ep.EpisodeID, ep.DownloadStatus);
                             }
                         }
                     }
                 }
                 if (Directory.Exists(propBackupFolder))
                 {
-                    var files = DirectoryEx.EnumerateFiles(propBackupFolder, "*.ep");
+                    var files = DirectoryEx.EnumerateFiles(propBackupFolder, EpisodePropertyLoader.EpisodePropertyFileFuzzyExt);
                     foreach (var file in files)
                     {
                         var ep = EpisodePropertyLoader.LoadEpisodePropertyFromFile(file.Path);
@@ -614,9 +613,8 @@ namespace WelreZa.Core.Extension
             {
                 foreach (var episode in comic.Episodes)
                 {
-                    var downloadStatus = episode.GetDownloadStatus();
                     // Keyed by chapter Index rather than episode id.
-                    fillStatusDict(episode.Index, downloadStatus);
+                    fillStatusDict(episode.Index, episode.GetDownloadStatus());
                 }
             }
             return comic.ResolveDownloadStatus(statusDict.Select(p => p.Value));
@@ -679,8 +677,7 @@ namespace WelreZa.Core.Extension
         {
             if (comic.Episodes.IsNullOrEmpty())
             {
-                var result = comic.ResolveSessionEpisodeIndexsWithLoadProperty();
-                comic.SetSessionEpisodeIndexs(result, true);
+                comic.SetSessionEpisodeIndexs(comic.ResolveSessionEpisodeIndexsWithLoadProperty(), true);
                 return;
             }
 
@@ -721,8 +718,7 @@ namespace WelreZa.Core.Extension
                 comic.SetSessionDownloadPercent(percent, true);
                 return;
             }
-            var value = ResolveDownloadPercentage(comic);
-            comic.SetSessionDownloadPercent(value, true);
+            comic.SetSessionDownloadPercent(ResolveDownloadPercentage(comic), true);
         }
         #endregion
 
@@ -806,7 +802,7 @@ namespace WelreZa.Core.Extension
             {
                 foreach (var d in dir.GetDirectories())
                 {
-                    var propName = string.Format("{0}{1}", d.Name, ".ep");
+                    var propName = string.Format("{0}{1}", d.Name, EpisodePropertyLoader.EpisodePropertyFileExt);
                     var propPath = Path.Combine(d.FullName, propName);
                     if (File.Exists(propPath))
                     {
@@ -817,7 +813,7 @@ namespace WelreZa.Core.Extension
                 }
                 if (Directory.Exists(propBackupFolder))
                 {
-                    var files = DirectoryEx.EnumerateFiles(propBackupFolder, "*.ep");
+                    var files = DirectoryEx.EnumerateFiles(propBackupFolder, EpisodePropertyLoader.EpisodePropertyFileFuzzyExt);
                     foreach (var file in files)
                     {
                         var ep = EpisodePropertyLoader.LoadEpisodePropertyFromFile(file.Path);
@@ -852,8 +848,7 @@ namespace WelreZa.Core.Extension
                 }
                 foreach (var kv in episodeProperties)
                 {
-                    var episodeProp = kv.Value;
-                    yield return episodeProp;
+                    yield return kv.Value;
                 }
             }
         }

@@ -112,16 +112,12 @@ namespace WelreZa.Core.Extension
             // Refreshing first makes the status below reflect the image files on disk rather than
             // the last stored record.
             comic.RefreshDownloadStatus();
-            DownloadStatus dStatus = comic.GetDownloadStatus();
-            TaskStatus tStatus = comic.GetTaskStatus();
-            return new ComicBehaviorStatus(comic.UUID, dStatus, tStatus);
+            return new ComicBehaviorStatus(comic.UUID, comic.GetDownloadStatus(), comic.GetTaskStatus());
         }
 
         private static ComicBehaviorStatus GetBehaviorStatus(this Comic comic)
         {            
-            DownloadStatus dStatus = comic.GetDownloadStatus();
-            TaskStatus tStatus = comic.GetTaskStatus();
-            return new ComicBehaviorStatus(comic.UUID, dStatus, tStatus); 
+            return new ComicBehaviorStatus(comic.UUID, comic.GetDownloadStatus(), comic.GetTaskStatus()); 
         }
 
         public static IEnumerable<ComicBehaviorStatus> GetBehaviorStatusesWithRefresh(this IEnumerable<Comic> comics)

@@ -69,8 +69,7 @@ namespace WelreZa.Core.Extension
             if(episode==null)
                 return false;
 
-            var path=episode.GetPath();
-            return Directory.Exists(path);
+            return Directory.Exists(episode.GetPath());
         }
 
         /// <summary>

@@ -101,7 +101,7 @@ namespace WelreZa.Core.Extension
             
             // The episode's property file lives inside the episode folder and is named after that
             // folder with an ".ep" extension.
-            string episodeConfigFilename = string.Format("{0}.ep", Path.GetFileName(episodePath));
+            string episodeConfigFilename = Path.GetFileName(episodePath) + EpisodePropertyLoader.EpisodePropertyFileExt;
             
             string path = Path.Combine(episodePath, episodeConfigFilename);
             EpisodeProperty ep = EpisodePropertyLoader.LoadEpisodePropertyFromFile(path);

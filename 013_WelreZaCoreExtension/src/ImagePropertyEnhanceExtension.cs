@@ -84,8 +84,7 @@ namespace WelreZa.Core.Extension
 
             // The extension keeps its leading dot, e.g. ".png" gives "Ch1_007.png".
             string filename=string.Format(ExtFileNameFormat,episode,image.Index,ext);
-            path=Path.Combine(path,filename);
-            return path;
+            return Path.Combine(path,filename);
         }
 
         /// <summary>
@@ -108,8 +107,7 @@ namespace WelreZa.Core.Extension
             // The ".cdl" suffix follows the real extension, e.g. "Ch1_007.png.cdl", keeping
             // partial downloads apart from finished pages.
             string filename=string.Format(CdlFileNameFormat,episode,image.Index,ext);
-            path=Path.Combine(path,filename);
-            return path;
+            return Path.Combine(path,filename);
         }
 
         /// <summary>
@@ -125,8 +123,7 @@ namespace WelreZa.Core.Extension
             string episode=image.Episode.Name.ClearFileName();
             // The marker always ends in ".jpg", whatever the page's real extension is.
             string filename=string.Format(JpgFailedFileNameFormat,episode,image.Index);
-            path=Path.Combine(path,filename);
-            return path;
+            return Path.Combine(path,filename);
         }
 
         /// <summary>
