@@ -368,13 +368,13 @@ namespace WelreZa.Site.CocoComic
                     var aUrl = urls[i].Trim();
                     aUrl = aUrl.TakeOffQuote().TrimStart(new char[]{'/'});
                     var surl = UriHelper.Combine(server,aUrl);
-                    var aaUri = new Uri(surl);
+                    var imageUri = new Uri(surl);
                     
                     Image image = new Image
                     {
                         Episode = episode,
                         Index = i + 1,
-                        ImageUrl = aaUri,
+                        ImageUrl = imageUri,
                         PageUrl = page.Url
                     };
 
@@ -400,24 +400,24 @@ namespace WelreZa.Site.CocoComic
             using (System.IO.StringReader sr = new System.IO.StringReader(js))
             {
                 StringBuilder sb = new StringBuilder();
-                bool isSContain = false;
-                string s = string.Empty;
+                bool inServerList = false;
+                string line = string.Empty;
 
                 while (true)
                 {
-                    s = sr.ReadLine();
+                    line = sr.ReadLine();
 
-                    if (s == null)
+                    if (line == null)
                     {
                         break;
                     }
                     
-                    if (s.Contains("ServerList"))
+                    if (line.Contains("ServerList"))
                     {
-                        sb.AppendLine(s);
-                        isSContain = true;
+                        sb.AppendLine(line);
+                        inServerList = true;
                     }
-                    else if (isSContain)
+                    else if (inServerList)
                     {
                         break;
                     }
@@ -427,12 +427,12 @@ namespace WelreZa.Site.CocoComic
 
                 int serverNumber = 0;
                 //find server
-                var ss = page.Url.Query.TrimStart(new char[] { '?' }).Split(new char[] { '&' });
-                foreach(var s1 in ss)
+                var queryParts = page.Url.Query.TrimStart(new char[] { '?' }).Split(new char[] { '&' });
+                foreach(var part in queryParts)
                 {
-                    if(s1.Contains("s="))
+                    if(part.Contains("s="))
                     {
-                        serverNumber = Convert.ToInt32(s1.Replace("s=", string.Empty).Trim()) - 1;
+                        serverNumber = Convert.ToInt32(part.Replace("s=", string.Empty).Trim()) - 1;
                         break;
                     }
                 }

@@ -492,7 +492,7 @@ namespace WelreZa.Site.Dm5
 			string ms = StringHelper.ToJavaScriptMilliseconds(DateTime.Now);
 
 			string script = page.HtmlDocument.DocumentNode.QuerySelector("#dm5_key + script").InnerText.Trim();
-			var js = new JintEngine();
+			var keyEngine = new JintEngine();
 			if (script.Contains("dm5_key"))
 			{
 				script = JavascriptHelper.Decode(script);
@@ -502,7 +502,7 @@ namespace WelreZa.Site.Dm5
 				script = m.Groups[1].Value;
 				var codeExec = m.Groups[2].Value;
 
-				key = js.Run(script + ";return " + codeExec).ToString();
+				key = keyEngine.Run(script + ";return " + codeExec).ToString();
 				// The key is escaped because it is inserted straight into the query string.
 				key = Uri.EscapeDataString(key);
 			}
@@ -526,9 +526,9 @@ namespace WelreZa.Site.Dm5
 			// the image address, with the first element used.
 			data = Decode(data);
 
-			var js2 = new JintEngine();
-			js2.Run(data);
-			string fullImageUrl = js2.Run("return d[0]").ToString();
+			var replyEngine = new JintEngine();
+			replyEngine.Run(data);
+			string fullImageUrl = replyEngine.Run("return d[0]").ToString();
 			image.ImageUrl = new Uri(fullImageUrl);
 		}
 
@@ -540,23 +540,23 @@ namespace WelreZa.Site.Dm5
 		private string Decode(string script)
 		{
 			Regex r = new Regex(@"^eval\(.*}\((.*)\)\)$");
-			string str = r.Match(script).Groups[1].Value;
-			string[] args = ParamSplit(str, ",".ToCharArray());
+			string argumentList = r.Match(script).Groups[1].Value;
+			string[] args = ParamSplit(argumentList, ",".ToCharArray());
 
-			string text1 = args[0];
-			int num1 = Convert.ToInt32(args[2]);
-			string text2 = args[3];
+			string payload = args[0];
+			int wordCount = Convert.ToInt32(args[2]);
+			string wordListScript = args[3];
 
-			string[] matchList = Regex.Match(text2, @"'(.*)'\.split.*").Groups[1].Value.Split("|".ToCharArray());
+			string[] matchList = Regex.Match(wordListScript, @"'(.*)'\.split.*").Groups[1].Value.Split("|".ToCharArray());
 
 			Dictionary<string, string> valueDic = new Dictionary<string, string>();
-			// The counter is decremented before the test, so keys cover num1-1 down to 0.
-			for (; (num1 = num1 - 1) >= 0; )
+			// The counter is decremented before the test, so keys cover wordCount-1 down to 0.
+			for (; (wordCount = wordCount - 1) >= 0; )
 			{
-				string to36 = To36(num1);
-				if (num1 < matchList.Length && !string.IsNullOrEmpty(matchList[num1]))
+				string to36 = To36(wordCount);
+				if (wordCount < matchList.Length && !string.IsNullOrEmpty(matchList[wordCount]))
 				{
-					valueDic[to36] = matchList[num1];
+					valueDic[to36] = matchList[wordCount];
 				}
 				else
 				{
@@ -566,11 +566,11 @@ namespace WelreZa.Site.Dm5
 
 			r = new Regex(@"\b\w+\b");
 			// Throws KeyNotFoundException if the packed text holds a token outside the dictionary.
-			text1 = r.Replace(text1, m => valueDic[m.Value]);
+			payload = r.Replace(payload, m => valueDic[m.Value]);
 
-			text1 = text1.Trim(new char[] { '\'' });
-			text1 = text1.Replace(@"\'", "'");
-			return text1;
+			payload = payload.Trim(new char[] { '\'' });
+			payload = payload.Replace(@"\'", "'");
+			return payload;
 		}
 
 		private string To36(int c)
@@ -613,15 +613,15 @@ namespace WelreZa.Site.Dm5
 			List<char> list = new List<char>(arrToSplit);
 			StringBuilder temp = new StringBuilder();
 			char[] chars = str.ToCharArray();
-			char itemSplit = '\0';
+			char currentQuote = '\0';
 
-			int itemSplitCount = 0;
-			int itemEndCount = 0;
+			int singleQuoteDepth = 0;
+			int doubleQuoteDepth = 0;
 
 			foreach (var item in chars)
 			{
 				// A separator splits only when neither quote depth is open.
-				if (itemSplitCount == 0 && itemEndCount == 0 && list.Contains(item))
+				if (singleQuoteDepth == 0 && doubleQuoteDepth == 0 && list.Contains(item))
 				{
 					result.Add(temp.ToString());
 					temp = new StringBuilder();
@@ -632,41 +632,41 @@ namespace WelreZa.Site.Dm5
 					switch (item)
 					{
 						case '"':
-							if (itemSplit == '"')
+							if (currentQuote == '"')
 							{
-								itemEndCount--;
-								if (itemSplitCount > 0)
+								doubleQuoteDepth--;
+								if (singleQuoteDepth > 0)
 								{
-									itemSplit = '\'';
+									currentQuote = '\'';
 								}
 							}
 							else
 							{
-								itemEndCount++;
-								itemSplit = '"';
+								doubleQuoteDepth++;
+								currentQuote = '"';
 							}
 							break;
 						case '\'':
-							if (itemSplit == '\'')
+							if (currentQuote == '\'')
 							{
-								itemSplitCount--;
-								if (itemEndCount > 0)
+								singleQuoteDepth--;
+								if (doubleQuoteDepth > 0)
 								{
-									itemSplit = '"';
+									currentQuote = '"';
 								}
 							}
 							else
 							{
-								itemSplitCount++;
-								itemSplit = '\'';
+								singleQuoteDepth++;
+								currentQuote = '\'';
 							}
 							break;
 					}
 
 					// Once both depths close, the current quote kind is cleared.
-					if (itemSplitCount == 0 && itemEndCount == 0)
+					if (singleQuoteDepth == 0 && doubleQuoteDepth == 0)
 					{
-						itemSplit = '\0';
+						currentQuote = '\0';
 					}
 					temp.Append(item);
 				}

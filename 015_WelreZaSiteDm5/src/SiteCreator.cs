@@ -13,7 +13,7 @@ namespace WelreZa.Site.Dm5
         /// </summary>
         public WelreZa.Core.Model.Site Create()
         {
-            WelreZa.Core.Model.Site site = new WelreZa.Core.Model.Site()
+            return new WelreZa.Core.Model.Site()
             {
                 Id = 1,
                 Name = "动漫屋",
@@ -22,7 +22,6 @@ namespace WelreZa.Site.Dm5
                 Analyzer = new Dm5Analyzer(),
                 RequiredCoreVersion = new Version("2.1.0.0"),
             };
-            return site;
         }
     }
 }

@@ -215,10 +215,10 @@ namespace WelreZa.Site.IManHua
                         s_StatusMap.Add("已完结", 0);
                         s_StatusMap.Add("连载中", 1);
                     }
-                    int value;
-                    if (s_StatusMap.TryGetValue(statusStr, out value))
+                    int statusCode;
+                    if (s_StatusMap.TryGetValue(statusStr, out statusCode))
                     {
-                        switch (value)
+                        switch (statusCode)
                         {
                             case 0:
                                 comic.Status = ComicStatus.Finish;
@@ -345,10 +345,10 @@ namespace WelreZa.Site.IManHua
         {
             List<Image> result = new List<Image>();
             string episodePageUrl = episodePage.Url.ToString();
-            string text = episodePage.HtmlDocument.DocumentNode.QuerySelector("span#page").ParentNode.InnerText;
+            string pagerText = episodePage.HtmlDocument.DocumentNode.QuerySelector("span#page").ParentNode.InnerText;
             // Takes the digits after '/' and before ')' in the pager text. For example, "(3/24)"
             // gives 24. A missing number throws on the empty string.
-            int picCount = Convert.ToInt32(new Regex(@"(?<=\/)\d*?(?=\))").Match(text).Value);
+            int picCount = Convert.ToInt32(new Regex(@"(?<=\/)\d*?(?=\))").Match(pagerText).Value);
             JintEngine engine = new JintEngine();
             engine.Run(GetImageEnvironmentScript(episodePage));
             // The imgHost cookie picks the image server. Without it the first server, index 0, is
@@ -412,12 +412,9 @@ namespace WelreZa.Site.IManHua
             // The inline script may wrap its data in an eval-packed block. Text before "eval" is
             // kept as is, and the rest is unpacked first.
             int split = scriptText.IndexOf("eval");
-            string pre, post;
             if (split != -1)
             {
-                pre = scriptText.Substring(0, split);
-                post = scriptText.Substring(split);
-                script.Append(pre).Append(JavascriptHelper.Decode(post));
+                script.Append(scriptText.Substring(0, split)).Append(JavascriptHelper.Decode(scriptText.Substring(split)));
             }
             else
             {

@@ -71,13 +71,12 @@ namespace WelreZa.Site.Manhua178
                 // A next link that points back at the current page is skipped, so the last page
                 // ends the paging instead of looping forever.
                 if (page.Url.Equals(uri)) continue;
-                var nextPage = new Page
+                return new Page
                 {
                     Encoding = page.Encoding,
                     Url = new Uri(url),
                     ReferUrl = page.Url
                 };
-                return nextPage;
             }
             return null;
         }
@@ -104,16 +103,14 @@ namespace WelreZa.Site.Manhua178
                 var uri = new Uri(url);
                 // Prefix match in both directions, so two links where one URL extends the other
                 // count as the same comic.
-                var tempComic = comics.Find(o => o.PageUrl.ToString().StartsWith(uri.ToString()) || uri.ToString().StartsWith(o.PageUrl.ToString()));
-                if (tempComic != null)
+                if (comics.Find(o => o.PageUrl.ToString().StartsWith(uri.ToString()) || uri.ToString().StartsWith(o.PageUrl.ToString())) != null)
                 {
                     continue;
                 }
                 name = FileHelper.ClearFileName(name);
                 // The name is cleaned for file use before this check, so two names that differ
                 // only in characters the cleaner removes collide and the later one is dropped.
-                var tempComic2 = comics.Find(o => o.Name == name);
-                if (tempComic2 != null)
+                if (comics.Find(o => o.Name == name) != null)
                 {
                     continue;
                 }
@@ -243,61 +240,60 @@ namespace WelreZa.Site.Manhua178
             var list = page.HtmlDocument.DocumentNode.QuerySelectorAll("div.anim-main_list table tr");
             foreach (var item in list)
             {
-                // tdNode holds the header cell (th) text and thNode the value cell (td) text. A
-                // row without either cell throws here.
-                var tdNode = item.QuerySelector("th").InnerText.Trim();
-                var thNode = item.QuerySelector("td").InnerText.Trim();
-                if (string.IsNullOrEmpty(thNode))
+                // A row without either cell throws here.
+                var header = item.QuerySelector("th").InnerText.Trim();
+                var value = item.QuerySelector("td").InnerText.Trim();
+                if (string.IsNullOrEmpty(value))
                 {
                     continue;
                 }
 
-                if (tdNode.Contains("别名") || tdNode.Contains("原名"))
+                if (header.Contains("别名") || header.Contains("原名"))
                 {
                     // Only commas separate aliases here. Entries equal to the comic's own name
                     // after trimming are skipped.
-                    var otherNames = thNode.Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                    var otherNames = value.Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                     if (otherNames != null && otherNames.Length > 0)
                     {
-                        foreach (var item2 in otherNames)
+                        foreach (var alias in otherNames)
                         {
-                            var tempItem2 = item2.Trim();
-                            if (comic.Name != null && comic.Name.Equals(tempItem2))
+                            var trimmedAlias = alias.Trim();
+                            if (comic.Name != null && comic.Name.Equals(trimmedAlias))
                             {
                                 continue;
                             }
-                            comic.AddAlias(item2);
+                            comic.AddAlias(alias);
                         }
                     }
                 }
-                else if (tdNode.Contains("作者"))
+                else if (header.Contains("作者"))
                 {
-                    comic.Author = thNode;
+                    comic.Author = value;
                 }
-                else if (tdNode.Contains("地域"))
+                else if (header.Contains("地域"))
                 {
-                    comic.AddTag(thNode, TagType.Area);
+                    comic.AddTag(value, TagType.Area);
                 }
-                else if (tdNode.Contains("状态"))
+                else if (header.Contains("状态"))
                 {
-                    comic.Status = GetComicStatus(thNode);
+                    comic.Status = GetComicStatus(value);
                 }
-                else if (tdNode.Contains("题材"))
+                else if (header.Contains("题材"))
                 {
                     // Themes and categories are split on spaces and on literal "&nbsp;" text, with
                     // empty parts removed.
-                    var temp = thNode.Split(new string[] { " ", "&nbsp;" }, StringSplitOptions.RemoveEmptyEntries);
-                    foreach (var item2 in temp)
+                    var themes = value.Split(new string[] { " ", "&nbsp;" }, StringSplitOptions.RemoveEmptyEntries);
+                    foreach (var theme in themes)
                     {
-                        comic.AddTag(item2, TagType.Theme);
+                        comic.AddTag(theme, TagType.Theme);
                     }
                 }
-                else if (tdNode.Contains("分类"))
+                else if (header.Contains("分类"))
                 {
-                    var temp = thNode.Split(new string[] { " ", "&nbsp;" }, StringSplitOptions.RemoveEmptyEntries);
-                    foreach (var item2 in temp)
+                    var categories = value.Split(new string[] { " ", "&nbsp;" }, StringSplitOptions.RemoveEmptyEntries);
+                    foreach (var category in categories)
                     {
-                        comic.AddTag(item2, TagType.Category);
+                        comic.AddTag(category, TagType.Category);
                     }
                 }
             }
@@ -394,16 +390,16 @@ namespace WelreZa.Site.Manhua178
 
                 var engine = new JintEngine();
                 engine.Run(script);
-                var is_hot_comic = Convert.ToBoolean(engine.Run("return is_hot_comic;"));
-                var is_fast_comic = Convert.ToBoolean(engine.Run("return is_fast_comic;"));
-                var server_name = Convert.ToBoolean(engine.Run("return server_name != 0;"));
+                var isHotComic = Convert.ToBoolean(engine.Run("return is_hot_comic;"));
+                var isFastComic = Convert.ToBoolean(engine.Run("return is_fast_comic;"));
+                var useFastServer0 = Convert.ToBoolean(engine.Run("return server_name != 0;"));
 
                 string staticUrlPrefix = "http://img.dmzj.com/";
                 // The fast flag takes priority over the hot flag. server_name picks between the
                 // two fast hosts.
-                if (is_fast_comic)
+                if (isFastComic)
                 {
-                    if (server_name)
+                    if (useFastServer0)
                     {
                         staticUrlPrefix = "http://imgfast0.dmzj.com";
                     }
@@ -412,7 +408,7 @@ namespace WelreZa.Site.Manhua178
                         staticUrlPrefix = "http://imgfast.dmzj.com/";
                     }
                 }
-                else if (is_hot_comic)
+                else if (isHotComic)
                 {
                     staticUrlPrefix = "http://hot.dmzj.com";
                 }
@@ -453,12 +449,12 @@ namespace WelreZa.Site.Manhua178
             List<string> ret = new List<string>();
             var list = new List<char>(arrToSplit);
             var sb = new StringBuilder();
-            char[] charsbfer = str.ToCharArray();
+            char[] chars = str.ToCharArray();
             char token = '\0';
             int singleQuoteCount = 0;
             int doubleQuoteCount = 0;
             bool useEscape = false;
-            foreach (var item in charsbfer)
+            foreach (var item in chars)
             {
                 if (singleQuoteCount == 0 && doubleQuoteCount == 0 && list.Contains(item))
                 {

@@ -15,7 +15,7 @@ namespace WelreZa.Site.U17
         /// </summary>
         public WelreZa.Core.Model.Site Create()
         {
-            WelreZa.Core.Model.Site model = new Core.Model.Site()
+            return new Core.Model.Site()
             {
                 Id = 2,
                 Name = "有妖气",
@@ -24,8 +24,6 @@ namespace WelreZa.Site.U17
                 Analyzer = new U17Analyzer(),
                 RequiredCoreVersion = new Version(2, 1, 0, 0)
             };
-
-            return model;
         }
     }
 }

@@ -132,8 +132,8 @@ namespace WelreZa.Site.U17
         {
             var episodeNodes = page.HtmlDocument.DocumentNode.QuerySelectorAll("div#chapterlist li");
             var episodeList = new List<Episode>();
-            int mod = 0;
-            int count = 0;
+            int previousIndex = 0;
+            int sameIndexCount = 0;
             foreach (var episodeNode in episodeNodes)
             {
                 var aNode = episodeNode.QuerySelector("a");
@@ -165,24 +165,24 @@ namespace WelreZa.Site.U17
                     // Without a date the number in the link text is the index, and the same-day
                     // counter restarts.
                     index = StringHelper.GetNumber(aNode.InnerText);
-                    count = 0;
+                    sameIndexCount = 0;
                 }
-                // Consecutive chapters with the same base index are told apart by count; past 99
-                // on one day the index would run into the next day's range.
-                if (mod == index)
+                // Consecutive chapters with the same base index are told apart by sameIndexCount;
+                // past 99 on one day the index would run into the next day's range.
+                if (previousIndex == index)
                 {
-                    ++count;
+                    ++sameIndexCount;
                 }
                 else
                 {
-                    count = 0;
+                    sameIndexCount = 0;
                 }
-                mod = index;
+                previousIndex = index;
 
                 var episode = new Episode()
                 {
                     Comic = comic,
-                    Index = index + count,
+                    Index = index + sameIndexCount,
                     Name = newName,
                     PageUrl = locationUri
                 };
@@ -399,7 +399,7 @@ namespace WelreZa.Site.U17
                 // is the picture address.
                 var imgNode = HtmlNode.CreateNode(decode.ToString());
                 var src = imgNode.Attributes["src"].Value;
-                src = src = UriHelper.Combine(page.Url.AbsoluteUri, src);
+                src = UriHelper.Combine(page.Url.AbsoluteUri, src);
 
                 image.ImageUrl = new Uri(src);
             }

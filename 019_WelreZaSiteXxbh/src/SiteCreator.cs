@@ -13,7 +13,7 @@ namespace WelreZa.Site.Xxbh
 
     public Core.Model.Site Create()
     {
-      var site = new Core.Model.Site()
+      return new Core.Model.Site()
       {
         Id = 7,
         Name = "新新漫画",
@@ -22,7 +22,6 @@ namespace WelreZa.Site.Xxbh
         Analyzer = new XxbhAnalyzer(),
         RequiredCoreVersion = new Version("2.1.0.0")
       };
-      return site;
     }
     #endregion
   }

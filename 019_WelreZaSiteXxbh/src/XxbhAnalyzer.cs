@@ -265,8 +265,7 @@ namespace WelreZa.Site.Xxbh
       {
         foreach(var n in nodes)
         {
-          var t = n.InnerText.Trim();
-          comic.AddTag(t, TagType.Category);
+          comic.AddTag(n.InnerText.Trim(), TagType.Category);
         }
       }
 
@@ -290,8 +289,7 @@ namespace WelreZa.Site.Xxbh
       // Spaces are removed first, so spaced forms of the two labels still match; any other text
       // gives Default.
       status = status.Replace(" ", string.Empty);
-      var key = status;
-      if (key != null)
+      if (status != null)
       {
         if (ComicStatuses == null)
         {
@@ -301,10 +299,10 @@ namespace WelreZa.Site.Xxbh
                 { "连载中", 1 }
             };
         }
-        int value;
-        if (ComicStatuses.TryGetValue(key, out value))
+        int statusCode;
+        if (ComicStatuses.TryGetValue(status, out statusCode))
         {
-          switch (value)
+          switch (statusCode)
           {
             case 0:
               return ComicStatus.End;
@@ -336,27 +334,27 @@ namespace WelreZa.Site.Xxbh
       var jint = new JintEngine();
       jint.Run(source);
       // img_s selects the image server; msg holds the image paths separated by "|".
-      int t = Convert.ToInt32(jint.Run("return img_s"));
-      string server = GetServer(page, t);
+      int serverIndex = Convert.ToInt32(jint.Run("return img_s"));
+      string server = GetServer(page, serverIndex);
       Console.WriteLine("Server is: {0}", server);
       string msg =Convert.ToString( jint.Run("return msg"));
-      var array = msg.Split("|".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+      var imagePaths = msg.Split("|".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
       var images = new List<Image>();
-      int j = 0;
-      foreach (string i in array)      {
-        string str2 = UriHelper.Combine(server, i);
-        Console.WriteLine(str2);
+      int index = 0;
+      foreach (string path in imagePaths)      {
+        string imageUrl = UriHelper.Combine(server, path);
+        Console.WriteLine(imageUrl);
         // Images are numbered from 1 in the order msg lists them.
-        images.Add(new Image { Episode = episode, PageUrl = episode.PageUrl, ImageUrl = new Uri(str2), Index = ++j });
+        images.Add(new Image { Episode = episode, PageUrl = episode.PageUrl, ImageUrl = new Uri(imageUrl), Index = ++index });
       }
       return images;
 
     }
 
     /// <summary>
-    /// Returns the image server host for index i from the server table script the page selects.
+    /// Returns the image server host at serverIndex from the server table script the page selects.
     /// </summary>
-    public string GetServer(Page page, int i)
+    public string GetServer(Page page, int serverIndex)
     {
       var key = "0";
       var srv = "http://img_v1.dm08.com/img_v1/fdc_130611b.js";
@@ -368,11 +366,11 @@ namespace WelreZa.Site.Xxbh
       }
       var node = page.HtmlDocument.DocumentNode.QuerySelector("script[src*='v3_cont']");
       var src = node.Attributes["src"].Value;
-      string str2 = UriHelper.GetContent(new Uri(src), page.Encoding);
+      string script = UriHelper.GetContent(new Uri(src), page.Encoding);
       // Each match pairs a tsvr number with a script address; the first whose number equals the
       // cookie key wins.
       Regex regex = new Regex(@"if\s*\(\s*tsvr\s*==\s*(\d+)\s*\).*\s+tsvrJs\s*=\s*'(.*?)'", RegexOptions.Compiled | RegexOptions.IgnoreCase);
-      foreach (Match match in regex.Matches(str2))
+      foreach (Match match in regex.Matches(script))
       {
         if (key == match.Groups[1].ToString())
         {
@@ -380,12 +378,11 @@ namespace WelreZa.Site.Xxbh
           break;
         }
       }
-      str2 = UriHelper.GetContent(new Uri( srv), page.Encoding);
+      script = UriHelper.GetContent(new Uri( srv), page.Encoding);
       var jint = new JintEngine();
-      jint.Run(str2);
-      // i indexes the img_svrab array defined by the loaded script.
-      var server = Convert.ToString(jint.Run(string.Format("return img_svrab[{0}]", i)));
-      return server;
+      jint.Run(script);
+      // serverIndex indexes the img_svrab array defined by the loaded script.
+      return Convert.ToString(jint.Run(string.Format("return img_svrab[{0}]", serverIndex)));
     }
 
 
