@@ -60,8 +60,8 @@ namespace WelreZa.Versioning
             using (MemoryStream ms = new MemoryStream(data))
             using (BinaryReader br = new BinaryReader(ms))
             {
-                string s = br.ReadString();
-                if (s == sign)
+                string storedSign = br.ReadString();
+                if (storedSign == sign)
                 {
                     return DecodeWithMeta<T>(data, currentVersion);
                 }
@@ -96,8 +96,7 @@ namespace WelreZa.Versioning
                 JToken json = JsonConvert.DeserializeObject(meatJson) as JToken;
                 if (json == null) return null;
                 meta.Init();
-                json = meta.Convert(json, meta.Version, currentVersion);
-                return json;
+                return meta.Convert(json, meta.Version, currentVersion);
             }
         }
 
@@ -136,14 +135,13 @@ namespace WelreZa.Versioning
             using (MemoryStream ms = new MemoryStream(data))
             using (BinaryReader br = new BinaryReader(ms))
             {
-                string s = br.ReadString();
-                if (s == sign)
+                string storedSign = br.ReadString();
+                if (storedSign == sign)
                 {
                     return DecodeWithMetaToJToken(data, currentVersion);
                 }else{
                     byte[] raw = data.UnGZipBytes();
-                    string str=Encoding.UTF8.GetString(raw);
-                    return JToken.Parse(str);
+                    return JToken.Parse(Encoding.UTF8.GetString(raw));
                 }
             }
         }
