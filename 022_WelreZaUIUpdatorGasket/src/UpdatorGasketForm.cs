@@ -246,9 +246,9 @@ namespace WelreZa.UI.UpdatorGasket
                     // several, everything is left running.
                     if(updatorProcesss!=null && updatorProcesss.Length==1)
                     {
-                        var pp = updatorProcesss[0];
-                        var h = pp.Handle;
-                        pp.Kill();
+                        var process = updatorProcesss[0];
+                        var h = process.Handle;
+                        process.Kill();
                     }
 
                     //重启程序
@@ -257,9 +257,9 @@ namespace WelreZa.UI.UpdatorGasket
                     // code-page bytes. The reader must decode it with the same code page.
                     sb.Append(appPath).Append("|").Append(appPID).Append("|").Append(2).Append("|").Append(this.callFlag);
                     string arg = Convert.ToBase64String(Encoding.Default.GetBytes(sb.ToString()));
-                    Process p = new Process();
-                    p.StartInfo = new ProcessStartInfo(updatorPath, arg);
-                    p.Start();
+                    Process restarted = new Process();
+                    restarted.StartInfo = new ProcessStartInfo(updatorPath, arg);
+                    restarted.Start();
 
                     //杀死Install程序
                     Process currentProcess = Process.GetCurrentProcess();
