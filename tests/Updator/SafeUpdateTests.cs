@@ -30,7 +30,7 @@ namespace WelreZa.Tests.Updator
                 SafeUpdate(1, "2.0", program);
                 Assert.False(File.Exists(pack));
                 SafeUpdate(1, "1.0", program);
-                Assert.True((bool)typeof(SafeUpdator).GetMethod("IsValid", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { pack, "PRIVATIAUPDATEPACK" }));
+                Assert.True((bool)typeof(SafeUpdator).GetMethod("IsValid", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { pack, WelreZa.Updator.New.UpdatePack.PackSign }));
                 Assert.Equal("old", File.ReadAllText(Path.Combine(root, "sub/a.dll")));
 
                 SafeUpdate(2, "1.0", program);
