@@ -39,32 +39,32 @@ namespace WelreZa.UI.New
         {
             add
             {
-                Action<List<int>> onFavoriteComicHasUpdate = this._onFavoriteComicHasUpdate;
+                Action<List<int>> current = this._onFavoriteComicHasUpdate;
                 Action<List<int>> previous;
                 do
                 {
-                    previous = onFavoriteComicHasUpdate;
+                    previous = current;
                     Action<List<int>> combined = (Action<List<int>>)Delegate.Combine(previous, value);
                     // Lock-free subscribe. If another thread swaps the delegate between the read
                     // and the exchange, CompareExchange returns that newer value and the loop
                     // retries against it, so no handler is lost.
-                    onFavoriteComicHasUpdate = Interlocked.CompareExchange<Action<List<int>>>(ref this._onFavoriteComicHasUpdate, combined, previous);
+                    current = Interlocked.CompareExchange<Action<List<int>>>(ref this._onFavoriteComicHasUpdate, combined, previous);
                 }
-                while (onFavoriteComicHasUpdate != previous);
+                while (current != previous);
             }
             remove
             {
-                Action<List<int>> onFavoriteComicHasUpdate = this._onFavoriteComicHasUpdate;
+                Action<List<int>> current = this._onFavoriteComicHasUpdate;
                 Action<List<int>> previous;
                 do
                 {
-                    previous = onFavoriteComicHasUpdate;
+                    previous = current;
                     Action<List<int>> remaining = (Action<List<int>>)Delegate.Remove(previous, value);
                     // Same retry loop as add. Removing a handler that is not subscribed leaves the
                     // list unchanged.
-                    onFavoriteComicHasUpdate = Interlocked.CompareExchange<Action<List<int>>>(ref this._onFavoriteComicHasUpdate, remaining, previous);
+                    current = Interlocked.CompareExchange<Action<List<int>>>(ref this._onFavoriteComicHasUpdate, remaining, previous);
                 }
-                while (onFavoriteComicHasUpdate != previous);
+                while (current != previous);
             }
         }
 
