@@ -10,6 +10,8 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Threading;
@@ -62,7 +64,7 @@ namespace WelreZa.SafeUpdate
             WaitForExit();
             UpdatePack update;
             using (var stream = File.OpenRead(pack))
-                update = (UpdatePack)new BinaryFormatter().Deserialize(stream);
+                update = (UpdatePack)new BinaryFormatter { Binder = new UpdatePackBinder() }.Deserialize(stream);
             var group = new ApplicationUpdateGroup(update.Result, 0, program);
             var items = group.Items;
             for (int i = 0; i < items.Count; i++)
@@ -102,6 +104,22 @@ namespace WelreZa.SafeUpdate
         static string Decode(string base64)
         {
             return Encoding.UTF8.GetString(Convert.FromBase64String(base64));
+        }
+
+        /// <summary>
+        /// Reads the pack back with only the types it is made of (as WelreZa.exe's SafeUpdator checks it).
+        /// </summary>
+        sealed class UpdatePackBinder : SerializationBinder
+        {
+            static readonly Type[] PackTypes = { typeof(UpdatePack), typeof(List<byte[]>), typeof(IxbeVo.Api.Thrift.Updator.FileUpdateResult), typeof(IxbeVo.Api.Thrift.Updator.FileUpdateResult.Isset),
+                typeof(List<IxbeVo.Api.Thrift.Updator.FileUpdateResultItem>), typeof(IxbeVo.Api.Thrift.Updator.FileUpdateResultItem), typeof(IxbeVo.Api.Thrift.Updator.FileUpdateResultItem.Isset) };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = PackTypes.FirstOrDefault(packType => packType.FullName == typeName);
+                if (type == null) throw new SerializationException(typeName);
+                return type;
+            }
         }
     }
 }

@@ -69,6 +69,23 @@ namespace WelreZa.Tests.Configuration
         }
 
         [Fact]
+        public void AStepOfInitThatFailsReachesTheCaller()
+        {
+            string ini = Path.Combine(Application.StartupPath, "WelreZa.ini");
+            File.Delete(ini);
+            Directory.CreateDirectory(ini);
+            try
+            {
+                Assert.ThrowsAny<Exception>(() => Config.Init());
+            }
+            finally
+            {
+                Directory.Delete(ini);
+                Config.Init();
+            }
+        }
+
+        [Fact]
         public void ComicEpisodeAndDownloadPropertiesAreSavedAndLoadedBack()
         {
             InitWithComicsFolder();

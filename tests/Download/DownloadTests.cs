@@ -137,6 +137,27 @@ namespace WelreZa.Tests.Download
             Assert.Equal(WelreZa.Configuration.Enum.DownloadStatus.Done, comic.GetDownloadStatus());
         }
 
+        [Fact]
+        public void InTheSharedComicFolderAnEpisodeCountsOnlyItsOwnImages()
+        {
+            Config.CreateFolderPerEpisode = false;
+            try
+            {
+                var comic = Fill(ShanHai);
+                Download(comic, comic.Episodes.Take(1));
+                var second = comic.Episodes[1];
+                second.GetData();
+                second.SetDownloadStatus(WelreZa.Configuration.Enum.DownloadStatus.Initial);
+
+                second.RefreshDownloadStatus();
+                Assert.Equal(WelreZa.Configuration.Enum.DownloadStatus.Initial, second.GetDownloadStatus());
+            }
+            finally
+            {
+                Config.CreateFolderPerEpisode = true;
+            }
+        }
+
         static Comic Fill(string url)
         {
             var comic = new Comic { PageUrl = new Uri(url), Site = Dm5 };

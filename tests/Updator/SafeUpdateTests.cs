@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Threading;
 using WelreZa.Stubs.Servers;
@@ -30,7 +31,13 @@ namespace WelreZa.Tests.Updator
                 SafeUpdate(1, "2.0", program);
                 Assert.False(File.Exists(pack));
                 SafeUpdate(1, "1.0", program);
-                Assert.True((bool)typeof(SafeUpdator).GetMethod("IsValid", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { pack, WelreZa.Updator.New.UpdatePack.PackSign }));
+                var isValid = typeof(SafeUpdator).GetMethod("IsValid", BindingFlags.NonPublic | BindingFlags.Static);
+                Assert.True((bool)isValid.Invoke(null, new object[] { pack, WelreZa.Updator.New.UpdatePack.PackSign }));
+                // a file of another type with the pack's sign is no update pack
+                string other = Path.Combine(root, "other.pack");
+                using (var stream = File.Create(other))
+                    new BinaryFormatter().Serialize(stream, new OtherPack { Sign = WelreZa.Updator.New.UpdatePack.PackSign });
+                Assert.False((bool)isValid.Invoke(null, new object[] { other, WelreZa.Updator.New.UpdatePack.PackSign }));
                 Assert.Equal("old", File.ReadAllText(Path.Combine(root, "sub/a.dll")));
 
                 SafeUpdate(2, "1.0", program);
@@ -43,6 +50,12 @@ namespace WelreZa.Tests.Updator
             {
                 host.Stop();
             }
+        }
+
+        [Serializable]
+        public class OtherPack
+        {
+            public string Sign { get; set; }
         }
 
         static void SafeUpdate(int step, string version, string program)

@@ -986,8 +986,8 @@ namespace WelreZa.Configuration
         /// <summary>
         /// The order matters. Folders must exist before the config paths are built from them.
         /// Legacy files are copied before the config is loaded. The INI file needs the resolved
-        /// comics folder. Any exception silently skips the remaining steps. If it happens before
-        /// InitConfigInstance, Instance stays null.
+        /// comics folder. Any exception skips the remaining steps and reaches the caller, so the
+        /// program does not go on with its settings or properties half loaded.
         /// </summary>
         private static void CreateAndLoad()
         {
@@ -1007,6 +1007,7 @@ namespace WelreZa.Configuration
             }
             catch (Exception)
             {
+                throw;
             }
         }
 

@@ -96,7 +96,9 @@ namespace WelreZa.Download.Extension
 				return null;
 			}
 			var path = episode.GetPathWithoutCreating();
-			return Directory.GetFiles(path, "*", SearchOption.TopDirectoryOnly);
+			// In the comic's folder shared by all episodes, an episode's files are those named as ImageExtension.GetFileName names them.
+			var searchPattern = Config.CreateFolderPerEpisode ? "*" : String.Format("{0:D4}_{1}_*", episode.Index, episode.Name);
+			return Directory.GetFiles(path, searchPattern, SearchOption.TopDirectoryOnly);
 		}
 
 		/// <summary>

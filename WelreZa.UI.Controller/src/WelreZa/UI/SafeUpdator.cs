@@ -2,7 +2,9 @@ using WelreZa.Configuration;
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Windows.Forms;
@@ -74,7 +76,7 @@ namespace WelreZa.UI
                 using (MemoryStream stream = new MemoryStream(bytes))
                 {
                     stream.Position = 0;
-                    BinaryFormatter formatter = new BinaryFormatter();
+                    BinaryFormatter formatter = new BinaryFormatter() { Binder = new UpdatePackBinder() };
                     object obj = formatter.Deserialize(stream);
 
                     PropertyInfo property = obj.GetType().GetProperty(UpdatePackSignPropertyName);
@@ -87,6 +89,23 @@ namespace WelreZa.UI
             catch (Exception)
             { }
             return false;
+        }
+
+        /// <summary>
+        /// The pack is read back with only the types it is made of (SafeUpdate.exe's update pack, the update
+        /// service's FileUpdateResult and its items, and lists of those and of the files' bytes); any other
+        /// type in the file fails the read.
+        /// </summary>
+        private sealed class UpdatePackBinder : SerializationBinder
+        {
+            private static readonly string[] PackTypes = { "WelreZa.Updator.New.UpdatePack", "IxbeVo.Api.Thrift.Updator.FileUpdateResult",
+                "System.Collections.Generic.List`1[[IxbeVo.Api.Thrift.Updator.FileUpdateResultItem,", "System.Collections.Generic.List`1[[System.Byte[]," };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                if (!PackTypes.Any(type => typeName.StartsWith(type, StringComparison.Ordinal))) throw new SerializationException(typeName);
+                return null;
+            }
         }
     }
 }
